@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace CrystalDelivery
+{
+    /// <summary>
+    /// Holds one ODBC data source name and its driver description, both settable after
+    /// construction.
+    /// </summary>
+    class DataSourceName
+    {
+        private String serverName;
+        private String driverName;
+
+        public DataSourceName(String serverName, String driverName)
+        {
+            this.serverName = serverName;
+            this.driverName = driverName;
+        }
+
+        public String myServerName
+        {
+            get { return this.serverName; }
+            set { this.serverName = value; }
+        }
+
+        public String myDriverName
+        {
+            get { return this.driverName; }
+            set { this.driverName = value; }
+        }
+    }
+
+    class dataodbc
+    {
+
+        /// <summary>
+        /// Returns an empty list when the environment cannot be allocated.
+        /// </summary>
+        public List<DataSourceName> ListODBCsources()
+        {
+            List<DataSourceName> dsnList = new List<DataSourceName>();
+
+            int envHandle = 0;
+            int retVal = OdbcWrapper.SQLAllocEnv(ref envHandle);
+
+            // Only -1 is treated as failure.
+            if (retVal != -1)
+            {
+                // Both buffers are reused on every call. ToString copies each result into a new
+                // string before the next call overwrites it.
+                StringBuilder serverName = new StringBuilder(1024);
+                StringBuilder driver = new StringBuilder(1024);
+                int serverNameBufferLenOut = 0;
+                int driverBufferLenOut = 0;
+
+                // The first call passes direction 32 and later calls pass 1. Any non-zero return
+                // ends the listing.
+                retVal = OdbcWrapper.SQLDataSources(envHandle, Convert.ToInt32(32), serverName, serverName.Capacity, ref serverNameBufferLenOut, driver, driver.Capacity, ref driverBufferLenOut);
+                while (retVal == 0)
+                {
+                    DataSourceName newDSN = new DataSourceName(serverName.ToString(), driver.ToString());
+                    dsnList.Add(newDSN);
+                    retVal = OdbcWrapper.SQLDataSources(envHandle, Convert.ToInt32(1), serverName, serverName.Capacity, ref serverNameBufferLenOut, driver, driver.Capacity, ref driverBufferLenOut);
+
+                }
+            }
+
+            return dsnList;
+        }
+
+        public static class OdbcWrapper
+        {
+            [DllImport("odbc32.dll")]
+            public static extern int SQLDataSources(int EnvHandle, int Direction, StringBuilder ServerName, int ServerNameBufferLenIn, ref int ServerNameBufferLenOut, StringBuilder Driver, int DriverBufferLenIn, ref int DriverBufferLenOut);
+            
+            [DllImport("odbc32.dll")]
+            public static extern int SQLAllocEnv(ref int EnvHandle);
+        }
+    }
+
+}

@@ -1,0 +1,11 @@
+namespace SqlCEHelper.Updates
+{
+    /// <summary>
+    /// Settings handed to UpdateManager.Configure before any update run.
+    /// </summary>
+    public class Configuration
+    {
+        public string DbUpdatesLogTableName { get; set; }
+        public string ConnectionString { get; set; }
+    }
+}
