@@ -12,7 +12,7 @@ namespace CrystalDelivery
         /// roaming AppData folder.
         /// </summary>
         private TextWriterTraceListener td = new TextWriterTraceListener(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Crystal Delivery\\error.log");
-        public emailValues GetEmail(string reportID)
+        public frmMain.emailValues GetEmail(string reportID)
         {
             SqlCeConnection conn = null;
             try
@@ -29,7 +29,7 @@ namespace CrystalDelivery
                 while (GetReader.Read())
                 {
                     int emailID = 0;
-                    emailValues emailValues = new emailValues();
+                    frmMain.emailValues emailValues = new frmMain.emailValues();
                     // An email_id that does not parse is stored as 0.
                     int.TryParse(GetReader["email_id"].ToString(), out emailID);
                     emailValues.emailID = emailID;

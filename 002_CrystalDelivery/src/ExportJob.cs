@@ -35,6 +35,12 @@ namespace CrystalDelivery {
         // Quartz Job methods
         public string Name => "Crystal Delivery Scheduler";
 
+        // Quartz 3 calls these; each runs the member of the same name below.
+        System.Threading.Tasks.Task IJob.Execute(IJobExecutionContext context) { Execute(context); return System.Threading.Tasks.Task.CompletedTask; }
+        System.Threading.Tasks.Task IJobListener.JobToBeExecuted(IJobExecutionContext context, System.Threading.CancellationToken cancellationToken) { JobToBeExecuted(context); return System.Threading.Tasks.Task.CompletedTask; }
+        System.Threading.Tasks.Task IJobListener.JobWasExecuted(IJobExecutionContext context, JobExecutionException jobException, System.Threading.CancellationToken cancellationToken) { JobWasExecuted(context, jobException); return System.Threading.Tasks.Task.CompletedTask; }
+        System.Threading.Tasks.Task IJobListener.JobExecutionVetoed(IJobExecutionContext context, System.Threading.CancellationToken cancellationToken) { JobExecutionVetoed(context); return System.Threading.Tasks.Task.CompletedTask; }
+
         /// <summary>
         /// Called by Quartz before Execute and marks the report RUNNING. Any failure here is only
         /// logged, and the job still runs.

@@ -204,7 +204,7 @@ namespace CrystalDelivery
 
                         // Unlike the FTP branch, SFTP always passes the parsed port, so an empty
                         // or non-numeric stored port becomes 0 here rather than a library default.
-                        var connectionInfo = new ConnectionInfo(fsHost, Convert.ToInt32(fsPortInt), fsUsername, authenticationMethods.ToArray());
+                        var connectionInfo = new Renci.SshNet.ConnectionInfo(fsHost, Convert.ToInt32(fsPortInt), fsUsername, authenticationMethods.ToArray());
                         using (var sftp = new SftpClient(connectionInfo))
                         {
 
@@ -278,9 +278,9 @@ namespace CrystalDelivery
                         // With FtpVerify.Retry, an upload whose verification fails is repeated, up
                         // to these three attempts.
                         ftp.RetryAttempts = 3;
-                        // FtpExists.Overwrite replaces a remote file of the same name, and true
+                        // FtpRemoteExists.Overwrite replaces a remote file of the same name, and true
                         // creates any missing remote directories in the target path.
-                        ftp.UploadFile(filepath, fileName, FtpExists.Overwrite, true, FtpVerify.Retry);
+                        ftp.UploadFile(filepath, fileName, FtpRemoteExists.Overwrite, true, FtpVerify.Retry);
                         ftp.Disconnect();
                     }
 
@@ -351,7 +351,6 @@ namespace CrystalDelivery
             if (!String.IsNullOrWhiteSpace(PDFpassword))
             {
                 pdfsecurity.OwnerPassword = PDFpassword;
-                pdfsecurity.PermitAccessibilityExtractContent = false;
                 pdfsecurity.PermitAnnotations = allowAnnotation;
                 pdfsecurity.PermitAssembleDocument = allowAssemble;
                 pdfsecurity.PermitExtractContent = false;

@@ -46,5 +46,10 @@ namespace CrystalDelivery
       }
 
       #endregion
+
+      // Quartz 3 calls these; each runs the member of the same name above.
+      System.Threading.Tasks.Task IJobListener.JobToBeExecuted(IJobExecutionContext context, System.Threading.CancellationToken cancellationToken) { JobToBeExecuted(context); return System.Threading.Tasks.Task.CompletedTask; }
+      System.Threading.Tasks.Task IJobListener.JobWasExecuted(IJobExecutionContext context, JobExecutionException jobException, System.Threading.CancellationToken cancellationToken) { JobWasExecuted(context, jobException); return System.Threading.Tasks.Task.CompletedTask; }
+      System.Threading.Tasks.Task IJobListener.JobExecutionVetoed(IJobExecutionContext context, System.Threading.CancellationToken cancellationToken) { JobExecutionVetoed(context); return System.Threading.Tasks.Task.CompletedTask; }
   }
 }

@@ -24,7 +24,6 @@ using Renci.SshNet.Common;
 
 namespace CrystalDelivery
 {
-    [CallbackBehavior(UseSynchronizationContext = false)]
     public partial class frmMain : Form, ICrystalDeliveryProcessCallback
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();

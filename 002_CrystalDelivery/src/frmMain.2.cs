@@ -312,7 +312,7 @@ namespace CrystalDelivery
                 }
 
 
-                IScheduler scheduler = new Quartz.Impl.StdSchedulerFactory().GetScheduler();
+                IScheduler scheduler = new Quartz.Impl.StdSchedulerFactory().GetScheduler().GetAwaiter().GetResult();
 
                 // The misfire threshold is 5000 ms. The daemon settings keep scheduler threads
                 // from holding the process open on exit. This second factory call with props is
@@ -321,10 +321,9 @@ namespace CrystalDelivery
                 {
                     { "quartz.jobStore.misfireThreshold", "5000" },
                     { "quartz.scheduler.makeSchedulerThreadDaemon", "true" },
-                    { "quartz.threadPool.makeThreadsDaemons", "true" }
                 };
 
-                scheduler = new Quartz.Impl.StdSchedulerFactory(props).GetScheduler();
+                scheduler = new Quartz.Impl.StdSchedulerFactory(props).GetScheduler().GetAwaiter().GetResult();
 
                 // ExportJob is also registered as the job listener for every group.
                 scheduler.ListenerManager.AddJobListener(new ExportJob(), Quartz.Impl.Matchers.GroupMatcher<Quartz.JobKey>.AnyGroup());
@@ -593,10 +592,9 @@ namespace CrystalDelivery
                 {
                     { "quartz.jobStore.misfireThreshold", "5000" },
                     { "quartz.scheduler.makeSchedulerThreadDaemon", "true" },
-                    { "quartz.threadPool.makeThreadsDaemons", "true" }
                 };
 
-                scheduler = new Quartz.Impl.StdSchedulerFactory(props).GetScheduler();
+                scheduler = new Quartz.Impl.StdSchedulerFactory(props).GetScheduler().GetAwaiter().GetResult();
 
                 // Another listener is added on every call.
                 scheduler.ListenerManager.AddJobListener(new ExportJob(), Quartz.Impl.Matchers.GroupMatcher<Quartz.JobKey>.AnyGroup());
@@ -605,7 +603,7 @@ namespace CrystalDelivery
 
                 // A trigger that already exists means the job is rescheduled from the stored row.
                 // Otherwise it is created from the passed-in values.
-                if (scheduler.CheckExists(triggerkey) == true)
+                if (scheduler.CheckExists(triggerkey).GetAwaiter().GetResult() == true)
                 {
 
 
@@ -686,7 +684,7 @@ namespace CrystalDelivery
                             // RescheduleJob swaps the trigger while keeping the existing stored
                             // job. The new jobReport data map is attached to nothing here, so the
                             // job's stored data stays unchanged.
-                            ITrigger oldTrigger = scheduler.GetTrigger(triggerkey);
+                            ITrigger oldTrigger = scheduler.GetTrigger(triggerkey).GetAwaiter().GetResult();
 
                             ITrigger trigReport = TriggerBuilder.Create()
                                   .WithIdentity("trigger_" + reportId.ToString(), "Reports")
@@ -791,10 +789,9 @@ namespace CrystalDelivery
                 {
                     { "quartz.jobStore.misfireThreshold", "5000" },
                     { "quartz.scheduler.makeSchedulerThreadDaemon", "true" },
-                    { "quartz.threadPool.makeThreadsDaemons", "true" }
                 };
 
-                scheduler = new Quartz.Impl.StdSchedulerFactory(props).GetScheduler();
+                scheduler = new Quartz.Impl.StdSchedulerFactory(props).GetScheduler().GetAwaiter().GetResult();
 
                 scheduler.ListenerManager.AddJobListener(new ExportJob(), Quartz.Impl.Matchers.GroupMatcher<Quartz.JobKey>.AnyGroup());
 

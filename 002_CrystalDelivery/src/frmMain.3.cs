@@ -680,7 +680,7 @@ namespace CrystalDelivery
 
             // The factory returns the default scheduler. Shutdown(true) waits for running jobs to
             // finish.
-            IScheduler scheduler = new StdSchedulerFactory().GetScheduler();
+            IScheduler scheduler = new StdSchedulerFactory().GetScheduler().GetAwaiter().GetResult();
             scheduler.Shutdown(true);
             gridReport.Dispose();
             Application.Exit();
@@ -846,7 +846,7 @@ namespace CrystalDelivery
                     notifyIcon.Dispose();
                     notifyIcon.Icon = null;
 
-                    IScheduler scheduler = new StdSchedulerFactory().GetScheduler();
+                    IScheduler scheduler = new StdSchedulerFactory().GetScheduler().GetAwaiter().GetResult();
                     scheduler.Shutdown(true);
                 }
                 else
@@ -860,7 +860,7 @@ namespace CrystalDelivery
                     notifyIcon.Dispose();
                     notifyIcon.Icon = null;
 
-                    IScheduler scheduler = new StdSchedulerFactory().GetScheduler();
+                    IScheduler scheduler = new StdSchedulerFactory().GetScheduler().GetAwaiter().GetResult();
                     scheduler.Shutdown(true);
                 }
 

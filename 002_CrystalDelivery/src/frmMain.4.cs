@@ -11,7 +11,6 @@ using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
 using ZaldaRix;
 using NLog;
-using DalrefenLibrary;
 using System.ServiceProcess;
 using Microsoft.WindowsAPICodePack.Taskbar;
 using Microsoft.WindowsAPICodePack.Dialogs;
@@ -65,12 +64,6 @@ namespace CrystalDelivery {
                 sendToTrayOnStartToolStripMenuItem.Checked = false;
                 SetSetting("TrayOnStart", "False");
             }
-        }
-        private void miscSettingsToolStripMenuItem_Click(object sender, EventArgs e) {
-            frmMiscSettings miscForm = new frmMiscSettings();
-            // Shown modeless with this form as owner, so the main window stays usable and the
-            // settings form closes with it.
-            miscForm.Show(this);
         }
         private void websiteToolStripMenuItem_Click(object sender, EventArgs e) {
             // Opens the address with the shell's default handler, usually the default browser.

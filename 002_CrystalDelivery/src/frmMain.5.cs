@@ -35,16 +35,15 @@ namespace CrystalDelivery
 				}
 
 				//Get our scheduler
-				IScheduler localScheduler = new StdSchedulerFactory().GetScheduler();
+				IScheduler localScheduler = new StdSchedulerFactory().GetScheduler().GetAwaiter().GetResult();
 				var props = new NameValueCollection();
 				props["quartz.jobStore.misfireThreshold"] = "5000";
 				props["quartz.scheduler.makeSchedulerThreadDaemon"] = "true";
-				props["quartz.threadPool.makeThreadsDaemons"] = "true";
 
 				// This scheduler replaces the one fetched just above and is built with the
 				// properties given here. The misfire threshold is 5000 ms, and daemon threads do
 				// not keep the process alive on exit.
-				localScheduler = new StdSchedulerFactory(props).GetScheduler();
+				localScheduler = new StdSchedulerFactory(props).GetScheduler().GetAwaiter().GetResult();
 				// The export job listener is attached to every job group, so jobs in any group
 				// reach it.
 				localScheduler.ListenerManager.AddJobListener(new ExportJob(),GroupMatcher<JobKey>.AnyGroup());

@@ -44,7 +44,7 @@ namespace CrystalDelivery
 
                 string safeFilename = dialog.SafeFileName.ToString();
                 string fname = Path.GetFileNameWithoutExtension(safeFilename);
-                string checksum = CalculateMD5(files);
+                string checksum = frmSettings.CalculateMD5(files);
 
                 SqlCeConnection con = new SqlCeConnection(Settings.Default.ConnectionString);
                 SqlCeCommand cmd = new SqlCeCommand("INSERT INTO REPORT (report_name, report_source_file, md5filehash) VALUES (@reportName, @reportSourceFile, @md5filehash)", con);

@@ -19,7 +19,6 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using QueryBuilder;
 using System.ServiceModel;
 
 namespace CrystalDelivery

@@ -21,13 +21,11 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using DalrefenLibrary;
 using NCrontab;
 using Quartz;
 using Quartz.Impl;
 using Quartz.Impl.Matchers;
 using CrystalDecisions.Shared;
-using CrystalDelivery.ExportRes;
 
 using System.ServiceProcess;
 
@@ -36,7 +34,6 @@ using ZaldaRix;
 
 using MailBee;
 using MailBee.Mime;
-using MailBee.Global;
 using MailBee.SmtpMail;
 using MailBee.ImapMail;
 
@@ -48,11 +45,10 @@ using Microsoft.WindowsAPICodePack.Shell;
 using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 
 using NLog;
-using SQLKata;
-using SQLKata.Execution;
+using SqlKata;
+using SqlKata.Execution;
 using DevExpress.XtraGrid.Views.BandedGrid;
 using CrystalDelivery.CrystalDeliveryService;
-using DalrefenLibrary.Models;
 using System.Windows.Forms.VisualStyles;
 
 namespace CrystalDelivery
@@ -473,13 +469,12 @@ namespace CrystalDelivery
                 NameValueCollection properties = new NameValueCollection();
                 properties["quartz.jobStore.misfireThreshold"] = "5000";
                 properties["quartz.scheduler.makeSchedulerThreadDaemon"] = "true";
-                properties["quartz.threadPool.makeThreadsDaemons"] = "true";
 
                 StdSchedulerFactory schedF = new StdSchedulerFactory(properties);
                 // The scheduler from the repository lookup is replaced here by the one the factory
                 // returns. The misfire threshold is in milliseconds, so a firing late by up to 5
                 // seconds still counts as on time.
-                sched = schedF.GetScheduler();
+                sched = schedF.GetScheduler().GetAwaiter().GetResult();
 
                 sched.ListenerManager.AddJobListener(new ExportJob(), GroupMatcher<JobKey>.AnyGroup());
 
@@ -625,7 +620,7 @@ namespace CrystalDelivery
 
         private void button1_Click_2(object sender, EventArgs e)
         {
-            IScheduler sched = new StdSchedulerFactory().GetScheduler();
+            IScheduler sched = new StdSchedulerFactory().GetScheduler().GetAwaiter().GetResult();
 
             sched.ListenerManager.AddJobListener(new ExportJob(), GroupMatcher<JobKey>.AnyGroup());
         }

@@ -1,5 +1,4 @@
 using DevExpress.XtraEditors.Controls;
-using GroffLibrary;
 using NLog;
 using Quartz;
 using System;

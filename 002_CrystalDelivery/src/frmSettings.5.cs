@@ -745,10 +745,10 @@ namespace CrystalDelivery
                     cronDayOfWeek = "*";
                 }
 
-                GroffQuartz gq = new GroffQuartz();
+                DalrefenQuartz gq = new DalrefenQuartz();
 
                 // A non-empty hand-typed expression takes precedence over the picker selections,
-                // but only if GroffQuartz accepts it.
+                // but only if DalrefenQuartz accepts it.
                 if (reportCronFormat != "")
                 {
                     bool validCron = gq.IsValidSchedule(reportCronFormat);

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Windows.Forms;
-using LibCore = ZaldaRix.Core;
-using DataLayer;
 using DevExpress.XtraGrid.Views.Grid;
 using NLog;
 using System.Data.SqlServerCe;

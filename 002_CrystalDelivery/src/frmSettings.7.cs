@@ -431,7 +431,7 @@ namespace CrystalDelivery
 
         private void btnCronValidate_Click(object sender, EventArgs e)
         {
-            GroffQuartz cron_validate = new GroffQuartz();
+            DalrefenQuartz cron_validate = new DalrefenQuartz();
             Boolean retval = cron_validate.IsValidSchedule(txtCronFormat.Text);
             if(retval)
             {

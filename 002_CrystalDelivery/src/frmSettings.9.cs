@@ -311,7 +311,7 @@ namespace CrystalDelivery
             if (File.Exists(this.txtSourceReport.Text))
             {
                 // On success the entered path is replaced by the result of UNCPath.
-                this.txtSourceReport.Text = this.UNCPath(this.txtSourceReport.Text);
+                this.txtSourceReport.Text = UNCPath(this.txtSourceReport.Text);
                 return;
             }
             // Leaving the field is not blocked. The text is only marked red.

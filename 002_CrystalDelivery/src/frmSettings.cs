@@ -15,7 +15,6 @@ using FluentFTP;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography;
 using Quartz;
-using GroffLibrary;
 using DevExpress.XtraEditors.Repository;
 using System.Collections.Concurrent;
 using SpiceLogic.HtmlEditorControl.FrameworkExtensions.Controls.SpiceFontCombo;
@@ -25,7 +24,7 @@ namespace CrystalDelivery
 {
 	public partial class frmSettings : Form
 	{
-		private static readonly Logger Logger;
+		private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 		private frmMain m_Parent;
 		private int reportAllowExport;
 		private int reportAllowBlankFile;

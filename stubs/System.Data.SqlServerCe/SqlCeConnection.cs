@@ -59,7 +59,10 @@ namespace System.Data.SqlServerCe
             string file = DataSource;
             string folder = Path.GetDirectoryName(Path.GetFullPath(file));
             Directory.CreateDirectory(folder);
-            Inner = new SqliteConnection("Data Source=" + file + ";Version=3;Default Timeout=30");
+            // Enlist=False: the programs use no ambient transactions, but Mono's net.tcp client
+            // leaves one on the calling thread; enlisting in it would hold every connection's
+            // writes open and lock the file for the others.
+            Inner = new SqliteConnection("Data Source=" + file + ";Version=3;Default Timeout=30;Enlist=False");
             Inner.Open();
         }
 

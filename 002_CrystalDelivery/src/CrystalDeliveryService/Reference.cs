@@ -2,16 +2,16 @@ namespace CrystalDelivery.CrystalDeliveryService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public interface ICrystalDeliveryProcessCallback {
         
-        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ICrystalDeliveryProcess/TaskProgress", ReplyAction="http://tempuri.org/ICrystalDeliveryProcess/TaskProgressResponse")]
+        [System.ServiceModel.OperationContractAttribute(IsOneWay=true, Action="http://tempuri.org/ICrystalDeliveryProcess/TaskProgress")]
         void TaskProgress(int percentDone);
         
-        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ICrystalDeliveryProcess/OpenContractCallback", ReplyAction="http://tempuri.org/ICrystalDeliveryProcess/OpenContractCallbackResponse")]
+        [System.ServiceModel.OperationContractAttribute(IsOneWay=true, Action="http://tempuri.org/ICrystalDeliveryProcess/OpenContractCallback")]
         void OpenContractCallback(string data);
         
-        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ICrystalDeliveryProcess/ReportLastRun", ReplyAction="http://tempuri.org/ICrystalDeliveryProcess/ReportLastRunResponse")]
+        [System.ServiceModel.OperationContractAttribute(IsOneWay=true, Action="http://tempuri.org/ICrystalDeliveryProcess/ReportLastRun")]
         void ReportLastRun(int reportID, string datetime);
         
-        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ICrystalDeliveryProcess/ReportLastStatus", ReplyAction="http://tempuri.org/ICrystalDeliveryProcess/ReportLastStatusResponse")]
+        [System.ServiceModel.OperationContractAttribute(IsOneWay=true, Action="http://tempuri.org/ICrystalDeliveryProcess/ReportLastStatus")]
         void ReportLastStatus(int reportID, string status, string message);
     }
     

@@ -21,6 +21,8 @@ using System.Text.RegularExpressions;
 using System.Collections.ObjectModel;
 using CrystalDeliveryService.Properties;
 using System.Globalization;
+using System.Threading.Tasks;
+using CrystalDelivery;
 
 namespace CrystalDeliveryService
 {
@@ -64,6 +66,30 @@ namespace CrystalDeliveryService
             {
                 return "Crystal Delivery Scheduler";
             }
+        }
+
+        Task IJobListener.JobToBeExecuted(IJobExecutionContext context, CancellationToken cancellationToken)
+        {
+            JobToBeExecuted(context);
+            return Task.CompletedTask;
+        }
+
+        Task IJobListener.JobWasExecuted(IJobExecutionContext context, JobExecutionException jobException, CancellationToken cancellationToken)
+        {
+            JobWasExecuted(context, jobException);
+            return Task.CompletedTask;
+        }
+
+        Task IJobListener.JobExecutionVetoed(IJobExecutionContext context, CancellationToken cancellationToken)
+        {
+            JobExecutionVetoed(context);
+            return Task.CompletedTask;
+        }
+
+        Task IJob.Execute(IJobExecutionContext context)
+        {
+            Execute(context);
+            return Task.CompletedTask;
         }
 
         public void JobToBeExecuted(IJobExecutionContext context)
@@ -182,17 +208,16 @@ namespace CrystalDeliveryService
                 // The default scheduler fetched here is replaced at once by one built with these
                 // properties. A trigger firing more than 5000 ms late counts as misfired. Daemon
                 // threads do not keep the process alive.
-                IScheduler scheduler = StdSchedulerFactory.GetDefaultScheduler();
+                IScheduler scheduler = StdSchedulerFactory.GetDefaultScheduler().Result;
 
                 NameValueCollection properties = new NameValueCollection();
 
                 properties["quartz.jobStore.misfireThreshold"] = "5000";
                 properties["quartz.scheduler.makeSchedulerThreadDaemon"] = "true";
-                properties["quartz.threadPool.makeThreadsDaemons"] = "true";
 
                 StdSchedulerFactory schedulerFactory = new StdSchedulerFactory(properties);
 
-                scheduler = schedulerFactory.GetScheduler();
+                scheduler = schedulerFactory.GetScheduler().Result;
                 scheduler.Start();
 
                 // Set Connection String
@@ -404,13 +429,12 @@ namespace CrystalDeliveryService
                 NameValueCollection properties = new NameValueCollection();
                 properties["quartz.jobStore.misfireThreshold"] = "5000";
                 properties["quartz.scheduler.makeSchedulerThreadDaemon"] = "true";
-                properties["quartz.threadPool.makeThreadsDaemons"] = "true";
 
                 StdSchedulerFactory schedulerFactory = new StdSchedulerFactory(properties);
                 // StdSchedulerFactory returns the scheduler already registered under the same
                 // name. Every call here therefore works on the running scheduler and adds one more
                 // job listener to it.
-                scheduler = schedulerFactory.GetScheduler();
+                scheduler = schedulerFactory.GetScheduler().Result;
 
                 //Add Job listener for exceptions
                 scheduler.ListenerManager.AddJobListener(new CrystalDeliveryProcess(), GroupMatcher<JobKey>.AnyGroup());
@@ -420,7 +444,7 @@ namespace CrystalDeliveryService
                 Logger.Debug("=====TRIGGER: {0}", tk);
 
                 /* Check and Reschedule */
-                if (scheduler.CheckExists(tk))
+                if (scheduler.CheckExists(tk).Result)
                 {
                     JobKey jk = new JobKey(report_id.ToString(), "Reports");
                     IJobDetail job = JobBuilder.Create<CrystalDeliveryProcess>()
@@ -436,7 +460,7 @@ namespace CrystalDeliveryService
                     job.JobDataMap["jobReportAllowExport"] = newReportAllowExport;
                     job.JobDataMap["jobReportCronFormat"] = newReportCronFormat;
 
-                    var existingTrigger = scheduler.GetTrigger(new TriggerKey("trigger_" + report_id.ToString(), "Reports"));
+                    var existingTrigger = scheduler.GetTrigger(new TriggerKey("trigger_" + report_id.ToString(), "Reports")).Result;
 
                     //NEW ADDITION --- CRON WITH MISFIRE INSTRUCTION
                     ITrigger trigger = TriggerBuilder.Create()
@@ -447,7 +471,7 @@ namespace CrystalDeliveryService
                        .Build();
 
                     //Evaluate Report Active Status
-                    if (scheduler.GetTriggerState(tk) == TriggerState.Paused)
+                    if (scheduler.GetTriggerState(tk).Result == TriggerState.Paused)
                     {
                         //Reschedule Job, but pausing it, but only if the trigger is in a Paused state
                         scheduler.RescheduleJob(existingTrigger.Key, trigger);
@@ -937,7 +961,7 @@ namespace CrystalDeliveryService
                             context.JobDetail.JobDataMap["jobProgress"] = $"{reportName}: Exporting File(s)";
 
                             //Override Type if User Does Not Declare Wildcard
-                            directoryType = (string.IsNullOrWhiteSpace(directoryType)) ? fileExtension : directoryType;
+                            directoryType = (string.IsNullOrWhiteSpace(directoryType)) ? fileExtension.TrimStart('.').ToUpperInvariant() : directoryType;
                             string fileNamePath = "";
 
                             // PDF exports pass the two password fields and permissions. CSV
@@ -1290,7 +1314,7 @@ namespace CrystalDeliveryService
                                         ExportMethods rowExportMethod = new ExportMethods();
 
                                         //Extension(s) Resolvers - Passed as flags
-                                        directoryType = (string.IsNullOrWhiteSpace(directoryType)) ? fileExtension : directoryType;
+                                        directoryType = (string.IsNullOrWhiteSpace(directoryType)) ? fileExtension.TrimStart('.').ToUpperInvariant() : directoryType;
 
                                         Logger.Debug("About to export");
 
@@ -1543,7 +1567,7 @@ namespace CrystalDeliveryService
                                     ExportMethods batchExportMethod = new ExportMethods();
 
                                     //Override Type if User Does Not Declare Wildcard
-                                    directoryType = (string.IsNullOrWhiteSpace(directoryType)) ? fileExtension : directoryType;
+                                    directoryType = (string.IsNullOrWhiteSpace(directoryType)) ? fileExtension.TrimStart('.').ToUpperInvariant() : directoryType;
                                     string fileNamePath = "";
 
                                     switch (optType)
@@ -1851,15 +1875,13 @@ namespace CrystalDeliveryService
                     "net.pipe://localhost/CrystalDelivery/mex"
                 );
 
-                NetNamedPipeBinding binding = new NetNamedPipeBinding();
-
-                // Clients connect over named pipes on the local machine only, at this address.
-                _ = host.AddServiceEndpoint(typeof(ICrystalDeliveryProcess), binding, "net.pipe://localhost/CrystalDelivery/");
+                // Clients connect at the endpoint of the service element in
+                // CrystalDeliveryService.exe.config (net.tcp on localhost, security mode None).
 
                 //Open Host Channel
                 host.Open();
 
-                Logger.Debug("net.pipe://localhost/CrystalDelivery Started");
+                Logger.Info("{0} Started", string.Join(", ", host.Description.Endpoints.Select(endpoint => endpoint.Address.ToString())));
             }
             catch (Exception ex)
             {

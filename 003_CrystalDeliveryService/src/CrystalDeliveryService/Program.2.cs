@@ -26,6 +26,7 @@ using Microsoft.Extensions.Logging;
 using MailBee;
 using System.ServiceModel;
 using Microsoft.Extensions.Logging.Abstractions;
+using CrystalDelivery;
 
 namespace CrystalDeliveryService
 {
@@ -242,7 +243,7 @@ namespace CrystalDeliveryService
                         // SFTP uses password authentication only.
                         var authMethods = new List<AuthenticationMethod>();
                         authMethods.Add(new PasswordAuthenticationMethod(file_server_username, file_server_password));
-                        using (var client = new SftpClient(new ConnectionInfo(file_server_host, portNumber, file_server_username, authMethods.ToArray())))
+                        using (var client = new SftpClient(new Renci.SshNet.ConnectionInfo(file_server_host, portNumber, file_server_username, authMethods.ToArray())))
                         {
                             client.Connect();
                             // If the connection did not succeed, the upload is skipped, but the
@@ -308,7 +309,7 @@ namespace CrystalDeliveryService
                         client.RetryAttempts = 3;
                         // Overwrite replaces an existing remote file. The true argument creates
                         // any missing remote directories in the target path.
-                        client.UploadFile(filepath, fileName_x, FtpExists.Overwrite, true, FtpVerify.Retry);
+                        client.UploadFile(filepath, fileName_x, FtpRemoteExists.Overwrite, true, FtpVerify.Retry);
                         client.Disconnect();
                     }
                 }
@@ -376,7 +377,6 @@ namespace CrystalDeliveryService
                     if (!String.IsNullOrWhiteSpace(PDFpassword))
                     {
                         securitySettings.OwnerPassword = PDFpassword;
-                        securitySettings.PermitAccessibilityExtractContent = false;
                         securitySettings.PermitAnnotations = allowAnnotation;
                         securitySettings.PermitAssembleDocument = allowAssemble;
                         securitySettings.PermitExtractContent = false;
@@ -893,7 +893,7 @@ namespace CrystalDeliveryService
                     ExportOptions exportOpts = new ExportOptions();
                     exportOpts.ExportDestinationType = ExportDestinationType.DiskFile;
                     exportOpts.ExportDestinationOptions = diskOpt;
-                    exportOpts.ExportFormatType = ExportFormatType.TabSeparatedText;
+                    exportOpts.ExportFormatType = ExportFormatType.TabSeperatedText;
                     exportOpts.ExportFormatOptions = null;
                     reportDoc.Export(exportOpts);
                     Logger.Debug("Exported Report as TAB: {0}", Path.GetFileName(filepath));
