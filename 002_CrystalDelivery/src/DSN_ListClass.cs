@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Data.Odbc;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -43,7 +46,7 @@ namespace CrystalDelivery
         {
             List<DataSourceName> dsnList = new List<DataSourceName>();
 
-            int envHandle = 0;
+            IntPtr envHandle = IntPtr.Zero;
             int retVal = OdbcWrapper.SQLAllocEnv(ref envHandle);
 
             // Only -1 is treated as failure.
@@ -71,13 +74,41 @@ namespace CrystalDelivery
             return dsnList;
         }
 
+        /// <summary>
+        /// The connection's TABLES or COLUMNS schema collection. Mono's System.Data.Odbc lacks the
+        /// metadata its GetSchema reads ("Value cannot be null. Parameter name: xmlStream"); there the
+        /// rows come from the ODBC catalog function (SQLTables, SQLColumns) that GetSchema runs for them.
+        /// </summary>
+        public static DataTable GetSchema(OdbcConnection connection, string collectionName, params string[] restrictionValues)
+        {
+            try
+            {
+                return connection.GetSchema(collectionName, restrictionValues);
+            }
+            catch (ArgumentNullException)
+            {
+                object[] arguments = new object[4];
+                Array.Copy(restrictionValues, arguments, restrictionValues.Length);
+                Type sqlApi = typeof(OdbcCommand).Assembly.GetType("System.Data.Odbc.ODBC32+SQL_API");
+                MethodInfo catalogFunction = typeof(OdbcCommand).GetMethod("ExecuteReaderFromSQLMethod", BindingFlags.NonPublic | BindingFlags.Instance);
+                DataTable schema = new DataTable();
+                new DataSet { EnforceConstraints = false }.Tables.Add(schema);
+                using (OdbcCommand command = new OdbcCommand { Connection = connection })
+                using (IDataReader reader = (IDataReader)catalogFunction.Invoke(command, new object[] { arguments, Enum.Parse(sqlApi, "SQL" + collectionName.ToUpperInvariant()) }))
+                {
+                    schema.Load(reader);
+                }
+                return schema;
+            }
+        }
+
         public static class OdbcWrapper
         {
             [DllImport("odbc32.dll")]
-            public static extern int SQLDataSources(int EnvHandle, int Direction, StringBuilder ServerName, int ServerNameBufferLenIn, ref int ServerNameBufferLenOut, StringBuilder Driver, int DriverBufferLenIn, ref int DriverBufferLenOut);
+            public static extern int SQLDataSources(IntPtr EnvHandle, int Direction, StringBuilder ServerName, int ServerNameBufferLenIn, ref int ServerNameBufferLenOut, StringBuilder Driver, int DriverBufferLenIn, ref int DriverBufferLenOut);
             
             [DllImport("odbc32.dll")]
-            public static extern int SQLAllocEnv(ref int EnvHandle);
+            public static extern int SQLAllocEnv(ref IntPtr EnvHandle);
         }
     }
 

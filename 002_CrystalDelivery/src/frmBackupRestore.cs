@@ -140,11 +140,13 @@ namespace CrystalDelivery
                         String sOriginal = ofd.FileName;
                         String sDestination = sAppDataPath + "crystaldb.sdf";
 
-                        // get the service status
+                        // get the service status (only Windows has service control; elsewhere the
+                        // service runs as a console program and is left as it is)
                         ServiceController controller = new ServiceController("Crystal Delivery Service");
+                        bool serviceControl = Environment.OSVersion.Platform == PlatformID.Win32NT;
 
                         // stop the service if necessary
-                        if (controller.Status.Equals(ServiceControllerStatus.Running))
+                        if (serviceControl && controller.Status.Equals(ServiceControllerStatus.Running))
                         {
                             // The copy waits until the service has stopped, so the service is not
                             // holding the database file while it is overwritten. WaitForStatus
@@ -156,7 +158,7 @@ namespace CrystalDelivery
                         System.IO.File.Copy(sOriginal, sDestination, true);
 
                         // start the service if necessary
-                        if (controller.Status.Equals(ServiceControllerStatus.Stopped))
+                        if (serviceControl && controller.Status.Equals(ServiceControllerStatus.Stopped))
                         {
                             controller.Start();
                             controller.WaitForStatus(ServiceControllerStatus.Running);

@@ -456,6 +456,10 @@ namespace CrystalDelivery
             try
             {
 
+                // A stored "?" (no specific value) counts as "*", so it is not kept beside a
+                // second "?".
+                day = day == "?" ? "*" : day;
+                dow = dow == "?" ? "*" : dow;
                 // Both day and dow are specific here; day-of-month is kept and the weekday is
                 // dropped.
                 if (day != "" && day != "*" && dow != "" && dow != "*")

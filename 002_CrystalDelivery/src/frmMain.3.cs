@@ -828,7 +828,7 @@ namespace CrystalDelivery
                 //  save the layout to the registry
                 // Crystal Delivery Path
 
-                string strPath = "Software\\Sample Vendor\\Crystal Delivery";
+                string strPath = "Software\\Dalrefen Automation\\Crystal Delivery";
                 // The grid layout is saved under this registry key on every close.
                 gridView1.SaveLayoutToRegistry(strPath);
 
@@ -905,6 +905,12 @@ namespace CrystalDelivery
         {
             frmErrorLog frm = new frmErrorLog();
             frm.Show();
+        }
+
+        private void backupRestoreToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            frmBackupRestore frm = new frmBackupRestore(this);
+            frm.ShowDialog(this);
         }
 
         #endregion

@@ -318,6 +318,17 @@ namespace CrystalDelivery {
                 SetSetting("EmailAsk", "0");
             }
         }
+        private void printReportOnExportToolStripMenuItem_Click(object sender,
+                EventArgs e) {
+            // Persisted as "1"/"0" under PrintOnExport.
+            if (!printReportOnExportToolStripMenuItem.Checked) {
+                printReportOnExportToolStripMenuItem.Checked = true;
+                SetSetting("PrintOnExport", "1");
+            } else if (printReportOnExportToolStripMenuItem.Checked) {
+                printReportOnExportToolStripMenuItem.Checked = false;
+                SetSetting("PrintOnExport", "0");
+            }
+        }
         #endregion
         #endregion
         #region MISC

@@ -503,8 +503,8 @@ namespace CrystalDelivery
                                         tsslExportStatus.Text = reportName + ": Exporting File(s)";
                                         ExportMethods export = new ExportMethods();
                                         // When no file type is stored, the extension of the target
-                                        // path is used, for example ".pdf" from "out\\a.pdf".
-                                        fileType = string.IsNullOrWhiteSpace(fileType) ? fiExt : fileType;
+                                        // path is used, for example "PDF" from "out\\a.pdf".
+                                        fileType = string.IsNullOrWhiteSpace(fileType) ? fiExt.TrimStart('.').ToUpperInvariant() : fileType;
                                         string exportedFilePath = "";
                                         switch (exportType)
                                         {
@@ -883,7 +883,7 @@ namespace CrystalDelivery
                                                         tsslExportStatus.Text = reportName + ": Exporting File(s)";
                                                     }));
                                                     ExportMethods export = new ExportMethods();
-                                                    fileType = string.IsNullOrWhiteSpace(fileType) ? fiExt2 : fileType;
+                                                    fileType = string.IsNullOrWhiteSpace(fileType) ? fiExt2.TrimStart('.').ToUpperInvariant() : fileType;
                                                     string exportedFilePath = "";
                                                     switch (exportType)
                                                     {
@@ -1170,7 +1170,7 @@ namespace CrystalDelivery
                                                     tsslExportStatus.Text = reportName + ": Exporting File(s)";
                                                 }));
                                                 ExportMethods export = new ExportMethods();
-                                                fileType = string.IsNullOrWhiteSpace(fileType) ? fiExt2 : fileType;
+                                                fileType = string.IsNullOrWhiteSpace(fileType) ? fiExt2.TrimStart('.').ToUpperInvariant() : fileType;
                                                 string exportedFilePath = "";
                                                 switch (exportType)
                                                 {

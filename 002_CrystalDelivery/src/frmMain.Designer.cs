@@ -169,6 +169,7 @@ namespace CrystalDelivery
             // 
             this.backupRestoreToolStripMenuItem.Name = "backupRestoreToolStripMenuItem";
             this.backupRestoreToolStripMenuItem.Text = "Backup / Restore";
+            this.backupRestoreToolStripMenuItem.Click += new System.EventHandler(this.backupRestoreToolStripMenuItem_Click);
             // 
             // exitToolStripMenuItem
             // 
@@ -223,6 +224,7 @@ namespace CrystalDelivery
             // 
             this.printReportOnExportToolStripMenuItem.Name = "printReportOnExportToolStripMenuItem";
             this.printReportOnExportToolStripMenuItem.Text = "Print Report on Export";
+            this.printReportOnExportToolStripMenuItem.Click += new System.EventHandler(this.printReportOnExportToolStripMenuItem_Click);
             // 
             // turnOffScheduleOnFailToolStripMenuItem
             // 

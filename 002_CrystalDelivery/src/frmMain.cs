@@ -267,6 +267,9 @@ namespace CrystalDelivery
         [STAThread]
         private void frmMain_Load(object sender, EventArgs e)
         {
+            // The start runs once: Mono raises Load again each time the window's handle is made
+            // anew, which a change of ShowInTaskbar (SendToTray, showing from the tray) does.
+            this.Load -= frmMain_Load;
             try
             {
                 // The grid's column layout is restored from this registry key under the current
@@ -369,7 +372,9 @@ namespace CrystalDelivery
                     if (GetSetting("TrayOnStart") == "True")
                     {
                         sendToTrayOnStartToolStripMenuItem.Checked = true;
-                        SendToTray();
+                        // After Load: Mono waits forever for a window it makes anew minimized
+                        // while the window is first shown.
+                        BeginInvoke(new Action(SendToTray));
                     }
 
                     if (GetSetting("ViewParams") == "1")

@@ -127,6 +127,9 @@ namespace CrystalDelivery
 
                         availableLb.DisplayMember = "parameter_default_value";
                         availableLb.ValueMember = "parameter_default_value";
+                        // A bound list fills its items only once it has a BindingContext, and Mono
+                        // gives none to a control in a panel added to the form later.
+                        availableLb.BindingContext = new BindingContext();
                         availableLb.DataSource = dt;
 
                         selectedLb = new ListBox();
@@ -208,6 +211,7 @@ namespace CrystalDelivery
                         cB.ValueMember = "parameter_default_value";
                         // Text is set after binding so value1 is shown; it matches row 0 of dt, so
                         // that row becomes the selection.
+                        cB.BindingContext = new BindingContext();
                         cB.DataSource = dt;
                         cB.Text = parameter_value_1;
                     }

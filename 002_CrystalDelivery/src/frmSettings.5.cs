@@ -600,6 +600,7 @@ namespace CrystalDelivery
                     tokenEditEmailBCC.EditValue = String.Join(";", cleanEmailBCC);
                     #endregion
 
+                    txtEmailName.Text = emailName;
                     txtEmailSubjectDE.Text = emailSubject;
 
                     winFormHtmlEditor1.BodyHtml = emailMessage;

@@ -328,8 +328,8 @@ namespace CrystalDelivery {
                             // Several types share an extension: XLS, XLSD and XLSW all give
                             // ".xls", RTF and ERTF give ".rtf", and HTML40 and HTML32 give
                             // ".html". So export_file_type, not the extension, tells them apart.
-                            // WORD is stored as the type "DOC". Any other value sets the extension
-                            // to null, which makes the checks below skip the panel.
+                            // Any other value sets the extension to null, which makes the checks
+                            // below skip the panel.
                             switch (selType) {
                                 case "PDF":
                                     exportExtension = ".pdf";
@@ -357,7 +357,7 @@ namespace CrystalDelivery {
                                     break;
                                 case "WORD":
                                     exportExtension = ".doc";
-                                    exportType = "DOC";
+                                    exportType = "WORD";
                                     break;
                                 case "RTF":
                                     exportExtension = ".rtf";

@@ -326,7 +326,8 @@ namespace CrystalDelivery
 
         private void btnTestConnections_Click(object sender, EventArgs e)
         {
-            string[] drivers = GetOdbcDriverNames();
+            // Null when the registry has no ODBC data sources key, as under Mono.
+            string[] drivers = GetOdbcDriverNames() ?? new string[0];
             foreach(string driver in drivers)
             {
                 // One message box per data source name.
@@ -476,7 +477,7 @@ namespace CrystalDelivery
 
                 lblConnectionStatus.ForeColor = Color.Green;
                 lblConnectionStatus.Text = "Success!";
-                using (DataTable schema = Connection.GetSchema("TABLES"))
+                using (DataTable schema = dataodbc.GetSchema(Connection, "TABLES"))
                 {
                     foreach (DataRow row in schema.Rows)
                     {
@@ -507,7 +508,7 @@ namespace CrystalDelivery
             cbFields.Items.Clear();
             // Schema restrictions go in the order catalog, schema, table; only the table name
             // after the dot is passed, e.g. "dbo.Orders" gives "Orders".
-            using (DataTable schema = Connection.GetSchema("COLUMNS", new string[3] { null, null, cbTable.Text.Split('.')[1] }))
+            using (DataTable schema = dataodbc.GetSchema(Connection, "COLUMNS", new string[3] { null, null, cbTable.Text.Split('.')[1] }))
             {
                 foreach (DataRow row in schema.Rows)
                 {
@@ -554,7 +555,9 @@ namespace CrystalDelivery
         public string updateQuery(string table, List<SQLExpression> se)
         {
             var compiler = new SqlServerCompiler();
-            var query = new Query(table);
+            // A data source without schemas lists its tables as ".name", which would compile to
+            // "[].[name]".
+            var query = new Query(table.TrimStart('.'));
             foreach (var condition in se)
             {
                 // Any connective other than "AND" takes the OR branch. SqlKata drops the

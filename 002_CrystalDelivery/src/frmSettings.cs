@@ -221,6 +221,9 @@ namespace CrystalDelivery
 		public frmSettings(frmMain p_Parent)
 		{
 			this.InitializeComponent();
+			// Mono's TreeNode deserialization drops the Name the resx gives the field trees' roots;
+			// getData and btnRun_Click find each root by it.
+			this.tvDataFields.Nodes[0].Name = this.tvDataFieldsP.Nodes[0].Name = this.tvDataFieldsE.Nodes[0].Name = "Node0";
 			this.m_Parent = p_Parent;
 		}
 

@@ -207,6 +207,7 @@ namespace CrystalDecisions.CrystalReports.Engine
                 subreport.Read(s, (string)s.Attribute("name"));
                 Subreports.Add(subreport);
             }
+            ParameterFields.SubreportFields = Subreports.Cast<ReportDocument>().SelectMany(r => r.ParameterFields.Cast<ParameterField>());
         }
 
         private static T Parse<T>(XElement element, string attribute, T defaultValue) where T : struct

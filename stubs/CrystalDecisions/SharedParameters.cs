@@ -176,12 +176,15 @@ namespace CrystalDecisions.Shared
 
         public ParameterField this[int index] => fields[index];
 
+        /// <summary>A main report's subreport fields, which its name lookup also reaches, as the engine's does.</summary>
+        internal IEnumerable<ParameterField> SubreportFields = Enumerable.Empty<ParameterField>();
+
         /// <summary>The field of that name; an unknown name throws, as the engine does.</summary>
         public ParameterField this[string name]
         {
             get
             {
-                ParameterField field = fields.FirstOrDefault(f => string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase));
+                ParameterField field = fields.Concat(SubreportFields).FirstOrDefault(f => string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase));
                 if (field == null)
                 {
                     throw new ArgumentException("Invalid parameter field name: " + name);

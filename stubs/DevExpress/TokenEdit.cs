@@ -110,10 +110,14 @@ namespace DevExpress.XtraEditors
         {
         }
 
-        /// <summary>Puts the caret after the last token, ready for the next one.</summary>
+        /// <summary>Puts the caret after the last token and a separator, ready for the next one.</summary>
         public void ActivateTextEditor()
         {
             Focus();
+            if (TextLength > 0)
+            {
+                Text += Properties.EditValueSeparatorChar + " ";
+            }
             SelectionStart = TextLength;
             SelectionLength = 0;
         }

@@ -75,7 +75,6 @@ namespace SpiceLogic.WinHTMLEditor.WinForm
             BtnHtmlPreview = Button("HTML Preview", null);
             BtnHTMLSourceEdit = Button("HTML Source", null);
             BtnWYSIWYGDesign = Button("Design", null);
-            ToolbarFooter.Items.AddRange(new ToolStripItem[] { BtnWYSIWYGDesign, BtnHTMLSourceEdit, BtnHtmlPreview });
 
             CmbFontName = new ToolStripFontComboBox();
             CmbFontName.SelectedIndexChanged += (sender, e) => WrapSelection("<span style=\"font-family: " + FontNameOf(CmbFontName.SelectedItem) + "\">", "</span>");
@@ -94,6 +93,24 @@ namespace SpiceLogic.WinHTMLEditor.WinForm
         }
 
         private readonly ToolStripSeparator[] separators = new ToolStripSeparator[9];
+
+        /// <summary>
+        /// The view buttons go into the footer when the editor is first shown, unless a form has
+        /// placed them on a strip of its own by then: Mono keeps a moved item in the strip it came
+        /// from, which goes on laying it out and drawing it. An empty footer is hidden.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            foreach (ToolStripItem item in new ToolStripItem[] { BtnWYSIWYGDesign, BtnHTMLSourceEdit, BtnHtmlPreview })
+            {
+                if (item.Owner == null)
+                {
+                    ToolbarFooter.Items.Add(item);
+                }
+            }
+            ToolbarFooter.Visible = ToolbarFooter.Items.Count > 0;
+        }
 
         /// <summary>The inside of the document's body element.</summary>
         public string BodyHtml

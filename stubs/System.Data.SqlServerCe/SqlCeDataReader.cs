@@ -34,11 +34,23 @@ namespace System.Data.SqlServerCe
                     names[i] = reader.GetName(i);
                     types[i] = reader.GetFieldType(i);
                     typeNames[i] = reader.GetDataTypeName(i);
+                    // An INT IDENTITY column (SQLite's INTEGER, see SqlCeCommand) is an int in SQL CE.
+                    if (types[i] == typeof(long) && string.Equals(typeNames[i], "INTEGER", StringComparison.OrdinalIgnoreCase))
+                    {
+                        types[i] = typeof(int);
+                    }
                 }
                 while (reader.Read())
                 {
                     var values = new object[names.Length];
                     reader.GetValues(values);
+                    for (int i = 0; i < values.Length; i++)
+                    {
+                        if (types[i] == typeof(int) && values[i] is long value)
+                        {
+                            values[i] = (int)value;
+                        }
+                    }
                     rows.Add(values);
                 }
                 recordsAffected = reader.RecordsAffected;

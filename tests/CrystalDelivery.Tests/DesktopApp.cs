@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlServerCe;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -22,6 +24,17 @@ namespace CrystalDelivery.Tests
         private readonly string backupFile;
 
         public frmMain Form { get; private set; }
+
+        /// <summary>The texts of the message boxes shown so far; each is answered with MessageBoxAnswer.</summary>
+        public readonly List<string> Messages = new List<string>();
+
+        public DialogResult MessageBoxAnswer = DialogResult.Yes;
+
+        /// <summary>Handles each other dialog (a form besides the main window) once, when it opens.</summary>
+        public Action<Form> Dialog;
+
+        private readonly HashSet<Form> handledDialogs = new HashSet<Form>();
+        private System.Windows.Forms.Timer dialogTimer;
 
         public DesktopApp()
         {
@@ -69,6 +82,12 @@ namespace CrystalDelivery.Tests
         /// </summary>
         public frmMain Start()
         {
+            if (dialogTimer == null)
+            {
+                dialogTimer = new System.Windows.Forms.Timer { Interval = 100 };
+                dialogTimer.Tick += (sender, e) => AnswerDialogs();
+                dialogTimer.Start();
+            }
             using (new System.Threading.Timer(_ => Environment.FailFast("frmMain did not finish starting (a message box?)"), null, 60000, Timeout.Infinite))
             {
                 Form = new frmMain();
@@ -78,6 +97,54 @@ namespace CrystalDelivery.Tests
             return Form;
         }
 
+        /// <summary>
+        /// Answers the dialogs open now, whichever thread shows them: a message box (Mono's
+        /// MessageBoxForm) is recorded and answered, any other form goes to Dialog.
+        /// </summary>
+        private void AnswerDialogs()
+        {
+            foreach (Form dialog in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (dialog == Form || dialog.IsDisposed || !dialog.Visible || !handledDialogs.Add(dialog))
+                {
+                    continue;
+                }
+                FieldInfo text = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (text != null)
+                {
+                    Messages.Add((string)text.GetValue(dialog));
+                    dialog.BeginInvoke(new Action(() => dialog.DialogResult = MessageBoxAnswer));
+                }
+                else if (Dialog != null)
+                {
+                    // Posted, so that a dialog the handler opens in turn is answered by the next ticks.
+                    dialog.BeginInvoke(Dialog, dialog);
+                }
+            }
+        }
+
+        /// <summary>Handles the window's messages until the condition holds (a minute at most).</summary>
+        public void WaitFor(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddMinutes(1);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                {
+                    throw new TimeoutException("The desktop app did not get there.");
+                }
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>Closes the main window as Dispose does and starts it again on the same database.</summary>
+        public frmMain Restart()
+        {
+            Stop();
+            return Start();
+        }
+
         /// <summary>A private member of frmMain (its designer fields are private).</summary>
         public T Member<T>(string name)
         {
@@ -85,6 +152,17 @@ namespace CrystalDelivery.Tests
         }
 
         public void Dispose()
+        {
+            dialogTimer?.Dispose();
+            Stop();
+            File.Delete(DatabaseFile);
+            if (backupFile != null)
+            {
+                File.Move(backupFile, DatabaseFile);
+            }
+        }
+
+        private void Stop()
         {
             if (Form != null)
             {
@@ -97,11 +175,7 @@ namespace CrystalDelivery.Tests
                     mutexField.SetValue(null, null);
                 }
                 Form.Dispose();
-            }
-            File.Delete(DatabaseFile);
-            if (backupFile != null)
-            {
-                File.Move(backupFile, DatabaseFile);
+                Form = null;
             }
         }
     }

@@ -187,7 +187,7 @@ namespace CrystalDelivery.Tests
             }
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -196,7 +196,7 @@ namespace CrystalDelivery.Tests
             return port;
         }
 
-        private static void WaitForPort(int port)
+        internal static void WaitForPort(int port)
         {
             for (int attempt = 0; attempt < 100; attempt++)
             {

@@ -45,7 +45,10 @@ namespace CrystalDeliveryService
                 // Builds a Quartz cron string with seconds fixed to 0. Quartz rejects expressions
                 // where both day-of-month and day-of-week are set, so one of them becomes "?".
                 // Example: min "30", hr "8", day "*", dow "2" gives "0 30 8 ? * 2" when mon is
-                // "*".
+                // "*". A stored "?" (no specific value) counts as "*", so it is not kept beside a
+                // second "?".
+                day = day == "?" ? "*" : day;
+                dow = dow == "?" ? "*" : dow;
                 if (day != "" && day != "*" && dow != "" && dow != "*")
                 {
                     // If both day-of-month and day-of-week are given, day-of-month wins and dow is
