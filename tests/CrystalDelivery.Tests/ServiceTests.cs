@@ -119,6 +119,7 @@ namespace CrystalDelivery.Tests
                 IScheduler scheduler = Scheduler();
                 var triggerKey = new TriggerKey("trigger_" + reportId, "Reports");
                 var statuses = new BlockingCollection<string>();
+                var laterStatuses = new BlockingCollection<string>();
                 string address = "net.tcp://localhost:" + FreePort() + "/CrystalDeliveryService";
                 OnOwnThread(() =>
                 {
@@ -126,6 +127,17 @@ namespace CrystalDelivery.Tests
                     host.AddServiceEndpoint(typeof(ICrystalDeliveryProcess), new NetTcpBinding(SecurityMode.None), address);
                     host.Open();
                     var factory = new DuplexChannelFactory<ICrystalDeliveryProcess>(new InstanceContext(new StatusCallback(statuses)), new NetTcpBinding(SecurityMode.None), address);
+                    var laterFactory = new DuplexChannelFactory<ICrystalDeliveryProcess>(new InstanceContext(new StatusCallback(laterStatuses)), new NetTcpBinding(SecurityMode.None), address);
+                    Action<BlockingCollection<string>> hearsARun = heard =>
+                    {
+                        scheduler.TriggerJob(new JobKey(reportId.ToString(), "Reports")).Wait();
+                        foreach (string next in new[] { reportId + " RUNNING", reportId + " SUCCESS" })
+                        {
+                            string status;
+                            Assert.True(heard.TryTake(out status, TimeSpan.FromSeconds(60)), "no " + next);
+                            Assert.Equal(next, status);
+                        }
+                    };
                     try
                     {
                         ICrystalDeliveryProcess client = factory.CreateChannel();
@@ -135,14 +147,14 @@ namespace CrystalDelivery.Tests
                         Assert.Equal(TriggerState.Paused, scheduler.GetTriggerState(triggerKey).Result);
                         client.ServiceEnableDisableJob(1, reportId);
                         Assert.Equal(TriggerState.Normal, scheduler.GetTriggerState(triggerKey).Result);
+                        hearsARun(statuses);
 
-                        scheduler.TriggerJob(new JobKey(reportId.ToString(), "Reports")).Wait();
-                        foreach (string next in new[] { reportId + " RUNNING", reportId + " SUCCESS" })
-                        {
-                            string status;
-                            Assert.True(statuses.TryTake(out status, TimeSpan.FromSeconds(60)), "no " + next);
-                            Assert.Equal(next, status);
-                        }
+                        // The client goes away: its slot is freed and the next client checks in.
+                        factory.Abort();
+                        Assert.True(SpinWait.SpinUntil(() => CrystalDeliveryProcess._callbacks.Count == 0, TimeSpan.FromSeconds(30)), "the gone client's callback is kept");
+                        client = laterFactory.CreateChannel();
+                        client.OpenContract();
+                        hearsARun(laterStatuses);
 
                         client.RemoveJob(reportId);
                         Assert.False(scheduler.CheckExists(new JobKey(reportId.ToString(), "Reports")).Result);
@@ -150,6 +162,7 @@ namespace CrystalDelivery.Tests
                     finally
                     {
                         factory.Abort();
+                        laterFactory.Abort();
                         host.Abort();
                         CrystalDeliveryProcess._callbacks.Clear();
                     }

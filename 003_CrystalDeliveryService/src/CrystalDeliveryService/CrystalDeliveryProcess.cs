@@ -174,6 +174,9 @@ namespace CrystalDeliveryService
                     {
                         //// Detect if client has DCed
                         comObj.Closed += (commObj_Closed);
+                        // Mono raises no Closed on the callback channel; the client's session
+                        // (its instance context) closes when the client goes, exited or killed.
+                        OperationContext.Current.InstanceContext.Closed += (sessionSender, sessionArgs) => commObj_Closed(comObj, sessionArgs);
                     }
                 }
             }
@@ -189,9 +192,10 @@ namespace CrystalDeliveryService
             try
             {
                 // The closed channel object is the registered callback, so removal works by
-                // reference. Once it is gone, the next client can check in.
+                // reference (Mono's channel proxy answers Equals with false, even for itself).
+                // Once it is gone, the next client can check in.
                 ICrystalDeliveryProcessCallback callback = sender as ICrystalDeliveryProcessCallback;
-                _callbacks.Remove(callback);
+                _callbacks.RemoveAll(registered => ReferenceEquals(registered, callback));
 
                 Logger.Debug("CALLBACK CHANNEL CLOSED, CLIENT DISCONNECTED");
             }
