@@ -681,7 +681,7 @@ namespace CrystalDelivery
             // The factory returns the default scheduler. Shutdown(true) waits for running jobs to
             // finish.
             IScheduler scheduler = new StdSchedulerFactory().GetScheduler().GetAwaiter().GetResult();
-            scheduler.Shutdown(true);
+            scheduler.Shutdown(true).GetAwaiter().GetResult();
             gridReport.Dispose();
             Application.Exit();
         }
@@ -847,7 +847,7 @@ namespace CrystalDelivery
                     notifyIcon.Icon = null;
 
                     IScheduler scheduler = new StdSchedulerFactory().GetScheduler().GetAwaiter().GetResult();
-                    scheduler.Shutdown(true);
+                    scheduler.Shutdown(true).GetAwaiter().GetResult();
                 }
                 else
                 {
@@ -861,7 +861,7 @@ namespace CrystalDelivery
                     notifyIcon.Icon = null;
 
                     IScheduler scheduler = new StdSchedulerFactory().GetScheduler().GetAwaiter().GetResult();
-                    scheduler.Shutdown(true);
+                    scheduler.Shutdown(true).GetAwaiter().GetResult();
                 }
 
                 string status = gridView1.Columns["Status"].ToString();

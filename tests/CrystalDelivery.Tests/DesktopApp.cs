@@ -53,12 +53,7 @@ namespace CrystalDelivery.Tests
             using (var connection = new SqlCeConnection(TestDatabase.ConnectionString))
             {
                 connection.Open();
-                var command = new SqlCeCommand(sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                {
-                    command.Parameters.AddWithValue("@p" + i, values[i]);
-                }
-                return command.ExecuteNonQuery();
+                return TestDatabase.Command(connection, sql, values).ExecuteNonQuery();
             }
         }
 
@@ -67,12 +62,7 @@ namespace CrystalDelivery.Tests
             using (var connection = new SqlCeConnection(TestDatabase.ConnectionString))
             {
                 connection.Open();
-                var command = new SqlCeCommand(sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                {
-                    command.Parameters.AddWithValue("@p" + i, values[i]);
-                }
-                return command.ExecuteScalar();
+                return TestDatabase.Command(connection, sql, values).ExecuteScalar();
             }
         }
 

@@ -392,6 +392,10 @@ namespace CrystalDelivery.Tests
                 Assert.Equal(true, grid.GetRowCellValue(0, "IsEnabled"));
                 Assert.Equal(false, grid.GetRowCellValue(1, "IsEnabled"));
                 Assert.Equal(0, app.Scalar("SELECT report_allow_export FROM REPORT WHERE report_id = @p0", bad));
+                Assert.Equal(1, app.Scalar("SELECT report_allow_export FROM REPORT WHERE report_id = @p0", good));
+                Assert.StartsWith("FAILED: ", (string)grid.GetRowCellValue(1, "status_text"));
+                Assert.Equal("FAILED", app.Scalar("SELECT report_last_status FROM REPORT WHERE report_id = @p0", bad));
+                Assert.Equal(grid.GetRowCellValue(1, "status_text"), app.Scalar("SELECT report_last_status_text FROM REPORT WHERE report_id = @p0", bad));
                 Assert.Equal(TriggerState.Normal, service.State(good));
                 File.Delete(output);
             }

@@ -5,8 +5,8 @@ using Xunit;
 namespace CrystalDelivery.Tests
 {
     /// <summary>
-    /// The desktop app's start (frmMain constructor and Load) on a prepared database, and the
-    /// status callback the service sends to it. Needs a display: run under xvfb-run.
+    /// The desktop app's start (frmMain constructor and Load) on a prepared database. Needs a
+    /// display: run under xvfb-run.
     /// </summary>
     [Collection("Database")]
     public class DesktopStartTests
@@ -53,30 +53,6 @@ namespace CrystalDelivery.Tests
                 Assert.True(app.Member<ToolStripMenuItem>("printReportOnExportToolStripMenuItem").Checked);
                 Assert.False(app.Member<ToolStripMenuItem>("turnOffScheduleOnFailToolStripMenuItem").Checked);
                 Assert.True(app.Member<ToolStripMenuItem>("confirmParametersOnExportToolStripMenuItem").Checked);
-            }
-        }
-
-        [Fact]
-        public void FailedStatusWithStopOnFailTurnsTheReportOff()
-        {
-            using (var app = new DesktopApp())
-            {
-                AddReports(app);
-                SetConfig(app, "StopOnFail", "1");
-                var form = app.Start();
-                var grid = app.Member<GridView>("gridView1");
-                Assert.Equal(true, grid.GetRowCellValue(0, "IsEnabled"));
-
-                form.ReportLastStatus(1, "FAILED", "Report file missing");
-
-                Assert.Equal(false, grid.GetRowCellValue(0, "IsEnabled"));
-                Assert.Equal("FAILED", grid.GetRowCellValue(0, "Status"));
-                Assert.Equal("FAILED: Report file missing", grid.GetRowCellValue(0, "status_text"));
-                Assert.Equal(true, grid.GetRowCellValue(1, "IsEnabled"));
-                Assert.Equal(0, app.Scalar("SELECT report_allow_export FROM REPORT WHERE report_id = 1"));
-                Assert.Equal("FAILED", app.Scalar("SELECT report_last_status FROM REPORT WHERE report_id = 1"));
-                Assert.Equal("FAILED: Report file missing", app.Scalar("SELECT report_last_status_text FROM REPORT WHERE report_id = 1"));
-                Assert.Equal(1, app.Scalar("SELECT report_allow_export FROM REPORT WHERE report_id = 2"));
             }
         }
     }

@@ -43,7 +43,7 @@ namespace CrystalDelivery.Tests
                 Assert.Equal("'Customer';'Orders';'Total';'Region';'Period'", lines[0]);
                 DateTime lastMonth = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
                 Assert.Equal("'Alpha';'3';'120.50';'North';'" + lastMonth.ToString("yyyy-MM-dd") + " .. " + lastMonth.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd") + "'", lines[1]);
-                Assert.NotEqual(DBNull.Value, db.Scalar("SELECT report_last_run FROM REPORT WHERE report_id = " + reportId));
+                Assert.NotEqual(DBNull.Value, db.Scalar("SELECT report_last_run FROM REPORT WHERE report_id = @p0", reportId));
             }
         }
 
@@ -57,8 +57,8 @@ namespace CrystalDelivery.Tests
                 Destination(reportId, Path.Combine(db.Folder, "mailed.csv"), "CSV", allowEmail: 1);
                 Destination(reportId, Path.Combine(db.Folder, "kept.txt"), "TXT", allowEmail: 0);
                 Insert("EMAIL", ("report_id", reportId), ("email_name", "Sales"), ("email_from", "service@example.com"), ("email_to", "ops@example.com"), ("email_cc", ""), ("email_bcc", ""), ("email_subject", "Sales report"), ("email_message", "<p>Attached.</p>"));
-                db.Execute("UPDATE CONFIG SET config_value = '127.0.0.1' WHERE config_item = 'SMTP_Server'");
-                db.Execute("UPDATE CONFIG SET config_value = '" + smtp.Port + "' WHERE config_item = 'SMTP_Port'");
+                db.Execute("UPDATE CONFIG SET config_value = @p0 WHERE config_item = @p1", "127.0.0.1", "SMTP_Server");
+                db.Execute("UPDATE CONFIG SET config_value = @p0 WHERE config_item = @p1", smtp.Port.ToString(), "SMTP_Port");
 
                 RunReport(reportId);
 
@@ -85,7 +85,7 @@ namespace CrystalDelivery.Tests
                 Destination(rowReport, Path.Combine(db.Folder, "row-[d-Code].csv"), "CSV");
 
                 int batchReport = SalesReport("[batch]");
-                int parameterId = Convert.ToInt32(db.Scalar("SELECT parameter_id FROM PARAMETER WHERE report_id = " + batchReport));
+                int parameterId = Convert.ToInt32(db.Scalar("SELECT parameter_id FROM PARAMETER WHERE report_id = @p0", batchReport));
                 foreach (var value in new[] { ("East", "yes"), ("West", "yes"), ("Elsewhere", "") })
                 {
                     Insert("PARAMETER_DEFAULT", ("parameter_id", parameterId), ("report_id", batchReport), ("parameter_default_value", value.Item1), ("parameter_default_batch", value.Item2));
@@ -168,7 +168,7 @@ namespace CrystalDelivery.Tests
                     }
                 });
                 Assert.True(File.Exists(Path.Combine(db.Folder, "sales.txt")));
-                Assert.NotEqual(DBNull.Value, db.Scalar("SELECT report_last_run FROM REPORT WHERE report_id = " + reportId));
+                Assert.NotEqual(DBNull.Value, db.Scalar("SELECT report_last_run FROM REPORT WHERE report_id = @p0", reportId));
             }
         }
 

@@ -43,22 +43,33 @@ namespace CrystalDelivery.Tests
             return updater;
         }
 
-        public object Scalar(string sql)
+        public object Scalar(string sql, params object[] values)
         {
             using (var connection = new SqlCeConnection(ConnectionString))
             {
                 connection.Open();
-                return new SqlCeCommand(sql, connection).ExecuteScalar();
+                return Command(connection, sql, values).ExecuteScalar();
             }
         }
 
-        public int Execute(string sql)
+        public int Execute(string sql, params object[] values)
         {
             using (var connection = new SqlCeConnection(ConnectionString))
             {
                 connection.Open();
-                return new SqlCeCommand(sql, connection).ExecuteNonQuery();
+                return Command(connection, sql, values).ExecuteNonQuery();
             }
+        }
+
+        /// <summary>A command whose values are the parameters @p0, @p1, ...</summary>
+        internal static SqlCeCommand Command(SqlCeConnection connection, string sql, object[] values)
+        {
+            var command = new SqlCeCommand(sql, connection);
+            for (int i = 0; i < values.Length; i++)
+            {
+                command.Parameters.AddWithValue("@p" + i, values[i]);
+            }
+            return command;
         }
 
         public void Dispose()
