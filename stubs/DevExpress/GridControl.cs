@@ -2,6 +2,7 @@
 // view (a GridView) fills from DataSource.
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Views.Base;
@@ -19,7 +20,7 @@ namespace DevExpress.XtraGrid
 
         public GridControl()
         {
-            Grid = new DataGridView
+            Grid = new OrderingDataGridView
             {
                 Dock = DockStyle.Fill,
                 AutoGenerateColumns = false,
@@ -32,7 +33,7 @@ namespace DevExpress.XtraGrid
             Controls.Add(Grid);
         }
 
-        internal DataGridView Grid { get; private set; }
+        internal OrderingDataGridView Grid { get; private set; }
 
         public BaseView MainView
         {
@@ -72,6 +73,51 @@ namespace DevExpress.XtraGrid
 
         void ISupportInitialize.EndInit()
         {
+        }
+    }
+
+    /// <summary>
+    /// The control's DataGridView. Mono's ignores AllowUserToOrderColumns, so here a column header
+    /// dragged onto another takes that column's place. Mono raises a release's click before its MouseUp,
+    /// so the drop is the header click where the button goes up, and that click does not sort.
+    /// </summary>
+    internal sealed class OrderingDataGridView : DataGridView
+    {
+        private DataGridViewColumn dragged;
+
+        /// <summary>
+        /// Shows the columns in this order. Mono does not shift the other columns when one column's
+        /// DisplayIndex is set (it orders them by DisplayIndex, then Index), so each in turn goes past the last.
+        /// </summary>
+        internal void ShowInOrder(IEnumerable<DataGridViewColumn> columns)
+        {
+            foreach (DataGridViewColumn column in columns.ToList())
+            {
+                column.DisplayIndex = Columns.Count;
+            }
+        }
+
+        /// <summary>A press in a header, but not in the 4 pixels at its right edge where Mono resizes the column, starts a drag.</summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            HitTestInfo hit = HitTest(e.X, e.Y);
+            bool header = e.Button == MouseButtons.Left && hit.Type == DataGridViewHitTestType.ColumnHeader;
+            dragged = header && e.X < GetCellDisplayRectangle(hit.ColumnIndex, -1, false).Right - 4 ? Columns[hit.ColumnIndex] : null;
+            base.OnMouseDown(e);
+        }
+
+        protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e)
+        {
+            if (dragged == null || e.ColumnIndex == dragged.Index)
+            {
+                base.OnColumnHeaderMouseClick(e);
+                return;
+            }
+            List<DataGridViewColumn> order = Columns.Cast<DataGridViewColumn>().OrderBy(c => c.DisplayIndex).ToList();
+            order.Remove(dragged);
+            order.Insert(Columns[e.ColumnIndex].DisplayIndex, dragged);
+            dragged = null;
+            ShowInOrder(order);
         }
     }
 }

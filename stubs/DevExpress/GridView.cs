@@ -68,7 +68,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
         private const string SortValueName = "Sort";
 
-        private DataGridView grid;
+        private OrderingDataGridView grid;
         private object dataSource;
         private IList list;
         private PropertyDescriptorCollection fields = new PropertyDescriptorCollection(null);
@@ -391,11 +391,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>Orders the grid's columns by VisibleIndex (-1 last), keeping the collection's order among equals.</summary>
         internal void ApplyColumnOrder()
         {
-            List<GridColumn> ordered = Columns.Where(c => Shown(c) != null).OrderBy(c => c.VisibleIndex < 0 ? int.MaxValue : c.VisibleIndex).ToList();
-            for (int i = 0; i < ordered.Count; i++)
-            {
-                ordered[i].GridViewColumn.DisplayIndex = i;
-            }
+            grid?.ShowInOrder(Columns.Where(c => Shown(c) != null).OrderBy(c => c.VisibleIndex < 0 ? int.MaxValue : c.VisibleIndex).Select(c => c.GridViewColumn));
         }
 
         private DataGridViewColumn CreateGridViewColumn(GridColumn column)

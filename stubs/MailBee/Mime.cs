@@ -47,13 +47,12 @@ namespace MailBee.Mime
             }, RegexOptions.IgnoreCase);
         }
 
-        /// <summary>The System.Net.Mail message: a plain-text alternative made from the HTML, the HTML with its related files, the attachments.</summary>
+        /// <summary>The System.Net.Mail message: a plain-text alternative made from the HTML (the Body, as Mono writes two AlternateViews beside attachments without their multipart/alternative header), the HTML with its related files, the attachments.</summary>
         internal System.Net.Mail.MailMessage ToNetMessage()
         {
             var message = new System.Net.Mail.MailMessage();
             string html = BodyHtmlText ?? "";
-            string plain = System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(html, "<br\\s*/?>|</p>", "\n", RegexOptions.IgnoreCase), "<[^>]*>", ""));
-            message.AlternateViews.Add(AlternateView.CreateAlternateViewFromString(plain, null, MediaTypeNames.Text.Plain));
+            message.Body = System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(html, "<br\\s*/?>|</p>", "\n", RegexOptions.IgnoreCase), "<[^>]*>", ""));
             AlternateView htmlView = AlternateView.CreateAlternateViewFromString(html, null, MediaTypeNames.Text.Html);
             for (int i = 0; i < relatedFiles.Count; i++)
             {

@@ -635,6 +635,11 @@ namespace CrystalDelivery.Tests
                 DataGridViewColumn name = Grid(app).Columns.Cast<DataGridViewColumn>().Single(c => c.DataPropertyName == "report_name");
                 int width = name.Width + 37;
                 name.Width = width;
+                // The user drags the name column's header onto the first column's header.
+                Mouse(Grid(app), "OnMouseDown", name);
+                Mouse(Grid(app), "OnMouseClick", Shown(Grid(app))[0]);
+                string[] order = Shown(Grid(app)).Select(c => c.Name).ToArray();
+                Assert.Equal(name.Name, order[0]);
                 // The user closes the window; the rest of the shutdown (FormClosed quits the
                 // process's message loop) is kept out of the test run.
                 form.FormClosing += (sender, e) => e.Cancel = true;
@@ -643,7 +648,21 @@ namespace CrystalDelivery.Tests
                 app.Restart();
 
                 Assert.Equal(width, Grid(app).Columns.Cast<DataGridViewColumn>().Single(c => c.DataPropertyName == "report_name").Width);
+                Assert.Equal(order, Shown(Grid(app)).Select(c => c.Name));
             }
+        }
+
+        /// <summary>The grid's visible columns, left to right.</summary>
+        private static DataGridViewColumn[] Shown(DataGridView grid)
+        {
+            return grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToArray();
+        }
+
+        /// <summary>A press or a click (Mono's release) of the left button in the middle of the column's header, as the user's.</summary>
+        private static void Mouse(DataGridView grid, string handler, DataGridViewColumn column)
+        {
+            Rectangle header = grid.GetCellDisplayRectangle(column.Index, -1, false);
+            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, header.X + header.Width / 2, header.Y + header.Height / 2, 0) });
         }
     }
 }

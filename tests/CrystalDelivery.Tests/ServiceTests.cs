@@ -68,6 +68,13 @@ namespace CrystalDelivery.Tests
                 Assert.Contains("ops@example.com", message);
                 Assert.Contains("mailed.csv", message);
                 Assert.DoesNotContain("kept.txt", message);
+                // A MIME parser finds the HTML body, its plain-text alternative and the attachment.
+                using (Process parser = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-c \"import sys, email.policy; m = email.message_from_string(sys.stdin.read(), policy=email.policy.default); print('|'.join([m.get_body(('html',)).get_content().strip(), m.get_body(('plain',)).get_content().strip()] + [a.get_filename() for a in m.iter_attachments()]))\"") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true }))
+                {
+                    parser.StandardInput.Write(message);
+                    parser.StandardInput.Close();
+                    Assert.Equal("<p>Attached.</p>|Attached.|mailed.csv", parser.StandardOutput.ReadToEnd().Trim());
+                }
             }
         }
 
