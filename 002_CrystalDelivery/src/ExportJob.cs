@@ -1468,7 +1468,7 @@ namespace CrystalDelivery {
 
         /// <summary>
         /// HTML export takes the folder and file name from the format options, so no disk
-        /// destination is set. The path returned is the resolved input, not necessarily the file
+        /// destination options are set. The path returned is the resolved input, not necessarily the file
         /// the engine writes.
         /// </summary>
         private string XExportToHTML_RD(ReportDocument reportDoc, string filepath) {
@@ -1486,6 +1486,7 @@ namespace CrystalDelivery {
             htmlOpts.HTMLEnableSeparatedPages = false;
             htmlOpts.HTMLHasPageNavigator = false;
 
+            exportOpts.ExportDestinationType = ExportDestinationType.DiskFile;
             exportOpts.ExportFormatType = ExportFormatType.HTML40;
             exportOpts.ExportFormatOptions = htmlOpts;
 

@@ -144,11 +144,7 @@ namespace CrystalDelivery
                         printerSettings.Collate = printer_job_collate_bool;
                         printerSettings.DefaultPageSettings.Landscape = printer_job_orientation_bool;
 
-                        // The PageSettings passed here is new rather than
-                        // printerSettings.DefaultPageSettings, so whether the landscape choice
-                        // above reaches the printout depends on how the report engine merges the
-                        // two.
-                        reportDoc.PrintToPrinter(printerSettings, new PageSettings(), false);
+                        reportDoc.PrintToPrinter(printerSettings, printerSettings.DefaultPageSettings, false);
 
                         Logger.Info("PRINTER IS ONLINE.  PRINT JOB WAS SENT TO THIS PRINTER: " + printer_name);
                     }
@@ -627,6 +623,7 @@ namespace CrystalDelivery
             htmlOpts.HTMLEnableSeparatedPages = false;
             htmlOpts.HTMLHasPageNavigator = false;
 
+            exportOpts.ExportDestinationType = ExportDestinationType.DiskFile;
             exportOpts.ExportFormatType = ExportFormatType.HTML40;
             exportOpts.ExportFormatOptions = htmlOpts;
             reportDoc.Export(exportOpts);
@@ -646,6 +643,7 @@ namespace CrystalDelivery
             htmlOpts.HTMLEnableSeparatedPages = false;
             htmlOpts.HTMLHasPageNavigator = false;
 
+            exportOpts.ExportDestinationType = ExportDestinationType.DiskFile;
             exportOpts.ExportFormatType = ExportFormatType.HTML32;
             exportOpts.ExportFormatOptions = htmlOpts;
             reportDoc.Export(exportOpts);

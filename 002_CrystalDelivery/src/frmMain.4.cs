@@ -255,6 +255,7 @@ namespace CrystalDelivery {
             // formats.
             CrHTMLFormatOptions.HTMLEnableSeparatedPages = false;
             CrHTMLFormatOptions.HTMLHasPageNavigator = false;
+            CrExportOptions.ExportDestinationType = ExportDestinationType.DiskFile;
             CrExportOptions.ExportFormatType = ExportFormatType.HTML40;
             // No disk destination options are set here; the folder and file name in the HTML
             // options decide where the output goes.

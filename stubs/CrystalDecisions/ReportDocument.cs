@@ -74,7 +74,11 @@ namespace CrystalDecisions.CrystalReports.Engine
             CheckParameterValues();
             string path;
             var html = options.ExportFormatOptions as HTMLFormatOptions;
-            if (html != null)
+            if (options.ExportDestinationType != ExportDestinationType.DiskFile)
+            {
+                throw new InvalidOperationException("Invalid export destination type.");
+            }
+            else if (html != null)
             {
                 Directory.CreateDirectory(html.HTMLBaseFolderName);
                 path = Path.Combine(html.HTMLBaseFolderName, html.HTMLFileName);
@@ -113,8 +117,7 @@ namespace CrystalDecisions.CrystalReports.Engine
         }
 
         /// <summary>
-        /// Prints the report's text on the printer the settings name; the orientation is the one of
-        /// the printer settings' default page settings.
+        /// Prints the report's text on the printer the settings name, in the page settings' orientation.
         /// </summary>
         public void PrintToPrinter(PrinterSettings printerSettings, PageSettings pageSettings, bool reformatReport)
         {
@@ -125,7 +128,7 @@ namespace CrystalDecisions.CrystalReports.Engine
             {
                 document.DocumentName = title;
                 document.PrinterSettings = printerSettings;
-                document.DefaultPageSettings.Landscape = printerSettings.DefaultPageSettings.Landscape;
+                document.DefaultPageSettings.Landscape = pageSettings.Landscape;
                 document.PrintPage += (sender, e) =>
                 {
                     float y = e.MarginBounds.Top;
