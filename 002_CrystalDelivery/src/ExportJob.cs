@@ -390,7 +390,10 @@ namespace CrystalDelivery {
                                 staticParameterOptional = selectedParameter.DFparameterOptional,
                                 staticParameterSource = selectedParameter.DFparameterSource,
                                 staticParameterValue1 = selectedParameter.DFparameterValue1,
-                                staticParameterValue2 = selectedParameter.DFparameterValue2
+                                staticParameterValue2 = selectedParameter.DFparameterValue2,
+                                staticParameterSubreport = selectedParameter.DFparameterSubreport,
+                                staticParameterMultiple = selectedParameter.DFparameterMultiple,
+                                staticParameterValues = selectedParameter.DFparameterValues
                             });
                         }
                     }
@@ -405,8 +408,8 @@ namespace CrystalDelivery {
                     if (staticParameterValues.Count == dynamicParameters.Count) {
 
                         // && binds tighter than ||. A file is written when there are rows, or when
-                        // there are none and report_suppress_blank_file is 1.
-                        if (resultCount == 0 && suppressBlankFile == 1 || resultCount > 0) {
+                        // there are none and report_suppress_blank_file is 0.
+                        if (resultCount == 0 && suppressBlankFile == 0 || resultCount > 0) {
 
                             string tempFilePath = "";
 
@@ -672,17 +675,20 @@ namespace CrystalDelivery {
                                         }
                                         else if (selectedParameter.DFparameterType == "RangeValue") {
                                             // For a range, only the start is set here. The range
-                                            // is passed to the report in the block below, and only
-                                            // when value2 also holds a "[d:" token.
+                                            // is passed to the report in the block below, with the
+                                            // row's end when value2 also holds a "[d:" token, else
+                                            // the stored value2.
                                             dynamicRangeValue.StartValue = timeConvert.findDynamicValue(formattedParam);
                                         }
                                     }
 
-                                    if (m2.Success) {
+                                    if (m2.Success || selectedParameter.DFparameterType == "RangeValue") {
                                         matchKey2 = m2.Value.Replace("[d:", "");
                                         matchKey2 = matchKey2.Trim(']');
 
-                                        formattedParam2 = selectedParameter.DFparameterValue2.Replace(m2.Value, odbcReader[matchKey2].ToString());
+                                        formattedParam2 = m2.Success ? selectedParameter.DFparameterValue2.Replace(m2.Value, odbcReader[matchKey2].ToString()) : selectedParameter.DFparameterValue2;
+                                        if (!m1.Success)
+                                            dynamicRangeValue.StartValue = timeConvert.findDynamicValue(selectedParameter.DFparameterValue1);
 
                                         dynamicRangeValue.EndValue = timeConvert.findDynamicValue(formattedParam2);
 
@@ -699,7 +705,7 @@ namespace CrystalDelivery {
                                     // row's files are written.
                                     int resultCount2 = reportDoc.Rows.Count;
 
-                                    if (resultCount2 == 0 && suppressBlankFile == 1 || resultCount2 > 0) {
+                                    if (resultCount2 == 0 && suppressBlankFile == 0 || resultCount2 > 0) {
 
                                         string tempFilePath = "";
 
@@ -877,6 +883,8 @@ namespace CrystalDelivery {
                                         printReport.RunPrintJobs(reportID, cn, reportDoc);
                                     }
                                 }
+                                odbcReader.Close();
+                                odbcConn.Close();
                             }
                         }
 
@@ -966,7 +974,7 @@ namespace CrystalDelivery {
 
                                 int resultCount3 = reportDoc.Rows.Count;
 
-                                if (resultCount3 == 0 && suppressBlankFile == 1 || resultCount3 > 0) {
+                                if (resultCount3 == 0 && suppressBlankFile == 0 || resultCount3 > 0) {
                                     string tempFilePath = "";
 
                                     string directoryQuery = $"SELECT * FROM EXPORT_DIRECTORY WHERE report_id=@reportID";
@@ -1128,8 +1136,8 @@ namespace CrystalDelivery {
 
                     // The email check uses the row count left by the last parameter values set.
                     // Mail is sent when there are rows, or when there are none and
-                    // report_suppress_blank_email is 1.
-                    if (resultCount4 == 0 && suppressBlankEmail == 1 || resultCount4 > 0) {
+                    // report_suppress_blank_email is 0.
+                    if (resultCount4 == 0 && suppressBlankEmail == 0 || resultCount4 > 0) {
                         #region
                         #region
 

@@ -50,8 +50,8 @@ namespace CrystalDelivery
                 con.Open();
                 int resExport = -1;
                 // Each export path is paired with the export_allow_email flag read for its
-                // directory. The list is only cleared after an email is sent, so if a report sends
-                // no email its files carry over into the next report's email.
+                // directory. The list is cleared after each report, so one report's files never go
+                // with the next report's email.
                 List<KeyValuePair<string, int>> attachments = new List<KeyValuePair<string, int>>();
 
                 int allowSuppressFileExport = 0;
@@ -356,10 +356,6 @@ namespace CrystalDelivery
                                         }
 
                                     }
-                                    // These copies carry no subreport name, no multiple flag and
-                                    // no value list. When they are re-applied below, every static
-                                    // parameter therefore goes to the main report as a single
-                                    // value.
                                     staticParameterData.Add(new staticParameters()
                                     {
                                         staticParameterType = pa.DFparameterType,
@@ -367,7 +363,10 @@ namespace CrystalDelivery
                                         staticParameterOptional = pa.DFparameterOptional,
                                         staticParameterSource = pa.DFparameterSource,
                                         staticParameterValue1 = pa.DFparameterValue1,
-                                        staticParameterValue2 = pa.DFparameterValue2
+                                        staticParameterValue2 = pa.DFparameterValue2,
+                                        staticParameterSubreport = pa.DFparameterSubreport,
+                                        staticParameterMultiple = pa.DFparameterMultiple,
+                                        staticParameterValues = pa.DFparameterValues
                                     });
                                 }
                             }
@@ -377,8 +376,8 @@ namespace CrystalDelivery
                                 int Rows1 = report.Rows.Count;
 
                                 // A report with rows always exports. A report with zero rows
-                                // exports only when report_suppress_blank_file is 1.
-                                if ((Rows1 == 0 && allowSuppressFileExport == 1) || (Rows1 > 0))
+                                // exports only when report_suppress_blank_file is 0.
+                                if ((Rows1 == 0 && allowSuppressFileExport == 0) || (Rows1 > 0))
                                 {
                                     string exportFileName = "";
 
@@ -598,9 +597,7 @@ namespace CrystalDelivery
                                                     {
                                                         if (string.IsNullOrWhiteSpace(sp.staticParameterSubreport))
                                                         {
-                                                            // This branch tests pa (the row-driven parameter),
-                                                            // not sp.
-                                                            if (pa.DFparameterMultiple == "1")
+                                                            if (sp.staticParameterMultiple == "1")
                                                             {
                                                                 report.SetParameterValue(sp.staticParameterName, sp.staticParameterValues);
                                                             }
@@ -611,7 +608,7 @@ namespace CrystalDelivery
                                                         }
                                                         else
                                                         {
-                                                            if (pa.DFparameterMultiple == "1")
+                                                            if (sp.staticParameterMultiple == "1")
                                                             {
                                                                 report.SetParameterValue(sp.staticParameterName, sp.staticParameterValues, sp.staticParameterSubreport);
                                                             }
@@ -647,11 +644,8 @@ namespace CrystalDelivery
                                             string dynDParaValueTo = "";
 
 
-                                            // A MessageBox is shown here for each data row that
-                                            // this parameter matches.
                                             if (matchDynDFrom.Success)
                                             {
-                                                MessageBox.Show("HIT: " + matchDynDFrom.Value);
                                                 // The column name is stripped out of the token:
                                                 // "[d:Branch]" becomes "Branch". The token is then
                                                 // replaced with that row's value for the column. If
@@ -688,24 +682,27 @@ namespace CrystalDelivery
                                                 else if (pa.DFparameterType == "RangeValue")
                                                 {
                                                     // For a range parameter, only the start is set here.
-                                                    // It is applied further down together with the end,
-                                                    // inside the matchDynDTo branch.
+                                                    // It is applied further down together with the end:
+                                                    // the row's end when value2 holds a token too, else
+                                                    // the stored value2.
                                                     paraRange.StartValue = timeConvert.findDynamicValue(dynDParaValueFrom);
                                                 }
 
 
                                             }
 
-                                            if (matchDynDTo.Success)
+                                            if (matchDynDTo.Success || pa.DFparameterType == "RangeValue")
                                             {
                                                 dynDValueTo = matchDynDTo.Value.Replace("[d:", "");
                                                 dynDValueTo = dynDValueTo.Trim(']');
                                                 // The token in value2 fills the end of the range,
                                                 // and the range is always set at this point. The
-                                                // start is whichever value was last assigned to
-                                                // paraRange, from the static pass or the From branch
-                                                // above.
-                                                dynDParaValueTo = pa.DFparameterValue2.Replace(matchDynDTo.Value, dr[dynDValueTo].ToString());
+                                                // start is the row's value from the From branch
+                                                // above, or the stored value1 when only value2 holds
+                                                // a token.
+                                                dynDParaValueTo = matchDynDTo.Success ? pa.DFparameterValue2.Replace(matchDynDTo.Value, dr[dynDValueTo].ToString()) : pa.DFparameterValue2;
+                                                if (!matchDynDFrom.Success)
+                                                    paraRange.StartValue = timeConvert.findDynamicValue(pa.DFparameterValue1);
 
                                                 paraRange.EndValue = timeConvert.findDynamicValue(dynDParaValueTo);
 
@@ -724,7 +721,7 @@ namespace CrystalDelivery
 
                                             // Applies the same blank-suppression rule for each
                                             // data row.
-                                            if ((Rows2 == 0 && allowSuppressFileExport == 1) || (Rows2 > 0))
+                                            if ((Rows2 == 0 && allowSuppressFileExport == 0) || (Rows2 > 0))
                                             {
                                                 string exportFileName2 = "";
 
@@ -919,6 +916,8 @@ namespace CrystalDelivery
                                             }
 
                                         }
+                                        dr.Close();
+                                        cxn.Close();
                                     }
 
 
@@ -1029,7 +1028,7 @@ namespace CrystalDelivery
 
                                         int Rows2 = report.Rows.Count;
 
-                                        if ((Rows2 == 0 && allowSuppressFileExport == 1) || (Rows2 > 0))
+                                        if ((Rows2 == 0 && allowSuppressFileExport == 0) || (Rows2 > 0))
                                         {
                                             string exportFileName2 = "";
 
@@ -1217,8 +1216,8 @@ namespace CrystalDelivery
                             int Rows = report.Rows.Count;
 
                             // The email goes out when the report has rows, or when it has none and
-                            // report_suppress_blank_email is 1.
-                            if ((Rows == 0 && allowSuppressEmail == 1) || (Rows > 0))
+                            // report_suppress_blank_email is 0.
+                            if ((Rows == 0 && allowSuppressEmail == 0) || (Rows > 0))
                             {
 
                                 Email email = new Email();
@@ -1249,9 +1248,6 @@ namespace CrystalDelivery
                                                     tsslExportStatus.Text = reportName + ": Sending Email";
                                                 }));
                                                 sendEmail(con, reportID, attachments, report);
-                                                // Attachments are cleared only after a send. If the
-                                                // user declines, the files move on to the next
-                                                // report's email.
                                                 attachments.Clear();
                                             }
                                         }
@@ -1267,6 +1263,7 @@ namespace CrystalDelivery
                                     }
                                 }
                             }
+                            attachments.Clear();
 
                             // formattedDate is computed but never used. The stored last-run value
                             // is the DateTime itself.

@@ -282,7 +282,14 @@ namespace CrystalDelivery.Tests
                     Option(reportId, csv, "CSV", "CSVSeparator", ";");
                     // No file type: the extension decides.
                     Destination(reportId, Path.Combine(folder, "sales.txt"), "");
+                    Destination(reportId, Path.Combine(folder, "sales.html"), "HTML40");
                     Insert("EMAIL", ("report_id", reportId), ("email_name", "Sales"), ("email_from", "desk@example.com"), ("email_to", "ops@example.com"), ("email_cc", ""), ("email_bcc", ""), ("email_subject", "Sales now"), ("email_message", "<p>Attached.</p>"));
+                    // Exported before it (rows run last first): a report that mails nothing, and a blank one that suppresses its file.
+                    Destination(SalesReport("North"), Path.Combine(folder, "unmailed.csv"), "CSV", allowEmail: 1);
+                    File.WriteAllText(Path.Combine(folder, "blank.xml"), "<Report><Parameter name=\"Region\" /></Report>");
+                    int blankReport = SalesReport("North");
+                    app.Execute("UPDATE REPORT SET report_source_file = @p0, report_suppress_blank_file = 1 WHERE report_id = @p1", Path.Combine(folder, "blank.xml"), blankReport);
+                    Destination(blankReport, Path.Combine(folder, "blank.txt"), "TXT");
                     int printerId = Insert("PRINTER", ("printer_name", "Office"), ("printer_available", 0));
                     Insert("PRINTER_JOB", ("printer_id", printerId), ("report_id", reportId), ("printer_job_copies", 1), ("printer_job_orientation", "Portrait"), ("printer_job_collate", 0));
                     foreach (var setting in new[] { ("SMTP_Server", "127.0.0.1"), ("SMTP_Port", smtp.Port.ToString()), ("EmailAsk", "1"), ("PrintOnExport", "1") })
@@ -293,6 +300,7 @@ namespace CrystalDelivery.Tests
                     var log = new NLog.Targets.MemoryTarget("DesktopMainJobsTests");
                     NLog.LogManager.Configuration.AddRule(NLog.LogLevel.Info, NLog.LogLevel.Fatal, log);
                     NLog.LogManager.ReconfigExistingLoggers();
+                    Select(app, 0, 1, 2);
 
                     Click(app, "tsbExport");
                     app.WaitFor(() => app.Member<ToolStripButton>("tsbExport").Enabled);
@@ -303,6 +311,9 @@ namespace CrystalDelivery.Tests
                     Assert.Equal("'Customer';'Orders';'Total';'Region';'Period'", File.ReadLines(Path.Combine(folder, "sales.csv")).First());
                     Assert.Equal(File.ReadAllText(Path.Combine(folder, "sales.csv")), File.ReadAllText(Path.Combine(ftpRoot, "out-" + DateTime.Now.Year, "sales.csv")));
                     Assert.StartsWith("Sales by region", File.ReadAllText(Path.Combine(folder, "sales.txt")));
+                    Assert.StartsWith("<html>", File.ReadAllText(Path.Combine(folder, "sales.html")));
+                    Assert.True(File.Exists(Path.Combine(folder, "unmailed.csv")));
+                    Assert.False(File.Exists(Path.Combine(folder, "blank.txt")));
                     Assert.Contains(log.Logs, line => line.Contains("UNABLE TO PRINT TO THIS PRINTER: Office"));
                     Assert.Equal(new[] { "Send the \"Sales\" report email?" }, app.Messages);
                     Assert.True(smtp.Message.Wait(TimeSpan.FromSeconds(30)));
@@ -310,8 +321,9 @@ namespace CrystalDelivery.Tests
                     Assert.Contains("sales-" + DateTime.Now.Year + ".pdf", smtp.Message.Result);
                     Assert.Contains("sales.csv", smtp.Message.Result);
                     Assert.DoesNotContain("sales.txt", smtp.Message.Result);
-                    Assert.Equal("SUCCESS", app.Scalar("SELECT report_last_status FROM REPORT"));
-                    Assert.NotEqual(DBNull.Value, app.Scalar("SELECT report_last_run FROM REPORT"));
+                    Assert.DoesNotContain("unmailed.csv", smtp.Message.Result);
+                    Assert.Equal("SUCCESS", app.Scalar("SELECT report_last_status FROM REPORT WHERE report_id = @p0", reportId));
+                    Assert.NotEqual(DBNull.Value, app.Scalar("SELECT report_last_run FROM REPORT WHERE report_id = @p0", reportId));
                     var grid = app.Member<GridView>("gridView1");
                     Assert.Equal("SUCCESS", grid.GetRowCellValue(0, "Status"));
                     Assert.NotEqual(DBNull.Value, grid.GetRowCellValue(0, "report_last_run"));
@@ -345,16 +357,28 @@ namespace CrystalDelivery.Tests
                         Insert("PARAMETER_DEFAULT", ("parameter_id", 2), ("report_id", batchReport), ("parameter_default_value", value.Item1), ("parameter_default_batch", value.Item2));
                     }
                     Destination(batchReport, Path.Combine(folder, "batch-[batch].csv"), "CSV");
+                    // A range whose start alone comes from the row, beside a static multi-value parameter.
+                    int rangeReport = SalesReport("");
+                    app.Execute("UPDATE PARAMETER SET parameter_allow_multiple = 1 WHERE report_id = @p0", rangeReport);
+                    foreach (string region in new[] { "North", "South" })
+                    {
+                        Insert("PARAMETER_VALUE", ("report_id", rangeReport), ("parameter_id", app.Scalar("SELECT parameter_id FROM PARAMETER WHERE report_id = @p0", rangeReport)), ("parameter_value", region));
+                    }
+                    Insert("PARAMETER", ("report_id", rangeReport), ("parameter_type", "RangeValue"), ("parameter_name", "Period"), ("parameter_value1", "[d:Start]"), ("parameter_value2", "2026-12-31"), ("parameter_optional", 1), ("parameter_allow_multiple", 0), ("parameter_report_name", ""));
+                    Insert("DATA", ("report_id", rangeReport), ("data_dsn_datasource", "CrystalDeliveryTests"), ("data_dsn_username", ""), ("data_dsn_password", ""), ("data_dsn_query", "SELECT '2026-01-01' AS Start"));
+                    Destination(rangeReport, Path.Combine(folder, "range-[d-Start].csv"), "CSV");
                     app.Start();
-                    Select(app, 0, 1);
+                    Select(app, 0, 1, 2);
 
                     Click(app, "tsbExport");
                     app.WaitFor(() => app.Member<ToolStripButton>("tsbExport").Enabled);
 
                     var files = Directory.GetFiles(folder, "*.csv").Select(Path.GetFileName).OrderBy(f => f);
-                    Assert.Equal(new[] { "batch-East.csv", "batch-West.csv", "row-North.csv", "row-South.csv" }, files);
+                    Assert.Equal(new[] { "batch-East.csv", "batch-West.csv", "range-2026-01-01.csv", "row-North.csv", "row-South.csv" }, files);
                     Assert.EndsWith(",South,(no value)", File.ReadAllLines(Path.Combine(folder, "row-South.csv"))[1]);
                     Assert.EndsWith(",West,(no value)", File.ReadAllLines(Path.Combine(folder, "batch-West.csv"))[1]);
+                    Assert.EndsWith(",North, South,2026-01-01 .. 2026-12-31", File.ReadAllLines(Path.Combine(folder, "range-2026-01-01.csv"))[1]);
+                    Assert.Empty(app.Messages);
                     Assert.Equal("SUCCESS", app.Scalar("SELECT report_last_status FROM REPORT WHERE report_id = @p0", rowReport));
                     Assert.Equal("SUCCESS", app.Scalar("SELECT report_last_status FROM REPORT WHERE report_id = @p0", batchReport));
                 }
