@@ -44,8 +44,8 @@ namespace CrystalDelivery
                 {
                     using (var networkKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Network\" + path[0]))
                     {
-                        // If no key exists for the letter, the path is returned unchanged. A null
-                        // or empty path throws and yields "error".
+                        // If no key exists for the letter, the path is returned unchanged. An empty
+                        // path, or a key without RemotePath, throws and is returned unchanged too.
                         if (networkKey != null)
                             return networkKey.GetValue("RemotePath").ToString() + path.Remove(0, 2).ToString();
                         else
@@ -60,7 +60,7 @@ namespace CrystalDelivery
             catch (Exception ex)
             {
                 Logger.Error("ConvertMappedDrive: {0}", ex.Message.ToString());
-                return "error";
+                return path;
             }
 
         }
@@ -124,15 +124,15 @@ namespace CrystalDelivery
             try
             {
                 SqlCeConnection conn = new SqlCeConnection(Properties.Settings.Default.ConnectionString);
-                string GetQuery = "SELECT report_id, export_directory_path FROM EXPORT_DIRECTORY";
+                string GetQuery = "SELECT export_directory_id, export_directory_path FROM EXPORT_DIRECTORY";
                 SqlCeCommand GetCmd = new SqlCeCommand(GetQuery, conn);
                 conn.Open();
 
                 SqlCeDataReader GetReader = GetCmd.ExecuteReader();
                 while (GetReader.Read())
                 {
-                    int reportID;
-                    int.TryParse(GetReader["report_id"].ToString(), out reportID);
+                    int directoryID;
+                    int.TryParse(GetReader["export_directory_id"].ToString(), out directoryID);
                     string directoryPath = GetReader["export_directory_path"].ToString();
                     FileInfo fi = new FileInfo(directoryPath);
                     // Only the root drive is needed. Treating the directory as a file gives the
@@ -143,9 +143,9 @@ namespace CrystalDelivery
 
                         if (MyDI.DriveType == DriveType.Network)
                         {
-                            SqlCeCommand UpdateCmd = new SqlCeCommand("UPDATE EXPORT_DIRECTORY SET export_directory_path=@exportDirectoryPath WHERE report_id=@reportID", conn);
+                            SqlCeCommand UpdateCmd = new SqlCeCommand("UPDATE EXPORT_DIRECTORY SET export_directory_path=@exportDirectoryPath WHERE export_directory_id=@exportDirectoryID", conn);
 
-                            UpdateCmd.Parameters.AddWithValue("@reportID", reportID);
+                            UpdateCmd.Parameters.AddWithValue("@exportDirectoryID", directoryID);
                             UpdateCmd.Parameters.AddWithValue("@exportDirectoryPath", GetUNCPath(directoryPath));
                             UpdateCmd.ExecuteNonQuery();
                         }

@@ -69,6 +69,7 @@ namespace CrystalDelivery
                     retVal = OdbcWrapper.SQLDataSources(envHandle, Convert.ToInt32(1), serverName, serverName.Capacity, ref serverNameBufferLenOut, driver, driver.Capacity, ref driverBufferLenOut);
 
                 }
+                OdbcWrapper.SQLFreeEnv(envHandle);
             }
 
             return dsnList;
@@ -109,6 +110,9 @@ namespace CrystalDelivery
             
             [DllImport("odbc32.dll")]
             public static extern int SQLAllocEnv(ref IntPtr EnvHandle);
+
+            [DllImport("odbc32.dll")]
+            public static extern int SQLFreeEnv(IntPtr EnvHandle);
         }
     }
 

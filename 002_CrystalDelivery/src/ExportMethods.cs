@@ -156,6 +156,7 @@ namespace CrystalDelivery
                     }
                 }
             }
+            dbPrintJobReader.Close();
         }
 
         /// <summary>

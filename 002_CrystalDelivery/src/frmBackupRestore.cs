@@ -155,13 +155,19 @@ namespace CrystalDelivery
                             controller.WaitForStatus(ServiceControllerStatus.Stopped);
                         }
 
-                        System.IO.File.Copy(sOriginal, sDestination, true);
-
-                        // start the service if necessary
-                        if (serviceControl && controller.Status.Equals(ServiceControllerStatus.Stopped))
+                        try
                         {
-                            controller.Start();
-                            controller.WaitForStatus(ServiceControllerStatus.Running);
+                            System.IO.File.Copy(sOriginal, sDestination, true);
+                        }
+                        finally
+                        {
+                            // start the service if necessary, also when the copy failed
+                            if (serviceControl && controller.Status.Equals(ServiceControllerStatus.Stopped))
+                            {
+                                controller.Start();
+                                controller.WaitForStatus(ServiceControllerStatus.Running);
+                            }
+                            controller.Dispose();
                         }
 
                         lblBackup.Text = "File has been restored.";

@@ -12,12 +12,11 @@ namespace CrystalDelivery
         }
 
         /// <summary>
-        /// Every way of closing writes the fields back, including btnClose and the title bar. After
-        /// btnSave the values are written twice.
+        /// Only btnSave writes the fields back; closing by btnClose or the title bar discards the
+        /// edits.
         /// </summary>
         private void frmMailSettings_FormClosing(object sender, FormClosingEventArgs e)
         {
-            SetMailSettings();
         }
 
         /// <summary>

@@ -387,6 +387,14 @@ namespace CrystalDelivery
                         }
                     }
 
+                    // A stored schedule that is no valid cron is logged and skipped, so the
+                    // reports after it are still scheduled.
+                    if (MyCron != "" && !CronExpression.IsValidExpression(MyCron))
+                    {
+                        Logger.Error("InitiateSchedule: report {0} has an invalid schedule: {1}", reportId, MyCron);
+                        MyCron = "";
+                    }
+
                     if (MyCron != "")
                     {
 

@@ -102,6 +102,8 @@ namespace CrystalDelivery
                     }
                 }
                 con.Close();
+                rpt.Close();
+                rpt.Dispose();
             }
             catch (Exception ex)
             {
@@ -253,6 +255,8 @@ namespace CrystalDelivery
                     }
 
                     con.Close();
+                    rpt.Close();
+                    rpt.Dispose();
                 }
             
             catch (Exception ex)
@@ -939,6 +943,7 @@ namespace CrystalDelivery
                 while (dr.Read())
                 {
                     string value = dr["config_value"].ToString();
+                    con.Close();
                     return value;
 
                 }

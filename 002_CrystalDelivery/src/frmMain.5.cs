@@ -305,11 +305,10 @@ namespace CrystalDelivery
 						// report id.
 						var newExportDirectoryID = Convert.ToInt32(copyExports.ExecuteScalar());
 
-						// Options are selected by report only, not by directory. Every PDF
-						// directory copy therefore receives every option row of the source report,
-						// and other file types receive none.
-						var exportsOptionCommand = new SqlCeCommand("SELECT * FROM EXPORT_OPTION WHERE report_id=@reportID", cn);
-						exportsOptionCommand.Parameters.AddWithValue("@reportID", reportID);
+						// Options are selected by the source directory, so each PDF directory copy
+						// receives that directory's option rows, and other file types receive none.
+						var exportsOptionCommand = new SqlCeCommand("SELECT * FROM EXPORT_OPTION WHERE export_directory_id=@directoryID", cn);
+						exportsOptionCommand.Parameters.AddWithValue("@directoryID", exportsReader["export_directory_id"]);
 						var exportsOptionReader = exportsOptionCommand.ExecuteReader();
 
 						//If a record is returned record

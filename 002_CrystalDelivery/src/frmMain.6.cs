@@ -63,6 +63,7 @@ namespace CrystalDelivery
                                 string parameterValueFromDB = myReader2["parameter_value"].ToString();
                                 myListOfParametersFromDB.Add(parameterValueFromDB);
                             }
+                            myReader2.Close();
 
                             // A multi-select parameter counts as blank only when it is required
                             // and has no rows in PARAMETER_VALUE. Its parameter_value1 and

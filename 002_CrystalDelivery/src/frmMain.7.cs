@@ -74,7 +74,7 @@ namespace CrystalDelivery
                 _frm.lblMessage.Invoke(new Action(() => _frm.lblMessage.Refresh()));
 
 
-                gridView1.PostEditor();
+                this.Invoke(new Action(() => gridView1.PostEditor()));
 
                 // The worker runs off the UI thread, so the usual path is the Invoke branch; the
                 // else branch repeats the same steps for a call made on the UI thread.
@@ -148,7 +148,8 @@ namespace CrystalDelivery
 
         private void bgwImport_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            dgvData dgvData = (dgvData)e.Result;
+            // A cancelled run has no Result to read.
+            dgvData dgvData = e.Cancelled ? null : (dgvData)e.Result;
 
             // Always closes and releases the progress form, whether the import succeeded, failed
             // or was cancelled.

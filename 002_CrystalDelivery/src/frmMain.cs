@@ -410,9 +410,11 @@ namespace CrystalDelivery
 
                     if (getVersion == version)
                     {
-                        // OK GOT SERVICE OPEN, GOT GUI OPEN - NOW TIE!!
-                        client.OpenContract();
+                        // OK GOT SERVICE OPEN, GOT GUI OPEN - NOW TIE!! A stopped service is
+                        // started below before the client connects.
                         string status = checkServiceRunning();
+                        if (status != "Schedule Service Stopped")
+                            client.OpenContract();
                         if (status == "Schedule Service Running")
                         {
                             client.OpenContract();
@@ -530,8 +532,8 @@ namespace CrystalDelivery
                     {
                         int rowindex1 = gridView1.LocateByDisplayText(0, gridColID, reportID1.ToString());
                         this.gridView1.SetRowCellValue(rowindex1, this.gridColLastExport, myDate);
+                        gridView1.PostEditor();
                     }));
-                    gridView1.PostEditor();
                 }
                 else
                 {

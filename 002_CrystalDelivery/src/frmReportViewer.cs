@@ -183,7 +183,7 @@ namespace CrystalDelivery
                                                 {
                                                     // Set Multi-parameter
                                                     string[] paramValues = parameterValueList.ToArray();
-                                                    reportDocument.SetParameterValue(parameterName, paramValues);
+                                                    reportDocument.SetParameterValue(parameterName, paramValues, parameterReportName);
                                                 }
                                                 else
                                                 {

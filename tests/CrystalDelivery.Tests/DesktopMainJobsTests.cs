@@ -137,6 +137,7 @@ namespace CrystalDelivery.Tests
                 Insert("PARAMETER_DEFAULT", ("parameter_id", 1), ("report_id", reportId), ("parameter_default_value", "South"), ("parameter_default_batch", "yes"));
                 int directoryId = Destination(reportId, "/tmp/sales.pdf", "PDF", allowEmail: 1);
                 Option(reportId, directoryId, "PDF", "PDFPassword", "owner");
+                Option(reportId, Destination(reportId, "/tmp/sales-copy.pdf", "PDF"), "PDF", "PDFPassword", "other");
                 Insert("EMAIL", ("report_id", reportId), ("email_name", "Sales"), ("email_to", "ops@example.com"));
                 Insert("PRINTER_JOB", ("printer_id", 1), ("report_id", reportId), ("printer_job_copies", 2), ("printer_job_orientation", "Landscape"), ("printer_job_collate", 1));
                 int dataId = Insert("DATA", ("report_id", reportId), ("data_dsn_datasource", "Regions"), ("data_dsn_query", "SELECT Code FROM Regions"));
@@ -158,7 +159,7 @@ namespace CrystalDelivery.Tests
                     Assert.Equal(0, app.Scalar("SELECT report_allow_export FROM REPORT WHERE report_id = @p0", copy));
                     foreach (string table in new[] { "CONNECTION", "PARAMETER", "PARAMETER_DEFAULT", "EXPORT_DIRECTORY", "EXPORT_OPTION", "EMAIL", "PRINTER_JOB", "DATA", "DATA_FIELD" })
                     {
-                        Assert.True(Count(app, table, copy) == 1, table + " of copy " + copy);
+                        Assert.True(Count(app, table, copy) == (table.StartsWith("EXPORT_") ? 2 : 1), table + " of copy " + copy);
                     }
                     Assert.Equal(TriggerState.Paused, service.State(copy));
                 }
@@ -255,6 +256,17 @@ namespace CrystalDelivery.Tests
                 Assert.DoesNotContain("Region: North", shown[1]);
                 Assert.StartsWith("You must have a value set for these parameter(s): \nRegion\n", Assert.Single(app.Messages));
                 Assert.Equal("FAILED", app.Scalar("SELECT report_last_status FROM REPORT"));
+
+                // A subreport's multi-value parameter named as one of the main report's.
+                string definition = Path.Combine(Path.GetTempPath(), "cd-view-" + Guid.NewGuid().ToString("N") + ".xml");
+                File.WriteAllText(definition, "<Report><Parameter name=\"Region\" /><Subreport name=\"Notes\"><Parameter name=\"Region\" /></Subreport></Report>");
+                app.Execute("UPDATE REPORT SET report_source_file = @p0", definition);
+                app.Execute("UPDATE PARAMETER SET parameter_value1 = 'North'");
+                int subreportRegion = Insert("PARAMETER", ("report_id", 1), ("parameter_type", "DiscreteValue"), ("parameter_name", "Region"), ("parameter_value1", ""), ("parameter_optional", 0), ("parameter_allow_multiple", 1), ("parameter_report_name", "Notes"));
+                Insert("PARAMETER_VALUE", ("report_id", 1), ("parameter_id", subreportRegion), ("parameter_value", "East"));
+                Click(app, "tsbView");
+                File.Delete(definition);
+                Assert.Contains("Region: North\r\nSubreport Notes: Region: East", shown[2]);
             }
         }
 
@@ -511,6 +523,15 @@ namespace CrystalDelivery.Tests
 
                 Assert.Equal("mail.example.com,25,desk,old,True,False", loaded);
                 Assert.Equal("smtp.example.org,587,0,1,desk,new", string.Join(",", new[] { "SMTP_Server", "SMTP_Port", "SMTP_SSL", "SMTP_HTML", "SMTP_Username", "SMTP_Password" }.Select(key => app.Scalar("SELECT config_value FROM CONFIG WHERE config_item = @p0", key))));
+
+                // Close discards the edits.
+                app.Dialog = dialog =>
+                {
+                    Find<TextBox>(dialog, "txtServer").Text = "discarded.example.org";
+                    Find<Button>(dialog, "btnClose").PerformClick();
+                };
+                Click(app, "tsbConfigureEmail");
+                Assert.Equal("smtp.example.org", app.Scalar("SELECT config_value FROM CONFIG WHERE config_item = 'SMTP_Server'"));
             }
         }
 
