@@ -33,6 +33,7 @@ namespace CrystalDelivery.Tests
                 int csv = Destination(reportId, Path.Combine(db.Folder, "sales-[yyyy].csv"), "");
                 Option(reportId, csv, "CSV", "CSVDelimeter", "'");
                 Option(reportId, csv, "CSV", "CSVSeparator", ";");
+                Destination(reportId, Path.Combine(db.Folder, "sales.html"), "HTML40");
 
                 RunReport(reportId);
 
@@ -43,6 +44,7 @@ namespace CrystalDelivery.Tests
                 Assert.Equal("'Customer';'Orders';'Total';'Region';'Period'", lines[0]);
                 DateTime lastMonth = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
                 Assert.Equal("'Alpha';'3';'120.50';'North';'" + lastMonth.ToString("yyyy-MM-dd") + " .. " + lastMonth.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd") + "'", lines[1]);
+                Assert.Contains("<pre>Sales by region", File.ReadAllText(Path.Combine(db.Folder, "sales.html")));
                 Assert.NotEqual(DBNull.Value, db.Scalar("SELECT report_last_run FROM REPORT WHERE report_id = @p0", reportId));
             }
         }

@@ -152,8 +152,8 @@ namespace CrystalDeliveryService
         }
 
         /// <summary>
-        /// The caller owns dbConnection and must open it beforehand. The reader is not disposed
-        /// here.
+        /// The caller owns dbConnection and must open it beforehand. The reader and command are
+        /// closed here once every printer row is read.
         /// </summary>
         public void RunPrintJobs(int reportID, SqlCeConnection dbConnection, ReportDocument reportDoc)
         {
@@ -198,9 +198,9 @@ namespace CrystalDeliveryService
                         printerSetting.Copies = (short)printer_job_copies;
                         printerSetting.Collate = collate;
                         printerSetting.DefaultPageSettings.Landscape = orientation;
-                        // A fresh PageSettings is passed alongside the configured printer. The
+                        // The printer's page settings carry the orientation chosen above. The
                         // false argument means the job is not collated by Crystal Reports itself.
-                        reportDoc.PrintToPrinter(printerSetting, new System.Drawing.Printing.PageSettings(), false);
+                        reportDoc.PrintToPrinter(printerSetting, printerSetting.DefaultPageSettings, false);
 
                         Logger.Info("PRINTER IS ONLINE.  PRINT JOB WAS SENT TO THIS PRINTER: " + printer_name);
                     }
@@ -210,6 +210,8 @@ namespace CrystalDeliveryService
                     }
                 }
             }
+            rd.Close();
+            cmd.Dispose();
         }
 
         /// <summary>
@@ -818,7 +820,7 @@ namespace CrystalDeliveryService
                 {
                     filepath = timeConvert.findDynamicText(filepath);
                     // HTML export writes into a base folder under a file name. No disk destination
-                    // is set, so the folder and name come from the resolved path.
+                    // options are set, so the folder and name come from the resolved path.
                     string htmlbasefolder = Path.GetDirectoryName(filepath);
                     string htmlfilename = Path.GetFileName(filepath);
 
@@ -830,6 +832,7 @@ namespace CrystalDeliveryService
                     // Single-page output with no navigator, so the export produces one HTML page.
                     htmlOpts.HTMLEnableSeparatedPages = false;
                     htmlOpts.HTMLHasPageNavigator = false;
+                    exportOpts.ExportDestinationType = ExportDestinationType.DiskFile;
                     exportOpts.ExportFormatType = ExportFormatType.HTML40;
                     exportOpts.ExportFormatOptions = htmlOpts;
 
@@ -865,6 +868,7 @@ namespace CrystalDeliveryService
                     htmlOpts.HTMLFileName = htmlfilename;
                     htmlOpts.HTMLEnableSeparatedPages = false;
                     htmlOpts.HTMLHasPageNavigator = false;
+                    exportOpts.ExportDestinationType = ExportDestinationType.DiskFile;
                     exportOpts.ExportFormatType = ExportFormatType.HTML32;
                     exportOpts.ExportFormatOptions = htmlOpts;
 
