@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using System.Data.SqlServerCe;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -53,6 +54,15 @@ namespace CrystalDelivery.Tests
         public static void Option(int reportId, int directoryId, string type, string item, string value)
         {
             Insert("EXPORT_OPTION", ("report_id", reportId), ("export_directory_id", directoryId), ("export_option_type", type), ("export_option_item", item), ("export_option_value", value));
+        }
+
+        /// <summary>How many open files of the test process are the file at the path.</summary>
+        public static int OpenHandles(string path)
+        {
+            using (Process find = Process.Start(new ProcessStartInfo("/usr/bin/find", "/proc/" + Process.GetCurrentProcess().Id + "/fd -lname \"" + path + "\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                return find.StandardOutput.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Length;
+            }
         }
 
         /// <summary>

@@ -46,6 +46,11 @@ namespace CrystalDelivery.Tests
                 Assert.Equal("'Alpha';'3';'120.50';'North';'" + lastMonth.ToString("yyyy-MM-dd") + " .. " + lastMonth.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd") + "'", lines[1]);
                 Assert.Contains("<pre>Sales by region", File.ReadAllText(Path.Combine(db.Folder, "sales.html")));
                 Assert.NotEqual(DBNull.Value, db.Scalar("SELECT report_last_run FROM REPORT WHERE report_id = @p0", reportId));
+
+                // A run that fails, its report file gone, keeps no database connection open.
+                db.Execute("UPDATE REPORT SET report_source_file = @p0 WHERE report_id = @p1", Path.Combine(db.Folder, "gone.xml"), reportId);
+                RunReport(reportId);
+                Assert.Equal(0, OpenHandles(Path.Combine(db.Folder, "crystaldb.sdf")));
             }
         }
 
@@ -111,6 +116,8 @@ namespace CrystalDelivery.Tests
                     Environment.SetEnvironmentVariable("ODBCINI", null);
                 }
 
+                // The runs leave no connection to the data source open.
+                Assert.Equal(0, OpenHandles(Path.Combine(db.Folder, "rows.db")));
                 var files = Directory.GetFiles(db.Folder, "*.csv").Select(Path.GetFileName).OrderBy(f => f);
                 Assert.Equal(new[] { "batch-East.csv", "batch-West.csv", "row-North.csv", "row-South.csv" }, files);
                 Assert.EndsWith(",South,(no value)", File.ReadAllLines(Path.Combine(db.Folder, "row-South.csv"))[1]);

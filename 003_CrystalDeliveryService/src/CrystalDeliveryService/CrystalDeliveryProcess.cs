@@ -543,17 +543,19 @@ namespace CrystalDeliveryService
             //Declare Consumeable Variables
             JobDataMap dataMap = context.JobDetail.JobDataMap;
             int reportID = dataMap.GetInt("jobReportID");
+            SqlCeConnection conn = null;
+            ReportDocument report = null;
 
             try
             {
                 Logger.Info("Running Report Job: {0}", context.JobDetail.Key.ToString());
 
                 // Set Connection String
-                SqlCeConnection conn = new SqlCeConnection(Settings.Default.ConnectionString);
+                conn = new SqlCeConnection(Settings.Default.ConnectionString);
                 conn.Open();
 
                 //Load Parameters
-                ReportDocument report = new ReportDocument();
+                report = new ReportDocument();
 
                 dataMap.GetString("jobReportCronFormat");
 
@@ -579,6 +581,7 @@ namespace CrystalDeliveryService
                     int.TryParse(repRdr["report_suppress_blank_file"].ToString(), out suppressBlankFile);
                     int.TryParse(repRdr["report_suppress_blank_email"].ToString(), out suppressBlankEmail);
                 }
+                repRdr.Close();
 
                 context.JobDetail.JobDataMap["jobProgress"] = $"{reportName}: Loading Report";
 
@@ -632,6 +635,7 @@ namespace CrystalDeliveryService
                             //Add Value to Collection
                             parameterValues.Add(value);
                         }
+                        paVRdr.Close();
                     }
 
 
@@ -664,6 +668,7 @@ namespace CrystalDeliveryService
                         DFparameterValues = parameterValues.ToArray()
                     });
                 }
+                paRdr.Close();
 
                 context.JobDetail.JobDataMap["jobProgress"] = $"{reportName}: Connecting to Datasources";
 
@@ -944,6 +949,7 @@ namespace CrystalDeliveryService
                                     if (optName == "CSVExportGroup") { optDbExportGroupName = optValue; }
                                 }
                             }
+                            optRdr.Close();
 
                             //Convert Directory Name to File Name
                             FileInfo fileInfo = new FileInfo(directoryName);
@@ -991,6 +997,7 @@ namespace CrystalDeliveryService
                                 exportMethod.UploadFile(fileNamePath, directoryServerId);
                             }
                         }
+                        expRdr.Close();
                         /* **************************************** FILE EXPORT LOGIC ENDS HERE *************************************** */
                         #endregion
 
@@ -1249,6 +1256,7 @@ namespace CrystalDeliveryService
                                                 if (optName == "CSVExportGroup") { optDbExportGroupName = optValue; }
                                             }
                                         }
+                                        optRdr.Close();
 
                                         //Convert Directory Name to File Name
                                         FileInfo fileInfo = new FileInfo(directoryName);
@@ -1345,6 +1353,7 @@ namespace CrystalDeliveryService
                                             rowExportMethod.UploadFile(fileNamePath, directoryServerId);
                                         }
                                     }
+                                    expRdr.Close();
 
                                     /* FILE EXPORT LOGIC ENDS HERE */
                                     #endregion
@@ -1359,7 +1368,11 @@ namespace CrystalDeliveryService
                                 _count += 1;
 
                             }
+                            myReader.Close();
+                            myCommand.Dispose();
+                            dyConn.Close();
                         }
+                        dataRdr.Close();
 
                         /* File Export Configuration - END */
                     }
@@ -1527,6 +1540,7 @@ namespace CrystalDeliveryService
                                             if (optName == "CSVExportGroup") { optDbExportGroupName = optValue; }
                                         }
                                     }
+                                    optRdr.Close();
 
                                     //Convert Directory Name to File Name
                                     FileInfo fileInfo = new FileInfo(directoryName);
@@ -1593,6 +1607,7 @@ namespace CrystalDeliveryService
                                         batchExportMethod.UploadFile(fileNamePath, directoryServerId);
                                     }
                                 }
+                                expRdr.Close();
 
                                 context.JobDetail.JobDataMap["jobProgress"] = $"{reportName}: Sending to Printer(s)";
                                 ExportMethods runPrintJobs = new ExportMethods();
@@ -1602,6 +1617,7 @@ namespace CrystalDeliveryService
                                 #endregion
                             }
                         }
+                        batRdr.Close();
 
                         /* Export Configuration - END */
                     }
@@ -1664,6 +1680,7 @@ namespace CrystalDeliveryService
                                 break;
                         }
                     }
+                    emailRdr5.Close();
 
                     while (emailRdr.Read())
                     {
@@ -1795,6 +1812,7 @@ namespace CrystalDeliveryService
                             }
                         }
                     }
+                    emailRdr.Close();
                     #endregion
                 }
                 /* EXPORT TO EMAIL FUNCTION LOGIC ENDS HERE */
@@ -1813,11 +1831,6 @@ namespace CrystalDeliveryService
 
                 Logger.Debug("Updating Report Last Run: {0}", postParsed.ToString());
                 upCmd.ExecuteNonQuery();
-
-                //Process End Close Database Connection
-                conn.Close();
-                report.Close();
-                report.Dispose();
 
                 //Call JobComplete in Callback with ReportID
                 _callbacks.ForEach(delegate (ICrystalDeliveryProcessCallback clientCallback)
@@ -1853,6 +1866,13 @@ namespace CrystalDeliveryService
                 {
                     clientCallback.ReportLastStatus(reportID, "FAILED", ex.Message.ToString());
                 });
+            }
+            finally
+            {
+                //Process End Close Database Connection, also when the run failed
+                conn?.Close();
+                report?.Close();
+                report?.Dispose();
             }
         }
 
