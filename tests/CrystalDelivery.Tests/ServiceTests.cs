@@ -98,6 +98,15 @@ namespace CrystalDelivery.Tests
                 Insert("DATA", ("report_id", rowReport), ("data_dsn_datasource", "CrystalDeliveryTests"), ("data_dsn_username", ""), ("data_dsn_password", ""), ("data_dsn_query", "SELECT 'North' AS Code UNION ALL SELECT 'South' AS Code"));
                 Destination(rowReport, Path.Combine(db.Folder, "row-[d-Code].csv"), "CSV");
 
+                // A range with a placeholder at one end only takes the other end as stored.
+                var rangeReports = new[] { (SalesReport("North"), "[d:Since]", "2024-01-31", "range-start.csv"), (SalesReport("North"), "2024-01-01", "[d:Until]", "range-end.csv") };
+                foreach (var range in rangeReports)
+                {
+                    Insert("PARAMETER", ("report_id", range.Item1), ("parameter_type", "RangeValue"), ("parameter_name", "Period"), ("parameter_value1", range.Item2), ("parameter_value2", range.Item3), ("parameter_optional", 1), ("parameter_allow_multiple", 0), ("parameter_report_name", ""));
+                    Insert("DATA", ("report_id", range.Item1), ("data_dsn_datasource", "CrystalDeliveryTests"), ("data_dsn_username", ""), ("data_dsn_password", ""), ("data_dsn_query", "SELECT '2024-01-01' AS Since, '2024-01-31' AS Until"));
+                    Destination(range.Item1, Path.Combine(db.Folder, range.Item4), "CSV");
+                }
+
                 int batchReport = SalesReport("[batch]");
                 int parameterId = Convert.ToInt32(db.Scalar("SELECT parameter_id FROM PARAMETER WHERE report_id = @p0", batchReport));
                 foreach (var value in new[] { ("East", "yes"), ("West", "yes"), ("Elsewhere", "") })
@@ -110,6 +119,10 @@ namespace CrystalDelivery.Tests
                 {
                     RunReport(rowReport);
                     RunReport(batchReport);
+                    foreach (var range in rangeReports)
+                    {
+                        RunReport(range.Item1);
+                    }
                 }
                 finally
                 {
@@ -119,7 +132,11 @@ namespace CrystalDelivery.Tests
                 // The runs leave no connection to the data source open.
                 Assert.Equal(0, OpenHandles(Path.Combine(db.Folder, "rows.db")));
                 var files = Directory.GetFiles(db.Folder, "*.csv").Select(Path.GetFileName).OrderBy(f => f);
-                Assert.Equal(new[] { "batch-East.csv", "batch-West.csv", "row-North.csv", "row-South.csv" }, files);
+                Assert.Equal(new[] { "batch-East.csv", "batch-West.csv", "range-end.csv", "range-start.csv", "row-North.csv", "row-South.csv" }, files);
+                foreach (var range in rangeReports)
+                {
+                    Assert.EndsWith(",North,2024-01-01 .. 2024-01-31", File.ReadAllLines(Path.Combine(db.Folder, range.Item4))[1]);
+                }
                 Assert.EndsWith(",South,(no value)", File.ReadAllLines(Path.Combine(db.Folder, "row-South.csv"))[1]);
                 Assert.EndsWith(",West,(no value)", File.ReadAllLines(Path.Combine(db.Folder, "batch-West.csv"))[1]);
             }

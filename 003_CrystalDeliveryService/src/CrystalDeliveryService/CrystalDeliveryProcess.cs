@@ -1160,10 +1160,25 @@ namespace CrystalDeliveryService
                                     }
                                     else if (cParameter.DFparameterType == "RangeValue")
                                     {
-                                        // Only the range start comes from the row here. The end is
-                                        // set in the "[d:" block for DFparameterValue2 below,
-                                        // which also applies the range to the report.
+                                        // Only the range start comes from the row here. An end
+                                        // with a "[d:" placeholder is set in the block for
+                                        // DFparameterValue2 below, which applies the range; a
+                                        // stored end is taken and the range applied here.
                                         prvalue.StartValue = timeConvert.findDynamicValue(cutValue1);
+
+                                        if (datePMatch2.Success == false)
+                                        {
+                                            prvalue.EndValue = timeConvert.findDynamicValue(cParameter.DFparameterValue2);
+
+                                            if (string.IsNullOrWhiteSpace(cParameter.DFparameterSubreport))
+                                            {
+                                                report.SetParameterValue(cParameter.DFparameterName, prvalue);
+                                            }
+                                            else
+                                            {
+                                                report.SetParameterValue(cParameter.DFparameterName, prvalue, cParameter.DFparameterSubreport);
+                                            }
+                                        }
                                     }
                                 }
                                 if (datePMatch2.Success == true)
@@ -1173,6 +1188,11 @@ namespace CrystalDeliveryService
 
                                     string cutValue2 = cParameter.DFparameterValue2.Replace(datePMatch2.Value, myReader[matchTrimmed2].ToString());
 
+                                    // A start without a placeholder is the stored one.
+                                    if (datePMatch.Success == false)
+                                    {
+                                        prvalue.StartValue = timeConvert.findDynamicValue(cParameter.DFparameterValue1);
+                                    }
                                     prvalue.EndValue = timeConvert.findDynamicValue(cutValue2);
 
 
