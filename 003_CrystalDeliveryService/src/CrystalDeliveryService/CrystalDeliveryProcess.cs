@@ -883,8 +883,8 @@ namespace CrystalDeliveryService
 
 
                     // A file is exported when the report has rows. With zero rows, it is exported
-                    // only when report_suppress_blank_file is 1.
-                    if ((recordCount == 0 && suppressBlankFile == 1) || recordCount > 0)
+                    // only when report_suppress_blank_file is 0.
+                    if ((recordCount == 0 && suppressBlankFile == 0) || recordCount > 0)
                     {
                         //Declare File Name
                         string directoryName = "";
@@ -1210,7 +1210,7 @@ namespace CrystalDeliveryService
 
                                 //Fork Execution Logic - Determine if any records from query
                                 int recordCount = report.Rows.Count;
-                                if ((recordCount == 0 && suppressBlankFile == 1) || recordCount > 0)
+                                if ((recordCount == 0 && suppressBlankFile == 0) || recordCount > 0)
                                 {
                                     //Declare Variables
                                     string directoryName = "";
@@ -1496,7 +1496,7 @@ namespace CrystalDeliveryService
 
                             /* Determine if any records from query */
                             int recordCount = report.Rows.Count;
-                            if ((recordCount == 0 && suppressBlankFile == 1) || recordCount > 0)
+                            if ((recordCount == 0 && suppressBlankFile == 0) || recordCount > 0)
                             {
                                 /* Declare Variables */
                                 string directoryName = "";
@@ -1649,7 +1649,7 @@ namespace CrystalDeliveryService
                 // E-mail is sent once per run, after all exports. The row count used here is from
                 // the report as the last parameter set left it. It uses
                 // report_suppress_blank_email in the same way as the file flag.
-                if ((recordCount2 == 0 && suppressBlankEmail == 1) || recordCount2 > 0)
+                if ((recordCount2 == 0 && suppressBlankEmail == 0) || recordCount2 > 0)
                 {
                     #region "Email Configuration & Execution"
                     //Send Email With Attachment
