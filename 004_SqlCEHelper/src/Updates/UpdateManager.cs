@@ -48,7 +48,7 @@ namespace SqlCEHelper.Updates
         }
         private  void Process(IDbConnection connection, string xmlData)
         {
-            var command = connection.CreateCommand();
+            using var command = connection.CreateCommand();
             command.CommandType = CommandType.Text;
             command.CommandText = @"SELECT COUNT(*) AS Expr1 FROM 
                           INFORMATION_SCHEMA.TABLES WHERE (TABLE_NAME = @table_name)";
