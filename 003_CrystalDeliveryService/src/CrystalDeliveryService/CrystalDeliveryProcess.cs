@@ -543,17 +543,19 @@ namespace CrystalDeliveryService
             //Declare Consumeable Variables
             JobDataMap dataMap = context.JobDetail.JobDataMap;
             int reportID = dataMap.GetInt("jobReportID");
+            SqlCeConnection conn = null;
+            ReportDocument report = null;
 
             try
             {
                 Logger.Info("Running Report Job: {0}", context.JobDetail.Key.ToString());
 
                 // Set Connection String
-                SqlCeConnection conn = new SqlCeConnection(Settings.Default.ConnectionString);
+                conn = new SqlCeConnection(Settings.Default.ConnectionString);
                 conn.Open();
 
                 //Load Parameters
-                ReportDocument report = new ReportDocument();
+                report = new ReportDocument();
 
                 dataMap.GetString("jobReportCronFormat");
 
@@ -579,6 +581,7 @@ namespace CrystalDeliveryService
                     int.TryParse(repRdr["report_suppress_blank_file"].ToString(), out suppressBlankFile);
                     int.TryParse(repRdr["report_suppress_blank_email"].ToString(), out suppressBlankEmail);
                 }
+                repRdr.Close();
 
                 context.JobDetail.JobDataMap["jobProgress"] = $"{reportName}: Loading Report";
 
@@ -632,6 +635,7 @@ namespace CrystalDeliveryService
                             //Add Value to Collection
                             parameterValues.Add(value);
                         }
+                        paVRdr.Close();
                     }
 
 
@@ -664,6 +668,7 @@ namespace CrystalDeliveryService
                         DFparameterValues = parameterValues.ToArray()
                     });
                 }
+                paRdr.Close();
 
                 context.JobDetail.JobDataMap["jobProgress"] = $"{reportName}: Connecting to Datasources";
 
@@ -878,8 +883,8 @@ namespace CrystalDeliveryService
 
 
                     // A file is exported when the report has rows. With zero rows, it is exported
-                    // only when report_suppress_blank_file is 1.
-                    if ((recordCount == 0 && suppressBlankFile == 1) || recordCount > 0)
+                    // only when report_suppress_blank_file is 0.
+                    if ((recordCount == 0 && suppressBlankFile == 0) || recordCount > 0)
                     {
                         //Declare File Name
                         string directoryName = "";
@@ -944,6 +949,7 @@ namespace CrystalDeliveryService
                                     if (optName == "CSVExportGroup") { optDbExportGroupName = optValue; }
                                 }
                             }
+                            optRdr.Close();
 
                             //Convert Directory Name to File Name
                             FileInfo fileInfo = new FileInfo(directoryName);
@@ -991,6 +997,7 @@ namespace CrystalDeliveryService
                                 exportMethod.UploadFile(fileNamePath, directoryServerId);
                             }
                         }
+                        expRdr.Close();
                         /* **************************************** FILE EXPORT LOGIC ENDS HERE *************************************** */
                         #endregion
 
@@ -1153,10 +1160,25 @@ namespace CrystalDeliveryService
                                     }
                                     else if (cParameter.DFparameterType == "RangeValue")
                                     {
-                                        // Only the range start comes from the row here. The end is
-                                        // set in the "[d:" block for DFparameterValue2 below,
-                                        // which also applies the range to the report.
+                                        // Only the range start comes from the row here. An end
+                                        // with a "[d:" placeholder is set in the block for
+                                        // DFparameterValue2 below, which applies the range; a
+                                        // stored end is taken and the range applied here.
                                         prvalue.StartValue = timeConvert.findDynamicValue(cutValue1);
+
+                                        if (datePMatch2.Success == false)
+                                        {
+                                            prvalue.EndValue = timeConvert.findDynamicValue(cParameter.DFparameterValue2);
+
+                                            if (string.IsNullOrWhiteSpace(cParameter.DFparameterSubreport))
+                                            {
+                                                report.SetParameterValue(cParameter.DFparameterName, prvalue);
+                                            }
+                                            else
+                                            {
+                                                report.SetParameterValue(cParameter.DFparameterName, prvalue, cParameter.DFparameterSubreport);
+                                            }
+                                        }
                                     }
                                 }
                                 if (datePMatch2.Success == true)
@@ -1166,6 +1188,11 @@ namespace CrystalDeliveryService
 
                                     string cutValue2 = cParameter.DFparameterValue2.Replace(datePMatch2.Value, myReader[matchTrimmed2].ToString());
 
+                                    // A start without a placeholder is the stored one.
+                                    if (datePMatch.Success == false)
+                                    {
+                                        prvalue.StartValue = timeConvert.findDynamicValue(cParameter.DFparameterValue1);
+                                    }
                                     prvalue.EndValue = timeConvert.findDynamicValue(cutValue2);
 
 
@@ -1183,7 +1210,7 @@ namespace CrystalDeliveryService
 
                                 //Fork Execution Logic - Determine if any records from query
                                 int recordCount = report.Rows.Count;
-                                if ((recordCount == 0 && suppressBlankFile == 1) || recordCount > 0)
+                                if ((recordCount == 0 && suppressBlankFile == 0) || recordCount > 0)
                                 {
                                     //Declare Variables
                                     string directoryName = "";
@@ -1249,6 +1276,7 @@ namespace CrystalDeliveryService
                                                 if (optName == "CSVExportGroup") { optDbExportGroupName = optValue; }
                                             }
                                         }
+                                        optRdr.Close();
 
                                         //Convert Directory Name to File Name
                                         FileInfo fileInfo = new FileInfo(directoryName);
@@ -1345,6 +1373,7 @@ namespace CrystalDeliveryService
                                             rowExportMethod.UploadFile(fileNamePath, directoryServerId);
                                         }
                                     }
+                                    expRdr.Close();
 
                                     /* FILE EXPORT LOGIC ENDS HERE */
                                     #endregion
@@ -1359,7 +1388,11 @@ namespace CrystalDeliveryService
                                 _count += 1;
 
                             }
+                            myReader.Close();
+                            myCommand.Dispose();
+                            dyConn.Close();
                         }
+                        dataRdr.Close();
 
                         /* File Export Configuration - END */
                     }
@@ -1463,7 +1496,7 @@ namespace CrystalDeliveryService
 
                             /* Determine if any records from query */
                             int recordCount = report.Rows.Count;
-                            if ((recordCount == 0 && suppressBlankFile == 1) || recordCount > 0)
+                            if ((recordCount == 0 && suppressBlankFile == 0) || recordCount > 0)
                             {
                                 /* Declare Variables */
                                 string directoryName = "";
@@ -1527,6 +1560,7 @@ namespace CrystalDeliveryService
                                             if (optName == "CSVExportGroup") { optDbExportGroupName = optValue; }
                                         }
                                     }
+                                    optRdr.Close();
 
                                     //Convert Directory Name to File Name
                                     FileInfo fileInfo = new FileInfo(directoryName);
@@ -1593,6 +1627,7 @@ namespace CrystalDeliveryService
                                         batchExportMethod.UploadFile(fileNamePath, directoryServerId);
                                     }
                                 }
+                                expRdr.Close();
 
                                 context.JobDetail.JobDataMap["jobProgress"] = $"{reportName}: Sending to Printer(s)";
                                 ExportMethods runPrintJobs = new ExportMethods();
@@ -1602,6 +1637,7 @@ namespace CrystalDeliveryService
                                 #endregion
                             }
                         }
+                        batRdr.Close();
 
                         /* Export Configuration - END */
                     }
@@ -1613,7 +1649,7 @@ namespace CrystalDeliveryService
                 // E-mail is sent once per run, after all exports. The row count used here is from
                 // the report as the last parameter set left it. It uses
                 // report_suppress_blank_email in the same way as the file flag.
-                if ((recordCount2 == 0 && suppressBlankEmail == 1) || recordCount2 > 0)
+                if ((recordCount2 == 0 && suppressBlankEmail == 0) || recordCount2 > 0)
                 {
                     #region "Email Configuration & Execution"
                     //Send Email With Attachment
@@ -1664,6 +1700,7 @@ namespace CrystalDeliveryService
                                 break;
                         }
                     }
+                    emailRdr5.Close();
 
                     while (emailRdr.Read())
                     {
@@ -1795,6 +1832,7 @@ namespace CrystalDeliveryService
                             }
                         }
                     }
+                    emailRdr.Close();
                     #endregion
                 }
                 /* EXPORT TO EMAIL FUNCTION LOGIC ENDS HERE */
@@ -1813,11 +1851,6 @@ namespace CrystalDeliveryService
 
                 Logger.Debug("Updating Report Last Run: {0}", postParsed.ToString());
                 upCmd.ExecuteNonQuery();
-
-                //Process End Close Database Connection
-                conn.Close();
-                report.Close();
-                report.Dispose();
 
                 //Call JobComplete in Callback with ReportID
                 _callbacks.ForEach(delegate (ICrystalDeliveryProcessCallback clientCallback)
@@ -1853,6 +1886,13 @@ namespace CrystalDeliveryService
                 {
                     clientCallback.ReportLastStatus(reportID, "FAILED", ex.Message.ToString());
                 });
+            }
+            finally
+            {
+                //Process End Close Database Connection, also when the run failed
+                conn?.Close();
+                report?.Close();
+                report?.Dispose();
             }
         }
 
