@@ -279,6 +279,14 @@ namespace CrystalDeliveryService
                         cron = "";
                     }
 
+                    // A stored schedule that is no valid cron is logged and skipped, so the
+                    // reports after it are still scheduled.
+                    if (cron != "" && !CronExpression.IsValidExpression(cron))
+                    {
+                        Logger.Error("InitiateSchedule: report {0} has an invalid schedule: {1}", reportID, cron);
+                        cron = "";
+                    }
+
                     //If the schedule is empty, no job is spun up for this report
 
                     if (cron != "")
