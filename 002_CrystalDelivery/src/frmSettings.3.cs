@@ -454,9 +454,6 @@ namespace CrystalDelivery
             ListBox lbAvailable = (ListBox)parentPanel.Controls["lbAvailable"];
             ListBox lbSelected = (ListBox)parentPanel.Controls["lbSelected"];
 
-            LayoutControl lc = (LayoutControl)parentPanel;
-            LayoutControlItem selectedComp = lc.FocusHelper.SelectedComponent as LayoutControlItem;
-            MessageBox.Show(selectedComp.Parent.GetType().ToString());
             foreach (string lbItem in lbAvailable.Items)
             {
                 lbData.Add(new SelectedListBoxData

@@ -753,9 +753,9 @@ namespace CrystalDelivery
                 if (reportCronFormat != "")
                 {
                     bool validCron = gq.IsValidSchedule(reportCronFormat);
-                    // If GetDescription throws on the typed text, control jumps to the catch
-                    // below, and the REPORT update is skipped.
-                    var desc = CronExpressionDescriptor.ExpressionDescriptor.GetDescription(reportCronFormat);
+                    // Only an expression Quartz accepts is described: GetDescription throws on
+                    // other text, which would skip the fallback below and the REPORT update.
+                    var desc = validCron ? CronExpressionDescriptor.ExpressionDescriptor.GetDescription(reportCronFormat) : "";
                     if (validCron)
                     {
                         cron = reportCronFormat;

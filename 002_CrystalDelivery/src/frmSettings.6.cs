@@ -409,7 +409,9 @@ namespace CrystalDelivery {
                         if (theControl.Name == "cbFileUpload") {
                             var comboBox = (ComboBox)theControl;
                             comboBox.ValueMember = "file_server_id";
-                            fileServerID = comboBox.SelectedValue.ToString();
+                            // A stored server that no longer exists leaves no selection, which is
+                            // saved as 0, no upload server.
+                            fileServerID = comboBox.SelectedValue == null ? "0" : comboBox.SelectedValue.ToString();
                         }
 
                         // PDF and CSV options are both gathered from whatever controls myPanel
@@ -465,19 +467,22 @@ namespace CrystalDelivery {
                                         exportOptionsCSV.Add(new KeyValuePair<string, string>("CSVSeparatorTab", exportOptionTab.ToString()));
                                         break;
                                     case "cbExportMode":
+                                        // A CSV destination stored without these options loads its
+                                        // combos with no selection; that is saved as an empty value,
+                                        // which the export reads as its default.
                                         cboCSVMode = (ComboBox)theControl2;
                                         cboCSVMode.ValueMember = "Value";
-                                        exportOptionsCSV.Add(new KeyValuePair<string, string>("CSVExportMode", cboCSVMode.SelectedValue.ToString()));
+                                        exportOptionsCSV.Add(new KeyValuePair<string, string>("CSVExportMode", Convert.ToString(cboCSVMode.SelectedValue)));
                                         break;
                                     case "cbExportReport":
                                         cboCSVReport = (ComboBox)theControl2;
                                         cboCSVReport.ValueMember = "Value";
-                                        exportOptionsCSV.Add(new KeyValuePair<string, string>("CSVExportReport", cboCSVReport.SelectedValue.ToString()));
+                                        exportOptionsCSV.Add(new KeyValuePair<string, string>("CSVExportReport", Convert.ToString(cboCSVReport.SelectedValue)));
                                         break;
                                     case "cbExportGroup":
                                         cboCSVGroup = (ComboBox)theControl2;
                                         cboCSVGroup.ValueMember = "Value";
-                                        exportOptionsCSV.Add(new KeyValuePair<string, string>("CSVExportGroup", cboCSVGroup.SelectedValue.ToString()));
+                                        exportOptionsCSV.Add(new KeyValuePair<string, string>("CSVExportGroup", Convert.ToString(cboCSVGroup.SelectedValue)));
                                         break;
                                 }
                             }
@@ -610,6 +615,7 @@ namespace CrystalDelivery {
 
             } catch (Exception ex) {
                 Logger.Error("setDirectories: {0}", ex.Message.ToString());
+                MessageBox.Show("setDirectories: " + ex.Message);
             }
         }
 

@@ -243,9 +243,10 @@ namespace CrystalDelivery
             if (dgvExportDirectories.Rows.Count > 0)
             {
                 int result;
-                // This assumes the first selected cell holds the export_directory_id. If it does
-                // not parse, result stays 0 and the delete is still sent with id 0.
-                int.TryParse(dgvExportDirectories.SelectedCells[0].Value.ToString(), out result);
+                // The export_directory_id is read from the first cell of the current row, the row
+                // DeleteExportDirectory removes. If it does not parse, result stays 0 and the
+                // delete is still sent with id 0.
+                int.TryParse(dgvExportDirectories.Rows[dgvExportDirectories.CurrentCell.RowIndex].Cells[0].Value.ToString(), out result);
 
                 if (MessageBox.Show("Are you sure you want to remove this folder?", "Confirm remove", MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {

@@ -724,9 +724,10 @@ namespace CrystalDelivery
                 }
                 else
                 {
-                    tvDataFields.Nodes.Clear();
-                    tvDataFieldsP.Nodes.Clear();
-                    tvDataFieldsE.Nodes.Clear();
+                    // The Node0 roots stay, so the next run can list its columns under them.
+                    tvDataFields.Nodes["Node0"].Nodes.Clear();
+                    tvDataFieldsP.Nodes["Node0"].Nodes.Clear();
+                    tvDataFieldsE.Nodes["Node0"].Nodes.Clear();
                 }
             }
             catch (OdbcException oer)
@@ -769,6 +770,13 @@ namespace CrystalDelivery
                 // DragEventArgs X and Y are screen coordinates; they must be converted to the
                 // grid's client area before HitTest.
                 Point mousePosition = this.dgvParameterList.PointToClient(new Point(e.X, e.Y));
+                // Only a cell of a combo box column takes the field; a drop on a header, on the
+                // empty area or on another column sets nothing.
+                DataGridView.HitTestInfo hit = dgvParameterList.HitTest(mousePosition.X, mousePosition.Y);
+                if (hit.RowIndex < 0 || hit.ColumnIndex < 0 || !(dgvParameterList[hit.ColumnIndex, hit.RowIndex] is DataGridViewComboBoxCell))
+                {
+                    return;
+                }
                 dgvParameterList.Rows[dgvParameterList.HitTest(mousePosition.X, mousePosition.Y).RowIndex].Cells[dgvParameterList.HitTest(mousePosition.X, mousePosition.Y).ColumnIndex].Value = @"[" + (string)e.Data.GetData(typeof(System.String)) + @"]";
                 DataGridViewComboBoxCell cb = new DataGridViewComboBoxCell();
                 cb = (DataGridViewComboBoxCell)dgvParameterList.Rows[dgvParameterList.HitTest(mousePosition.X, mousePosition.Y).RowIndex].Cells[dgvParameterList.HitTest(mousePosition.X, mousePosition.Y).ColumnIndex];

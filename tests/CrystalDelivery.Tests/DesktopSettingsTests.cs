@@ -181,7 +181,11 @@ namespace CrystalDelivery.Tests
                         Assert.Equal("30", ((ListData)Field<ListBox>(settings, "lbMinute").SelectedItem).Value);
                         Assert.Equal("MON", ((ListData)Field<ListBox>(settings, "lbDayofWeek").SelectedItem).Value);
                         Assert.True(Field<CheckBox>(settings, "cbSuppressFiles").Checked);
+                        // An expression that is not a schedule gives way to the picker schedule.
+                        Field<TextBox>(settings, "txtCronFormat").Text = "every monday";
+                        Field<TextBox>(settings, "txtReportDescription").Text = "Mondays at 6:30";
                     });
+                    Assert.Equal("Mondays at 6:30||30", app.Scalar("SELECT report_description || '|' || report_cron_format || '|' || report_export_minute FROM REPORT"));
                 }
             }
             finally
@@ -255,6 +259,14 @@ namespace CrystalDelivery.Tests
                         }
                         Click(Field<Button>(settings, "btnRun"));
                         Assert.Equal(3, Field<DataGridView>(settings, "dgvPreview").Rows.Count);
+                        // A run with the query box emptied, then the query again.
+                        var sql = Field<TextBox>(settings, "txtSQL");
+                        string typed = sql.Text;
+                        sql.Text = "";
+                        Click(Field<Button>(settings, "btnRun"));
+                        Assert.Empty(Field<TreeView>(settings, "tvDataFieldsE").Nodes["Node0"].Nodes);
+                        sql.Text = typed;
+                        Click(Field<Button>(settings, "btnRun"));
                         Assert.Equal(new[] { "StoreName", "City" }, Texts(Field<TreeView>(settings, "tvDataFieldsE").Nodes["Node0"].Nodes.Cast<TreeNode>().Select(node => node.Text)));
                     });
 
@@ -300,6 +312,14 @@ namespace CrystalDelivery.Tests
                     Assert.Equal(new[] { "North", "South" }, Texts(region.Items.Cast<System.Data.DataRowView>().Select(row => row[0])));
                     var field = new DataObject(DataFormats.StringFormat, "City");
                     Raise(region, "OnDragDrop", new DragEventArgs(field, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                    // The field dropped on the parameter list: on a header, on a name and on a start value.
+                    var grid = Field<DataGridView>(settings, "dgvParameterList");
+                    foreach (var cell in new[] { (2, -1), (2, 0), (3, 0) })
+                    {
+                        Point drop = grid.PointToScreen(grid.GetCellDisplayRectangle(cell.Item1, cell.Item2, false).Location + new Size(2, 2));
+                        Raise(grid, "OnDragDrop", new DragEventArgs(field, 0, drop.X, drop.Y, DragDropEffects.Copy, DragDropEffects.Copy));
+                    }
+                    Assert.Equal(new object[] { "Region", "[City]" }, new[] { grid[2, 0].Value, grid[3, 0].Value });
                     Control list = panel(settings, stores);
                     ((ListBox)list.Controls["lbParamA"]).SelectedIndex = 2;
                     Click(list.Controls["btnAddOne"]);
@@ -437,6 +457,26 @@ namespace CrystalDelivery.Tests
                 Assert.StartsWith("Sales by region", File.ReadAllText(Path.Combine(folder, "stock-word.doc")));
                 Assert.Equal(1, PdfSharp.Pdf.IO.PdfReader.Open(Path.Combine(folder, "stock-" + year + ".pdf"), "secret", PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).PageCount);
                 Assert.StartsWith("'Customer';'Orders'", File.ReadAllText(Path.Combine(folder, "stock-" + year + ".csv")));
+
+                // A stored CSV destination without options whose upload server is gone leaves combo
+                // boxes without a selection; the PDF destination is removed from the list below
+                // while the WORD row is selected too.
+                int orders = Destination(reportId, Path.Combine(folder, "orders.csv"), "CSV", fileServerId: serverId + 1);
+                Settings(app, settings =>
+                {
+                    Tab(settings, "tpExportDirectory");
+                    panels(settings).Single(panel => panel.Controls["panelID"].Text == orders.ToString()).Controls["txtExportFilename"].Text = "orders-2";
+                    var list = Field<DataGridView>(settings, "dgvExportDirectories");
+                    list.CurrentCell = list[1, 1];
+                    list.Rows[0].Selected = true;
+                    Click(Field<Button>(settings, "btnDeleteFolder"));
+                });
+                Assert.Equal(path + "csv|0," + folder + "\\orders-2.csv|0", app.Scalar("SELECT group_concat(export_directory_path || '|' || file_server_id) FROM EXPORT_DIRECTORY WHERE export_file_type = 'CSV'"));
+                Assert.Equal("WORD,CSV,CSV", app.Scalar("SELECT group_concat(export_file_type) FROM EXPORT_DIRECTORY"));
+
+                app.Execute("CREATE TRIGGER failing BEFORE UPDATE ON EXPORT_DIRECTORY BEGIN SELECT RAISE(ABORT, 'The database is full'); END");
+                Settings(app, settings => { });
+                Assert.Contains(app.Messages, text => text.StartsWith("setDirectories: "));
                 Directory.Delete(folder, true);
             }
         }
@@ -523,11 +563,14 @@ namespace CrystalDelivery.Tests
                 Settings(app, settings =>
                 {
                     Field<TextBox>(settings, "txtReportName").Text = "Renamed";
-                    Field<TextBox>(settings, "txtCronFormat").Text = "every monday";
+                    // A query run before a data source is connected.
+                    Tab(settings, "tpData");
+                    Field<TextBox>(settings, "txtSQL").Text = "SELECT * FROM Stores";
+                    Click(Field<Button>(settings, "btnRun"));
                 });
 
-                Assert.Contains(log.Logs, line => line.StartsWith("CrystalDelivery.frmSettings|Error|setSchedule: "));
-                Assert.Equal("Sales", app.Scalar("SELECT report_name FROM REPORT"));
+                Assert.Contains(log.Logs, line => line.StartsWith("CrystalDelivery.frmSettings|Error|btnRun_Click: "));
+                Assert.Equal("Renamed", app.Scalar("SELECT report_name FROM REPORT"));
             }
         }
     }
