@@ -152,6 +152,7 @@ namespace CrystalDelivery
                         {
                             selectedLb.Items.Add(drParameters["parameter_value"].ToString());
                         }
+                        drParameters.Close();
 
                         btnAddOne.Name = "btnAddOne";
                         btnAddOne.Text = ">";

@@ -154,6 +154,7 @@ namespace CrystalDelivery
                             }
                         }
                     }
+                    oReader.Close();
 
                     // Every destination panel gets the same name, and so does each child control.
                     // A name identifies a control only inside one panel, so lookups must be made
@@ -489,6 +490,7 @@ namespace CrystalDelivery
                         csvOptions(myPanel, csvDelimeter, csvSeparator, csvExportMode, csvExportReport, csvExportGroup, checkTabSeparator);
                     }
                 }
+                dr.Close();
                 connection.Close();
             }
             catch (Exception e)

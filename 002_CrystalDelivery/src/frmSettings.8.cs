@@ -385,7 +385,7 @@ namespace CrystalDelivery
         /// Only checks that the value converts to the parameter's field type; the result is dropped
         /// and a failure shows the exception message. Conversions follow the current culture: on
         /// en-US, "1,5" as a CurrencyField becomes 15, not an error. A null value passes for every
-        /// type, since Convert turns a null string into false, 0 or DateTime.MinValue.
+        /// type but TimeField, since Convert turns a null string into false, 0 or DateTime.MinValue.
         /// </summary>
         private void tryParameterParse(string valueType, string value)
         {
@@ -429,8 +429,7 @@ namespace CrystalDelivery
                 }
                 if (valueType == "TimeField")
                 {
-                    TimeSpan result;
-                    TimeSpan.TryParse(value, out result);
+                    TimeSpan.Parse(value);
                 }
             }
             catch (Exception ex)
