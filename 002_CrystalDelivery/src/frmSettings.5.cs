@@ -516,12 +516,12 @@ namespace CrystalDelivery
             try
             {
                 // Without an SMTP server and port, the e-mail panel is disabled and the notice is
-                // shown. The finally block still runs, closing a connection that was never opened.
+                // shown. The stored e-mail is still loaded, because setEmail saves the panel back
+                // when the window closes.
                 if (string.IsNullOrEmpty(smtp_server) || string.IsNullOrEmpty(smtp_port))
                 {
                     lblEmailEnabled.Visible = true;
                     layoutPanelEmail.Enabled = false;
-                    return;
                 }
 
                 // TOP (1) makes the loop below run at most once.

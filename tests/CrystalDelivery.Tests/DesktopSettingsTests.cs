@@ -546,6 +546,11 @@ namespace CrystalDelivery.Tests
                     Assert.Equal("ann@example.com;bob@example.com", Field<TokenEdit>(settings, "tokenEditEmailTo").EditValue);
                 });
                 Assert.Equal("Sales mail", app.Scalar("SELECT email_name FROM EMAIL"));
+
+                // Opened and closed while the mail settings name no server, the e-mail stays stored.
+                SetConfig(app, "SMTP_Server", "");
+                Settings(app, settings => { });
+                Assert.Equal("Sales mail|ann@example.com;bob@example.com|Sales", app.Scalar("SELECT email_name || '|' || email_to || '|' || email_subject FROM EMAIL"));
             }
         }
 
