@@ -474,6 +474,7 @@ namespace CrystalDelivery.Tests
                 Assert.Equal(path + "csv|0," + folder + "\\orders-2.csv|0", app.Scalar("SELECT group_concat(export_directory_path || '|' || file_server_id) FROM EXPORT_DIRECTORY WHERE export_file_type = 'CSV'"));
                 Assert.Equal("WORD,CSV,CSV", app.Scalar("SELECT group_concat(export_file_type) FROM EXPORT_DIRECTORY"));
 
+                // A save the database refuses is shown, not only logged.
                 app.Execute("CREATE TRIGGER failing BEFORE UPDATE ON EXPORT_DIRECTORY BEGIN SELECT RAISE(ABORT, 'The database is full'); END");
                 Settings(app, settings => { });
                 Assert.Contains(app.Messages, text => text.StartsWith("setDirectories: "));
