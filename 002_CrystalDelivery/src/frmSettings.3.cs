@@ -152,6 +152,7 @@ namespace CrystalDelivery
                         {
                             selectedLb.Items.Add(drParameters["parameter_value"].ToString());
                         }
+                        drParameters.Close();
 
                         btnAddOne.Name = "btnAddOne";
                         btnAddOne.Text = ">";
@@ -454,9 +455,6 @@ namespace CrystalDelivery
             ListBox lbAvailable = (ListBox)parentPanel.Controls["lbAvailable"];
             ListBox lbSelected = (ListBox)parentPanel.Controls["lbSelected"];
 
-            LayoutControl lc = (LayoutControl)parentPanel;
-            LayoutControlItem selectedComp = lc.FocusHelper.SelectedComponent as LayoutControlItem;
-            MessageBox.Show(selectedComp.Parent.GetType().ToString());
             foreach (string lbItem in lbAvailable.Items)
             {
                 lbData.Add(new SelectedListBoxData
