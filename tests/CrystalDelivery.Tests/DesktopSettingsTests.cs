@@ -203,6 +203,8 @@ namespace CrystalDelivery.Tests
             scheduler.Clear().Wait();
             using (new DesktopApp())
             {
+                // An invalid stored schedule first: it is skipped, the reports after it are scheduled.
+                Insert("REPORT", ("report_name", "Sales"), ("report_allow_export", 1), ("report_cron_format", "0 61 * * * ?"));
                 foreach (var fields in new[] { ("?", "MON"), ("15", "?") })
                 {
                     Insert("REPORT", ("report_name", "Sales"), ("report_allow_export", 1), ("report_export_minute", "0"), ("report_export_hour", "8"), ("report_export_dayofmonth", fields.Item1), ("report_export_month", "*"), ("report_export_dayofweek", fields.Item2));
@@ -210,7 +212,7 @@ namespace CrystalDelivery.Tests
 
                 new CrystalDeliveryProcess().InitiateSchedule();
 
-                Assert.Equal(new[] { "0 0 8 ? * MON", "0 0 8 15 * ?" }, new[] { 1, 2 }.Select(id => ((ICronTrigger)scheduler.GetTrigger(new TriggerKey("trigger_" + id, "Reports")).Result)?.CronExpressionString));
+                Assert.Equal(new[] { null, "0 0 8 ? * MON", "0 0 8 15 * ?" }, new[] { 1, 2, 3 }.Select(id => ((ICronTrigger)scheduler.GetTrigger(new TriggerKey("trigger_" + id, "Reports")).Result)?.CronExpressionString));
             }
             scheduler.Clear().Wait();
         }
