@@ -1248,7 +1248,6 @@ namespace CrystalDelivery
                                                     tsslExportStatus.Text = reportName + ": Sending Email";
                                                 }));
                                                 sendEmail(con, reportID, attachments, report);
-                                                attachments.Clear();
                                             }
                                         }
                                         else
@@ -1258,7 +1257,6 @@ namespace CrystalDelivery
                                                 tsslExportStatus.Text = reportName + ": Sending Email";
                                             }));
                                             sendEmail(con, reportID, attachments, report);
-                                            attachments.Clear();
                                         }
                                     }
                                 }
