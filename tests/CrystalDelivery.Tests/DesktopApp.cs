@@ -16,6 +16,8 @@ namespace CrystalDelivery.Tests
     /// back on Dispose. A prepared file keeps Load from its "Database file doesn't exist!" box.
     /// Load takes a named mutex into a static field, as one process holds it for its life; Dispose
     /// releases it so that the next test's Load takes the first-instance path again.
+    /// The grid layout that an earlier start saved (column order and sort) is deleted, so that
+    /// each test's grid shows its rows in the database's order.
     /// </summary>
     public sealed class DesktopApp : IDisposable
     {
@@ -45,6 +47,7 @@ namespace CrystalDelivery.Tests
                 File.Move(DatabaseFile, backupFile);
             }
             AppDomain.CurrentDomain.SetData("DataDirectory", Folder);
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\Dalrefen Automation\\Crystal Delivery", false);
             TestDatabase.Updater().ProcessUpdates(TestDatabase.SchemaXml);
         }
 
