@@ -1168,33 +1168,19 @@ namespace CrystalDeliveryService
                                     }
                                     else if (cParameter.DFparameterType == "RangeValue")
                                     {
-                                        // Only the range start comes from the row here. An end
-                                        // with a "[d:" placeholder is set in the block for
-                                        // DFparameterValue2 below, which applies the range; a
-                                        // stored end is taken and the range applied here.
+                                        // Only the range start comes from the row here. The end
+                                        // is set in the block for DFparameterValue2 below, from
+                                        // the row when it holds a "[d:" placeholder, else the
+                                        // stored one; that block also applies the range.
                                         prvalue.StartValue = timeConvert.findDynamicValue(cutValue1);
-
-                                        if (datePMatch2.Success == false)
-                                        {
-                                            prvalue.EndValue = timeConvert.findDynamicValue(cParameter.DFparameterValue2);
-
-                                            if (string.IsNullOrWhiteSpace(cParameter.DFparameterSubreport))
-                                            {
-                                                report.SetParameterValue(cParameter.DFparameterName, prvalue);
-                                            }
-                                            else
-                                            {
-                                                report.SetParameterValue(cParameter.DFparameterName, prvalue, cParameter.DFparameterSubreport);
-                                            }
-                                        }
                                     }
                                 }
-                                if (datePMatch2.Success == true)
+                                if (datePMatch2.Success == true || cParameter.DFparameterType == "RangeValue")
                                 {
                                     string matchTrimmed2 = datePMatch2.Value.Replace("[d:", "");
                                     matchTrimmed2 = matchTrimmed2.Trim(']');
 
-                                    string cutValue2 = cParameter.DFparameterValue2.Replace(datePMatch2.Value, myReader[matchTrimmed2].ToString());
+                                    string cutValue2 = datePMatch2.Success ? cParameter.DFparameterValue2.Replace(datePMatch2.Value, myReader[matchTrimmed2].ToString()) : cParameter.DFparameterValue2;
 
                                     // A start without a placeholder is the stored one.
                                     if (datePMatch.Success == false)
