@@ -99,11 +99,10 @@ namespace SqlCEHelper.Updates
                         {
                             var sqlCeHelperException = new SqlCEHelperUpdateException("An error occurred while performing database updates.", ex);
                             sqlCeHelperException.ErroredCommand = query;
-                            var wrappedEx = sqlCeHelperException;
                             // The failing Update is attached under key 0 so handlers can see which
                             // update broke.
-                            wrappedEx.Data.Add(0, update);
-                            throw wrappedEx;
+                            sqlCeHelperException.Data.Add(0, update);
+                            throw sqlCeHelperException;
                         }
                     }
 
