@@ -34,7 +34,7 @@ namespace CrystalDelivery
         /// It then emails whatever files were collected and records the run. Any exception stops
         /// the whole run, including reports not yet reached.
         /// </summary>
-        private void bgwExport_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e1)
+        private void bgwExport_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             // Kept at -1 until a row has been read, so the catch block only writes a FAILED status
             // once a report id is known.
@@ -245,14 +245,14 @@ namespace CrystalDelivery
                             // Same rebinding for the main report's own connections.
                             for (int i = 0; i < connectionCount; i++)
                             {
-                                string subconnectionDatabase = report.DataSourceConnections[i].DatabaseName;
-                                string subconnectionServer = report.DataSourceConnections[i].ServerName;
-                                string subconnectionUser = report.DataSourceConnections[i].UserID;
-                                string subconnectionPass = report.DataSourceConnections[i].Password;
+                                string reportConnectionDatabase = report.DataSourceConnections[i].DatabaseName;
+                                string reportConnectionServer = report.DataSourceConnections[i].ServerName;
+                                string reportConnectionUser = report.DataSourceConnections[i].UserID;
+                                string reportConnectionPass = report.DataSourceConnections[i].Password;
 
                                 SqlCeCommand sqlConnections = new SqlCeCommand("SELECT TOP (1) * FROM CONNECTION WHERE report_id=@reportID AND connection_server=@connectionServer", con);
                                 sqlConnections.Parameters.AddWithValue("@reportID", reportID);
-                                sqlConnections.Parameters.AddWithValue("@connectionServer", subconnectionServer);
+                                sqlConnections.Parameters.AddWithValue("@connectionServer", reportConnectionServer);
 
                                 SqlCeDataReader sqlConnectionsReader = sqlConnections.ExecuteReader();
 
@@ -373,11 +373,11 @@ namespace CrystalDelivery
                             //SUPPRESS BLANKS
                             if (staticParameterData.Count == parameterList.Count)
                             {
-                                int Rows1 = report.Rows.Count;
+                                int recordCount = report.Rows.Count;
 
                                 // A report with rows always exports. A report with zero rows
                                 // exports only when report_suppress_blank_file is 0.
-                                if ((Rows1 == 0 && allowSuppressFileExport == 0) || (Rows1 > 0))
+                                if ((recordCount == 0 && allowSuppressFileExport == 0) || (recordCount > 0))
                                 {
                                     string exportFileName = "";
 
@@ -717,25 +717,25 @@ namespace CrystalDelivery
                                                 }
                                             }
 
-                                            int Rows2 = report.Rows.Count;
+                                            int recordCount = report.Rows.Count;
 
                                             // Applies the same blank-suppression rule for each
                                             // data row.
-                                            if ((Rows2 == 0 && allowSuppressFileExport == 0) || (Rows2 > 0))
+                                            if ((recordCount == 0 && allowSuppressFileExport == 0) || (recordCount > 0))
                                             {
-                                                string exportFileName2 = "";
+                                                string exportFileName = "";
 
-                                                SqlCeCommand sqlExportDir2 = new SqlCeCommand("SELECT * FROM EXPORT_DIRECTORY WHERE report_id=@reportID", con);
-                                                sqlExportDir2.Parameters.AddWithValue("@reportID", reportID);
-                                                SqlCeDataReader sqlExportDirReader2 = sqlExportDir2.ExecuteReader();
+                                                SqlCeCommand sqlExportDir = new SqlCeCommand("SELECT * FROM EXPORT_DIRECTORY WHERE report_id=@reportID", con);
+                                                sqlExportDir.Parameters.AddWithValue("@reportID", reportID);
+                                                SqlCeDataReader sqlExportDirReader = sqlExportDir.ExecuteReader();
 
-                                                while (sqlExportDirReader2.Read())
+                                                while (sqlExportDirReader.Read())
                                                 {
-                                                    string exportDirectoryID = sqlExportDirReader2["export_directory_id"].ToString();
-                                                    exportFileName2 = sqlExportDirReader2["export_directory_path"].ToString();
-                                                    string exportAllowEmail = sqlExportDirReader2["export_allow_email"].ToString();
-                                                    string fileType = sqlExportDirReader2["export_file_type"].ToString();
-                                                    string fileServerID = sqlExportDirReader2["file_server_id"].ToString();
+                                                    string exportDirectoryID = sqlExportDirReader["export_directory_id"].ToString();
+                                                    exportFileName = sqlExportDirReader["export_directory_path"].ToString();
+                                                    string exportAllowEmail = sqlExportDirReader["export_allow_email"].ToString();
+                                                    string fileType = sqlExportDirReader["export_file_type"].ToString();
+                                                    string fileServerID = sqlExportDirReader["file_server_id"].ToString();
 
                                                     int.TryParse(exportAllowEmail, out allowExport);
 
@@ -820,78 +820,78 @@ namespace CrystalDelivery
                                                     }
 
 
-                                                    FileInfo fi2 = new FileInfo(exportFileName2);
-                                                    string fiExt2 = fi2.Extension;
+                                                    FileInfo fi = new FileInfo(exportFileName);
+                                                    string fiExt = fi.Extension;
 
-                                                    string exportTo2 = "";
+                                                    string exportTo = "";
                                                     // Paths and passwords use the "[d-column]" form,
                                                     // with a dash rather than a colon. These tokens are
                                                     // only replaced when the column exists, so unknown
                                                     // tokens stay in the text as written.
-                                                    MatchCollection dynReplace1 = Regex.Matches(exportFileName2, @"\[d-.*?\]", RegexOptions.IgnoreCase);
-                                                    MatchCollection dynReplace2 = Regex.Matches(PDFpassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
-                                                    MatchCollection dynReplace3 = Regex.Matches(PDFuserpassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
+                                                    MatchCollection pathMatches = Regex.Matches(exportFileName, @"\[d-.*?\]", RegexOptions.IgnoreCase);
+                                                    MatchCollection passwordMatches = Regex.Matches(PDFpassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
+                                                    MatchCollection userPasswordMatches = Regex.Matches(PDFuserpassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
 
-                                                    exportTo2 = exportFileName2;
-                                                    foreach (Match rR in dynReplace1)
+                                                    exportTo = exportFileName;
+                                                    foreach (Match match in pathMatches)
                                                     {
-                                                        string rRColName2 = "";
-                                                        rRColName2 = rR.Value.Replace("[d-", "");
-                                                        rRColName2 = rRColName2.Trim(']');
-                                                        if (columns.Contains(rRColName2) == true)
+                                                        string columnName = "";
+                                                        columnName = match.Value.Replace("[d-", "");
+                                                        columnName = columnName.Trim(']');
+                                                        if (columns.Contains(columnName) == true)
                                                         {
                                                             // Characters that are invalid in Windows file names
                                                             // are removed from the column value before it goes
                                                             // into the path, so a row value cannot add folders.
                                                             // The password substitutions below keep the value as
                                                             // it is.
-                                                            Regex rgx1 = new Regex(@"[\\/:*?""<>|]");
-                                                            string rRValue2 = rgx1.Replace(dr[rRColName2].ToString(), "");
-                                                            exportTo2 = exportTo2.Replace(rR.Value, rRValue2);
+                                                            Regex rgx = new Regex(@"[\\/:*?""<>|]");
+                                                            string columnValue = rgx.Replace(dr[columnName].ToString(), "");
+                                                            exportTo = exportTo.Replace(match.Value, columnValue);
                                                         }
                                                     }
-                                                    foreach (Match rR in dynReplace2)
+                                                    foreach (Match match in passwordMatches)
                                                     {
-                                                        string rRColName2 = "";
-                                                        rRColName2 = rR.Value.Replace("[d-", "");
-                                                        rRColName2 = rRColName2.Trim(']');
-                                                        if (columns.Contains(rRColName2) == true)
+                                                        string columnName = "";
+                                                        columnName = match.Value.Replace("[d-", "");
+                                                        columnName = columnName.Trim(']');
+                                                        if (columns.Contains(columnName) == true)
                                                         {
-                                                            PDFpassword = PDFpassword.Replace(rR.Value, dr[rRColName2].ToString());
+                                                            PDFpassword = PDFpassword.Replace(match.Value, dr[columnName].ToString());
                                                         }
                                                     }
-                                                    foreach (Match rR in dynReplace3)
+                                                    foreach (Match match in userPasswordMatches)
                                                     {
-                                                        string rRColName2 = "";
-                                                        rRColName2 = rR.Value.Replace("[d-", "");
-                                                        rRColName2 = rRColName2.Trim(']');
-                                                        if (columns.Contains(rRColName2) == true)
+                                                        string columnName = "";
+                                                        columnName = match.Value.Replace("[d-", "");
+                                                        columnName = columnName.Trim(']');
+                                                        if (columns.Contains(columnName) == true)
                                                         {
-                                                            PDFuserpassword = PDFuserpassword.Replace(rR.Value, dr[rRColName2].ToString());
+                                                            PDFuserpassword = PDFuserpassword.Replace(match.Value, dr[columnName].ToString());
                                                         }
                                                     }
 
-                                                    if (exportTo2 != "")
+                                                    if (exportTo != "")
                                                     {
-                                                        attachments.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(exportTo2), allowExport));
+                                                        attachments.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(exportTo), allowExport));
                                                     }
                                                     tsslExportStatus.GetCurrentParent().Invoke(new Action(() =>
                                                     {
                                                         tsslExportStatus.Text = reportName + ": Exporting File(s)";
                                                     }));
                                                     ExportMethods export = new ExportMethods();
-                                                    fileType = string.IsNullOrWhiteSpace(fileType) ? fiExt2.TrimStart('.').ToUpperInvariant() : fileType;
+                                                    fileType = string.IsNullOrWhiteSpace(fileType) ? fiExt.TrimStart('.').ToUpperInvariant() : fileType;
                                                     string exportedFilePath = "";
                                                     switch (exportType)
                                                     {
                                                         case "PDF":
-                                                            exportedFilePath = export.ExportFile(fileType, exportTo2, report, PDFpassword, PDFuserpassword, PDFallowPrint, PDFallowAssemble, PDFallowAnnotation, null, null, false, null, null, null);
+                                                            exportedFilePath = export.ExportFile(fileType, exportTo, report, PDFpassword, PDFuserpassword, PDFallowPrint, PDFallowAssemble, PDFallowAnnotation, null, null, false, null, null, null);
                                                             break;
                                                         case "CSV":
-                                                            exportedFilePath = export.ExportFile(fileType, exportTo2, report, null, null, false, false, false, CSVdelim, CSVsep, CSVSepTab, CSVExportMode, CSVExportReport, CSVExportGroupName);
+                                                            exportedFilePath = export.ExportFile(fileType, exportTo, report, null, null, false, false, false, CSVdelim, CSVsep, CSVSepTab, CSVExportMode, CSVExportReport, CSVExportGroupName);
                                                             break;
                                                         default:
-                                                            exportedFilePath = export.ExportFile(fileType, exportTo2, report, null, null, false, false, false, null, null, false, null, null, null);
+                                                            exportedFilePath = export.ExportFile(fileType, exportTo, report, null, null, false, false, false, null, null, false, null, null, null);
                                                             break;
                                                     }
 
@@ -941,52 +941,52 @@ namespace CrystalDelivery
                                         string paraDefaultVal = dynBatchReader["parameter_default_value"].ToString();
 
                                         //REPLACE PARAMETER WITH BATCH DEFAULTS IN BATCH
-                                        foreach (staticParameters sp2 in staticParameterData)
+                                        foreach (staticParameters sp in staticParameterData)
                                         {
-                                            if (sp2.staticParameterType == "DiscreteValue")
+                                            if (sp.staticParameterType == "DiscreteValue")
                                             {
-                                                if (sp2.staticParameterOptional == "Yes" && string.IsNullOrWhiteSpace(sp2.staticParameterValue1) && (sp2.staticParameterValues == null || sp2.staticParameterValues.Length == 0))
+                                                if (sp.staticParameterOptional == "Yes" && string.IsNullOrWhiteSpace(sp.staticParameterValue1) && (sp.staticParameterValues == null || sp.staticParameterValues.Length == 0))
                                                 {
-                                                    report.ParameterFields[sp2.staticParameterName].CurrentValues.IsNoValue = true;
+                                                    report.ParameterFields[sp.staticParameterName].CurrentValues.IsNoValue = true;
                                                 }
                                                 else
                                                 {
-                                                    if (string.IsNullOrWhiteSpace(sp2.staticParameterSubreport))
+                                                    if (string.IsNullOrWhiteSpace(sp.staticParameterSubreport))
                                                     {
-                                                        if (sp2.staticParameterMultiple == "1")
+                                                        if (sp.staticParameterMultiple == "1")
                                                         {
-                                                            report.SetParameterValue(sp2.staticParameterName, sp2.staticParameterValues);
+                                                            report.SetParameterValue(sp.staticParameterName, sp.staticParameterValues);
                                                         }
                                                         else
                                                         {
-                                                            report.SetParameterValue(sp2.staticParameterName, timeConvert.findDynamicValue(sp2.staticParameterValue1));
+                                                            report.SetParameterValue(sp.staticParameterName, timeConvert.findDynamicValue(sp.staticParameterValue1));
                                                         }
                                                     }
                                                     else
                                                     {
-                                                        if (sp2.staticParameterMultiple == "1")
+                                                        if (sp.staticParameterMultiple == "1")
                                                         {
-                                                            report.SetParameterValue(sp2.staticParameterName, sp2.staticParameterValues, sp2.staticParameterSubreport);
+                                                            report.SetParameterValue(sp.staticParameterName, sp.staticParameterValues, sp.staticParameterSubreport);
                                                         }
                                                         else
                                                         {
-                                                            report.SetParameterValue(sp2.staticParameterName, timeConvert.findDynamicValue(sp2.staticParameterValue1), sp2.staticParameterSubreport);
+                                                            report.SetParameterValue(sp.staticParameterName, timeConvert.findDynamicValue(sp.staticParameterValue1), sp.staticParameterSubreport);
                                                         }
                                                     }
                                                 }
 
                                             }
-                                            else if (sp2.staticParameterType == "RangeValue")
+                                            else if (sp.staticParameterType == "RangeValue")
                                             {
-                                                paraRange.StartValue = timeConvert.findDynamicValue(sp2.staticParameterValue1);
-                                                paraRange.EndValue = timeConvert.findDynamicValue(sp2.staticParameterValue2);
-                                                if (string.IsNullOrWhiteSpace(sp2.staticParameterSubreport))
+                                                paraRange.StartValue = timeConvert.findDynamicValue(sp.staticParameterValue1);
+                                                paraRange.EndValue = timeConvert.findDynamicValue(sp.staticParameterValue2);
+                                                if (string.IsNullOrWhiteSpace(sp.staticParameterSubreport))
                                                 {
-                                                    report.SetParameterValue(sp2.staticParameterName, paraRange);
+                                                    report.SetParameterValue(sp.staticParameterName, paraRange);
                                                 }
                                                 else
                                                 {
-                                                    report.SetParameterValue(sp2.staticParameterName, paraRange, sp2.staticParameterSubreport);
+                                                    report.SetParameterValue(sp.staticParameterName, paraRange, sp.staticParameterSubreport);
                                                 }
                                             }
                                         }
@@ -1026,23 +1026,23 @@ namespace CrystalDelivery
                                         }
 
 
-                                        int Rows2 = report.Rows.Count;
+                                        int recordCount = report.Rows.Count;
 
-                                        if ((Rows2 == 0 && allowSuppressFileExport == 0) || (Rows2 > 0))
+                                        if ((recordCount == 0 && allowSuppressFileExport == 0) || (recordCount > 0))
                                         {
-                                            string exportFileName2 = "";
+                                            string exportFileName = "";
 
-                                            SqlCeCommand sqlExportDir2 = new SqlCeCommand("SELECT * FROM EXPORT_DIRECTORY WHERE report_id=@reportID", con);
-                                            sqlExportDir2.Parameters.AddWithValue("@reportID", reportID);
-                                            SqlCeDataReader sqlExportDirReader2 = sqlExportDir2.ExecuteReader();
+                                            SqlCeCommand sqlExportDir = new SqlCeCommand("SELECT * FROM EXPORT_DIRECTORY WHERE report_id=@reportID", con);
+                                            sqlExportDir.Parameters.AddWithValue("@reportID", reportID);
+                                            SqlCeDataReader sqlExportDirReader = sqlExportDir.ExecuteReader();
 
-                                            while (sqlExportDirReader2.Read())
+                                            while (sqlExportDirReader.Read())
                                             {
-                                                string exportDirectoryID = sqlExportDirReader2["export_directory_id"].ToString();
-                                                exportFileName2 = sqlExportDirReader2["export_directory_path"].ToString();
-                                                string exportAllowEmail = sqlExportDirReader2["export_allow_email"].ToString();
-                                                string fileType = sqlExportDirReader2["export_file_type"].ToString();
-                                                string fileServerID = sqlExportDirReader2["file_server_id"].ToString();
+                                                string exportDirectoryID = sqlExportDirReader["export_directory_id"].ToString();
+                                                exportFileName = sqlExportDirReader["export_directory_path"].ToString();
+                                                string exportAllowEmail = sqlExportDirReader["export_allow_email"].ToString();
+                                                string fileType = sqlExportDirReader["export_file_type"].ToString();
+                                                string fileServerID = sqlExportDirReader["file_server_id"].ToString();
 
                                                 int.TryParse(exportAllowEmail, out allowExport);
 
@@ -1127,60 +1127,60 @@ namespace CrystalDelivery
                                                 }
 
 
-                                                FileInfo fi2 = new FileInfo(exportFileName2);
-                                                string fiExt2 = fi2.Extension;
+                                                FileInfo fi = new FileInfo(exportFileName);
+                                                string fiExt = fi.Extension;
 
-                                                string exportTo2 = "";
+                                                string exportTo = "";
 
                                                 
 
                                                 // The batch token in the path and in both PDF
                                                 // passwords is replaced by the current batch
                                                 // default.
-                                                MatchCollection dynReplace1 = Regex.Matches(exportFileName2, @"\[batch\]", RegexOptions.IgnoreCase);
-                                                MatchCollection dynReplace2 = Regex.Matches(PDFpassword, @"\[batch\]", RegexOptions.IgnoreCase);
-                                                MatchCollection dynReplace3 = Regex.Matches(PDFuserpassword, @"\[batch\]", RegexOptions.IgnoreCase);
+                                                MatchCollection pathMatches = Regex.Matches(exportFileName, @"\[batch\]", RegexOptions.IgnoreCase);
+                                                MatchCollection passwordMatches = Regex.Matches(PDFpassword, @"\[batch\]", RegexOptions.IgnoreCase);
+                                                MatchCollection userPasswordMatches = Regex.Matches(PDFuserpassword, @"\[batch\]", RegexOptions.IgnoreCase);
 
-                                                exportTo2 = exportFileName2;
-                                                foreach (Match rR in dynReplace1)
+                                                exportTo = exportFileName;
+                                                foreach (Match match in pathMatches)
                                                 {
                                                     // Characters that are invalid in file names are
                                                     // removed from the batch value before it goes into
                                                     // the path.
-                                                    Regex rgx1 = new Regex(@"[\\/:*?""<>|]");
-                                                    string rRValue2 = rgx1.Replace(dynBatchReader["parameter_default_value"].ToString(), "");
-                                                    exportTo2 = exportTo2.Replace(rR.Value, rRValue2);
+                                                    Regex rgx = new Regex(@"[\\/:*?""<>|]");
+                                                    string batchValue = rgx.Replace(dynBatchReader["parameter_default_value"].ToString(), "");
+                                                    exportTo = exportTo.Replace(match.Value, batchValue);
                                                 }
-                                                foreach (Match rR in dynReplace2)
+                                                foreach (Match match in passwordMatches)
                                                 {
-                                                    PDFpassword = PDFpassword.Replace(rR.Value, dynBatchReader["parameter_default_value"].ToString());
+                                                    PDFpassword = PDFpassword.Replace(match.Value, dynBatchReader["parameter_default_value"].ToString());
                                                 }
-                                                foreach (Match rR in dynReplace3)
+                                                foreach (Match match in userPasswordMatches)
                                                 {
-                                                    PDFuserpassword = PDFuserpassword.Replace(rR.Value, dynBatchReader["parameter_default_value"].ToString());
+                                                    PDFuserpassword = PDFuserpassword.Replace(match.Value, dynBatchReader["parameter_default_value"].ToString());
                                                 }
 
-                                                if (exportTo2 != "")
+                                                if (exportTo != "")
                                                 {
-                                                    attachments.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(exportTo2), allowExport));
+                                                    attachments.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(exportTo), allowExport));
                                                 }
                                                 tsslExportStatus.GetCurrentParent().Invoke(new Action(() =>
                                                 {
                                                     tsslExportStatus.Text = reportName + ": Exporting File(s)";
                                                 }));
                                                 ExportMethods export = new ExportMethods();
-                                                fileType = string.IsNullOrWhiteSpace(fileType) ? fiExt2.TrimStart('.').ToUpperInvariant() : fileType;
+                                                fileType = string.IsNullOrWhiteSpace(fileType) ? fiExt.TrimStart('.').ToUpperInvariant() : fileType;
                                                 string exportedFilePath = "";
                                                 switch (exportType)
                                                 {
                                                     case "PDF":
-                                                        exportedFilePath = export.ExportFile(fileType, exportTo2, report, PDFpassword, PDFuserpassword, PDFallowPrint, PDFallowAssemble, PDFallowAnnotation, null, null, false, null, null, null);
+                                                        exportedFilePath = export.ExportFile(fileType, exportTo, report, PDFpassword, PDFuserpassword, PDFallowPrint, PDFallowAssemble, PDFallowAnnotation, null, null, false, null, null, null);
                                                         break;
                                                     case "CSV":
-                                                        exportedFilePath = export.ExportFile(fileType, exportTo2, report, null, null, false, false, false, CSVdelim, CSVsep, CSVSepTab, CSVExportMode, CSVExportReport, CSVExportGroupName);
+                                                        exportedFilePath = export.ExportFile(fileType, exportTo, report, null, null, false, false, false, CSVdelim, CSVsep, CSVSepTab, CSVExportMode, CSVExportReport, CSVExportGroupName);
                                                         break;
                                                     default:
-                                                        exportedFilePath = export.ExportFile(fileType, exportTo2, report, null, null, false, false, false, null, null, false, null, null, null);
+                                                        exportedFilePath = export.ExportFile(fileType, exportTo, report, null, null, false, false, false, null, null, false, null, null, null);
                                                         break;
                                                 }
 
@@ -1213,11 +1213,11 @@ namespace CrystalDelivery
                             //END PARAM LOOP
 
 
-                            int Rows = report.Rows.Count;
+                            int reportRecordCount = report.Rows.Count;
 
                             // The email goes out when the report has rows, or when it has none and
                             // report_suppress_blank_email is 0.
-                            if ((Rows == 0 && allowSuppressEmail == 0) || (Rows > 0))
+                            if ((reportRecordCount == 0 && allowSuppressEmail == 0) || (reportRecordCount > 0))
                             {
 
                                 Email email = new Email();
