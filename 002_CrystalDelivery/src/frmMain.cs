@@ -515,7 +515,7 @@ namespace CrystalDelivery
         /// This is called from the service thread; the row is found by matching the ID column's
         /// display text against the report id, starting at row 0.
         /// </summary>
-        public void ReportLastRun(int reportID1, string datetime)
+        public void ReportLastRun(int reportID, string datetime)
         {
             DateTime myDate;
             try
@@ -530,8 +530,8 @@ namespace CrystalDelivery
                     // the service straight away.
                     this.gridReport.BeginInvoke(new Action(() =>
                     {
-                        int rowindex1 = gridView1.LocateByDisplayText(0, gridColID, reportID1.ToString());
-                        this.gridView1.SetRowCellValue(rowindex1, this.gridColLastExport, myDate);
+                        int rowindex = gridView1.LocateByDisplayText(0, gridColID, reportID.ToString());
+                        this.gridView1.SetRowCellValue(rowindex, this.gridColLastExport, myDate);
                         gridView1.PostEditor();
                     }));
                 }
@@ -542,8 +542,8 @@ namespace CrystalDelivery
                         this.Invoke(new Action(() =>
                         {
                             gridView1.PostEditor();
-                            int rowindex1 = gridView1.LocateByDisplayText(0, gridColID, reportID1.ToString());
-                            this.gridView1.SetRowCellValue(rowindex1, this.gridColLastExport, myDate);
+                            int rowindex = gridView1.LocateByDisplayText(0, gridColID, reportID.ToString());
+                            this.gridView1.SetRowCellValue(rowindex, this.gridColLastExport, myDate);
                             
                         }));
                         gridView1.PostEditor();
@@ -551,19 +551,19 @@ namespace CrystalDelivery
                     else
                     {
                         gridView1.PostEditor();
-                        int rowindex1 = gridView1.LocateByDisplayText(0, gridColID, reportID1.ToString());
-                        this.gridView1.SetRowCellValue(rowindex1, this.gridColLastExport, myDate);
+                        int rowindex = gridView1.LocateByDisplayText(0, gridColID, reportID.ToString());
+                        this.gridView1.SetRowCellValue(rowindex, this.gridColLastExport, myDate);
                         gridView1.PostEditor();
                     }
                 }
 
-                Logger.Info("Last Run Report {0}", reportID1.ToString());
+                Logger.Info("Last Run Report {0}", reportID.ToString());
 
             }
             catch (Exception ex)
             {
 
-                Logger.Info("ReportLastRun {0}: {1}", reportID1.ToString(), ex.Message.ToString());
+                Logger.Info("ReportLastRun {0}: {1}", reportID.ToString(), ex.Message.ToString());
             }
 
         }
@@ -572,7 +572,7 @@ namespace CrystalDelivery
         /// Every status is written to the REPORT table before the grid changes, so the database
         /// holds the status even if the grid update fails.
         /// </summary>
-        public void ReportLastStatus(int reportID1, string status, string message)
+        public void ReportLastStatus(int reportID, string status, string message)
         {
             string statusMessage;
             try
@@ -593,7 +593,7 @@ namespace CrystalDelivery
                     if (GetSetting("StopOnFail") == "1")
                     {
                         SqlCeCommand cmdUpdate = new SqlCeCommand("UPDATE REPORT SET report_last_status=@reportLastStatus, report_last_status_text=@reportLastStatusText, report_allow_export=@reportAllowExport WHERE report_id=@reportID", connUpdate);
-                        cmdUpdate.Parameters.AddWithValue("@reportID", reportID1);
+                        cmdUpdate.Parameters.AddWithValue("@reportID", reportID);
                         cmdUpdate.Parameters.AddWithValue("@reportLastStatus", status);
                         cmdUpdate.Parameters.AddWithValue("@reportLastStatusText", statusMessage);
                         cmdUpdate.Parameters.AddWithValue("@reportAllowExport", 0);
@@ -604,10 +604,10 @@ namespace CrystalDelivery
                             this.Invoke(new Action(() =>
                             {
                                 gridView1.PostEditor();
-                                int rowindex1 = gridView1.LocateByDisplayText(0, gridColID, reportID1.ToString());
-                                this.gridView1.SetRowCellValue(rowindex1, this.gridColIsEnabled, false);
-                                this.gridView1.SetRowCellValue(rowindex1, this.gridColStatus, status);
-                                this.gridView1.SetRowCellValue(rowindex1, this.gridColStatusText, statusMessage);
+                                int rowindex = gridView1.LocateByDisplayText(0, gridColID, reportID.ToString());
+                                this.gridView1.SetRowCellValue(rowindex, this.gridColIsEnabled, false);
+                                this.gridView1.SetRowCellValue(rowindex, this.gridColStatus, status);
+                                this.gridView1.SetRowCellValue(rowindex, this.gridColStatusText, statusMessage);
                                
                             }));
                             gridView1.PostEditor();
@@ -615,10 +615,10 @@ namespace CrystalDelivery
                         else
                         {
                             gridView1.PostEditor();
-                            int rowindex1 = gridView1.LocateByDisplayText(0, gridColID, reportID1.ToString());
-                            this.gridView1.SetRowCellValue(rowindex1, this.gridColIsEnabled, false);
-                            this.gridView1.SetRowCellValue(rowindex1, this.gridColStatus, status);
-                            this.gridView1.SetRowCellValue(rowindex1, this.gridColStatusText, statusMessage);
+                            int rowindex = gridView1.LocateByDisplayText(0, gridColID, reportID.ToString());
+                            this.gridView1.SetRowCellValue(rowindex, this.gridColIsEnabled, false);
+                            this.gridView1.SetRowCellValue(rowindex, this.gridColStatus, status);
+                            this.gridView1.SetRowCellValue(rowindex, this.gridColStatusText, statusMessage);
                             gridView1.PostEditor();
                         }
 
@@ -627,12 +627,12 @@ namespace CrystalDelivery
                             // 0 asks the scheduler to disable the job for this report; the service
                             // edition does this through the service and the others do it
                             // in-process.
-                            client.ServiceEnableDisableJob(0, reportID1);
+                            client.ServiceEnableDisableJob(0, reportID);
                             gridView1.PostEditor();
                         }
                         else
                         {
-                            EnableDisableJob(0, reportID1);
+                            EnableDisableJob(0, reportID);
                             gridView1.PostEditor();
 
                         }
@@ -641,7 +641,7 @@ namespace CrystalDelivery
                     else
                     {
                         SqlCeCommand cmdUpdate = new SqlCeCommand("UPDATE REPORT SET report_last_status=@reportLastStatus, report_last_status_text=@reportLastStatusText WHERE report_id=@reportID", connUpdate);
-                        cmdUpdate.Parameters.AddWithValue("@reportID", reportID1);
+                        cmdUpdate.Parameters.AddWithValue("@reportID", reportID);
                         cmdUpdate.Parameters.AddWithValue("@reportLastStatus", status);
                         cmdUpdate.Parameters.AddWithValue("@reportLastStatusText", statusMessage);
                         cmdUpdate.ExecuteNonQuery();
@@ -651,18 +651,18 @@ namespace CrystalDelivery
                             this.Invoke(new Action(() =>
                             {
                                 gridView1.PostEditor();
-                                int rowindex1 = gridView1.LocateByDisplayText(0, gridColID, reportID1.ToString());
-                                this.gridView1.SetRowCellValue(rowindex1, this.gridColStatus, status);
-                                this.gridView1.SetRowCellValue(rowindex1, this.gridColStatusText, statusMessage);
+                                int rowindex = gridView1.LocateByDisplayText(0, gridColID, reportID.ToString());
+                                this.gridView1.SetRowCellValue(rowindex, this.gridColStatus, status);
+                                this.gridView1.SetRowCellValue(rowindex, this.gridColStatusText, statusMessage);
                             }));
                             gridView1.PostEditor();
                         }
                         else
                         {
                             gridView1.PostEditor();
-                            int rowindex1 = gridView1.LocateByDisplayText(0, gridColID, reportID1.ToString());
-                            this.gridView1.SetRowCellValue(rowindex1, this.gridColStatus, status);
-                            this.gridView1.SetRowCellValue(rowindex1, this.gridColStatusText, statusMessage);
+                            int rowindex = gridView1.LocateByDisplayText(0, gridColID, reportID.ToString());
+                            this.gridView1.SetRowCellValue(rowindex, this.gridColStatus, status);
+                            this.gridView1.SetRowCellValue(rowindex, this.gridColStatusText, statusMessage);
                             gridView1.PostEditor();
                         }
                     }
@@ -670,7 +670,7 @@ namespace CrystalDelivery
                 else
                 {
                     SqlCeCommand cmdUpdate = new SqlCeCommand("UPDATE REPORT SET report_last_status=@reportLastStatus, report_last_status_text=@reportLastStatusText WHERE report_id=@reportID", connUpdate);
-                    cmdUpdate.Parameters.AddWithValue("@reportID", reportID1);
+                    cmdUpdate.Parameters.AddWithValue("@reportID", reportID);
                     cmdUpdate.Parameters.AddWithValue("@reportLastStatus", status);
                     cmdUpdate.Parameters.AddWithValue("@reportLastStatusText", statusMessage);
                     cmdUpdate.ExecuteNonQuery();
@@ -685,9 +685,9 @@ namespace CrystalDelivery
                             {
                                 gridView1.PostEditor();
 
-                                int rowindex1 = gridView1.LocateByDisplayText(0, gridColID, reportID1.ToString());
-                                this.gridView1.SetRowCellValue(rowindex1, this.gridColStatusText, statusMessage);
-                                this.gridView1.SetRowCellValue(rowindex1, this.gridColStatus, status);
+                                int rowindex = gridView1.LocateByDisplayText(0, gridColID, reportID.ToString());
+                                this.gridView1.SetRowCellValue(rowindex, this.gridColStatusText, statusMessage);
+                                this.gridView1.SetRowCellValue(rowindex, this.gridColStatus, status);
 
 
                             }));
@@ -696,9 +696,9 @@ namespace CrystalDelivery
                         else
                         {
                             gridView1.PostEditor();
-                            int rowindex1 = gridView1.LocateByDisplayText(0, gridColID, reportID1.ToString());
-                            this.gridView1.SetRowCellValue(rowindex1, this.gridColStatusText, statusMessage);
-                            this.gridView1.SetRowCellValue(rowindex1, this.gridColStatus, status);
+                            int rowindex = gridView1.LocateByDisplayText(0, gridColID, reportID.ToString());
+                            this.gridView1.SetRowCellValue(rowindex, this.gridColStatusText, statusMessage);
+                            this.gridView1.SetRowCellValue(rowindex, this.gridColStatus, status);
                             gridView1.PostEditor();
                         }
                     }
@@ -709,9 +709,9 @@ namespace CrystalDelivery
                             this.Invoke(new Action(() =>
                             {
                                 gridView1.PostEditor();
-                                int rowindex1 = gridView1.LocateByDisplayText(0, gridColID, reportID1.ToString());
-                                this.gridView1.SetRowCellValue(rowindex1, this.gridColStatusText, statusMessage);
-                                this.gridView1.SetRowCellValue(rowindex1, this.gridColStatus, status);
+                                int rowindex = gridView1.LocateByDisplayText(0, gridColID, reportID.ToString());
+                                this.gridView1.SetRowCellValue(rowindex, this.gridColStatusText, statusMessage);
+                                this.gridView1.SetRowCellValue(rowindex, this.gridColStatus, status);
 
                             }));
                             gridView1.PostEditor();
@@ -719,9 +719,9 @@ namespace CrystalDelivery
                         else
                         {
                             gridView1.PostEditor();
-                            int rowindex1 = gridView1.LocateByDisplayText(0, gridColID, reportID1.ToString());
-                            this.gridView1.SetRowCellValue(rowindex1, this.gridColStatusText, statusMessage);
-                            this.gridView1.SetRowCellValue(rowindex1, this.gridColStatus, status);
+                            int rowindex = gridView1.LocateByDisplayText(0, gridColID, reportID.ToString());
+                            this.gridView1.SetRowCellValue(rowindex, this.gridColStatusText, statusMessage);
+                            this.gridView1.SetRowCellValue(rowindex, this.gridColStatus, status);
                             gridView1.PostEditor();
                         }
                     }
@@ -730,13 +730,13 @@ namespace CrystalDelivery
 
                 }
                 connUpdate.Close();
-                Logger.Info("Sent status update to grid for {0}", reportID1.ToString());
+                Logger.Info("Sent status update to grid for {0}", reportID.ToString());
 
             }
             catch (Exception ex)
             {
 
-                Logger.Info("ReportLastStatus {0}: {1}", reportID1.ToString(), ex.Message.ToString());
+                Logger.Info("ReportLastStatus {0}: {1}", reportID.ToString(), ex.Message.ToString());
             }
 
 
