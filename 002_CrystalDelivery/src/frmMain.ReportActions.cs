@@ -175,9 +175,6 @@ namespace CrystalDelivery
                             string reportName = fieldDef.ReportName;
                             bool isMulti = fieldDef.EnableAllowMultipleValue;
                             int allowEdit = fieldDef.EnableAllowEditingDefaultValue ? 1 : 0;
-                            string pMask = mask;
-                            string pMin = minValue;
-                            string pMax = maxValue;
 
 
 
@@ -219,9 +216,9 @@ namespace CrystalDelivery
                             sc.Parameters.AddWithValue("@parameterAllowDiscrete", allowDiscrete);
                             sc.Parameters.AddWithValue("@parameterAllowRange", allowRange);
                             sc.Parameters.AddWithValue("@parameterAllowCustom", allowEdit);
-                            sc.Parameters.AddWithValue("@parameterEditMask", pMask);
-                            sc.Parameters.AddWithValue("@parameterMin", pMin);
-                            sc.Parameters.AddWithValue("@parameterMax", pMax);
+                            sc.Parameters.AddWithValue("@parameterEditMask", mask);
+                            sc.Parameters.AddWithValue("@parameterMin", minValue);
+                            sc.Parameters.AddWithValue("@parameterMax", maxValue);
                             sc.ExecuteNonQuery();
                             // Reusing the same command keeps SELECT @@IDENTITY on the connection
                             // that just ran the INSERT, so it returns the new PARAMETER row's id
@@ -346,19 +343,19 @@ namespace CrystalDelivery
         {
             try
             {
-                int[] GetSelectedRows2 = gridView1.GetSelectedRows();
-                int _rowsCount2 = GetSelectedRows2.Length;
-                if (_rowsCount2 >= 1)
+                int[] selectedRows = gridView1.GetSelectedRows();
+                int rowsCount = selectedRows.Length;
+                if (rowsCount >= 1)
                 {
                     // Every selected report is viewed in turn. Each modal viewer must be closed
                     // before the next one opens. viewReportID is how the viewer form learns which
                     // report to show.
-                    for (int i = _rowsCount2 - 1; i >= 0; i--)
+                    for (int i = rowsCount - 1; i >= 0; i--)
                     {
-                        int MySelectedInt2 = GetSelectedRows2[i];
+                        int rowHandle = selectedRows[i];
                         int _reportID;
                         // A cell that cannot be parsed leaves the id at 0.
-                        int.TryParse(gridView1.GetRowCellValue(MySelectedInt2, gridView1.Columns["report_id"]).ToString(), out _reportID);
+                        int.TryParse(gridView1.GetRowCellValue(rowHandle, gridView1.Columns["report_id"]).ToString(), out _reportID);
                         viewReportID = _reportID;
                         // The viewer opens only when checkParameters accepts the report.
                         if (checkParameters(_reportID, "Unable to View Report", true, true))
@@ -505,7 +502,7 @@ namespace CrystalDelivery
                     string bcc = dr2["email_bcc"].ToString();
                     string subject = dr2["email_subject"].ToString();
                     string message = dr2["email_message"].ToString();
-                    Smtp script = new Smtp();
+                    Smtp mailer = new Smtp();
 
                     // Initialize SMTP server object.
 
@@ -528,54 +525,54 @@ namespace CrystalDelivery
                     MailBee.Global.AutodetectPortAndSslMode = true;
 
                     // Add (register) this SMTP server object in the servers list.
-                    script.SmtpServers.Add(smtpServer);
+                    mailer.SmtpServers.Add(smtpServer);
 
                     // Specify sender and recipient.
-                    script.From.AsString = from;
+                    mailer.From.AsString = from;
 
                     // A comma in the To field sends To, Cc and Bcc each as one whole string.
                     // Otherwise each field is split on semicolons, and empty pieces are dropped.
                     // For example, "a@x;;b@x" gives two recipients.
                     if (to.Contains(','))
                     {
-                        script.To.Add(to);
+                        mailer.To.Add(to);
                         if (!String.IsNullOrEmpty(cc) && !String.IsNullOrWhiteSpace(cc))
                         {
-                            script.Cc.Add(cc);
+                            mailer.Cc.Add(cc);
                         }
                         if (!String.IsNullOrEmpty(bcc) && !String.IsNullOrWhiteSpace(bcc))
                         {
-                            script.Bcc.Add(bcc);
+                            mailer.Bcc.Add(bcc);
                         }
                     }
                     else
                     {
                         foreach(string toAdd in to.Split(new String[] { ";" }, StringSplitOptions.RemoveEmptyEntries))
                         {
-                            script.To.Add(toAdd);
+                            mailer.To.Add(toAdd);
                         }
 
                         foreach (string ccAdd in cc.Split(new String[] { ";" }, StringSplitOptions.RemoveEmptyEntries))
                         {
-                            script.Cc.Add(ccAdd);
+                            mailer.Cc.Add(ccAdd);
                         }
 
                         foreach (string bccAdd in bcc.Split(new String[] { ";" }, StringSplitOptions.RemoveEmptyEntries))
                         {
-                            script.Bcc.Add(bccAdd);
+                            mailer.Bcc.Add(bccAdd);
                         }
                     }
 
-                    script.Subject = subject;
+                    mailer.Subject = subject;
 
 
                     //BodyHtmlText (HTML body that will be sent in both HTML and text formats. MailBee will auto generate plain-text alternative body if only HTML body is provided.)
                     
-                    script.BodyHtmlText = message;
+                    mailer.BodyHtmlText = message;
 
                     // This embeds files referenced by URIs in the HTML body as related parts of
                     // the message.
-                    script.Message.ImportRelatedFiles(ImportRelatedFilesOptions.ImportFromUris);
+                    mailer.Message.ImportRelatedFiles(ImportRelatedFilesOptions.ImportFromUris);
 
                     foreach (KeyValuePair<string, int> entry in fileExportList)
                     {
@@ -593,7 +590,7 @@ namespace CrystalDelivery
                                     string fullName = Path.GetFileName(entry.Key);
                                     fileEntry = dirName + "\\" + Path.GetFileNameWithoutExtension(reportDoc.FilePath) + "\\" + fullName;
                                 }
-                                script.AddAttachment(fileEntry);
+                                mailer.AddAttachment(fileEntry);
                             }
                             catch (Exception exMail)
                             {
@@ -605,10 +602,10 @@ namespace CrystalDelivery
                     }
 
                     // Send message.
-                    script.Send();
+                    mailer.Send();
 
                     // Disconnect and dispose objects.
-                    script.Dispose();
+                    mailer.Dispose();
                 }
             }
 
@@ -752,22 +749,22 @@ namespace CrystalDelivery
         {
             try
             {
-                int[] GetSelectedRows1 = gridView1.GetSelectedRows();
-                int _rowsCount1 = GetSelectedRows1.Length;
-                if (_rowsCount1 == 1)
+                int[] selectedRows = gridView1.GetSelectedRows();
+                int rowsCount = selectedRows.Length;
+                if (rowsCount == 1)
                 {
                     // A single selection confirms by report name, while several selections use a
                     // general prompt. Both paths then run the same delete loop.
-                    if (MessageBox.Show("Are you sure you want to delete the \"" + gridView1.GetRowCellValue(GetSelectedRows1[0], gridView1.Columns["report_name"]) + "\" report?", "Confirm delete",
+                    if (MessageBox.Show("Are you sure you want to delete the \"" + gridView1.GetRowCellValue(selectedRows[0], gridView1.Columns["report_name"]) + "\" report?", "Confirm delete",
                           MessageBoxButtons.YesNo) == DialogResult.Yes)
                     {
                         // The loop walks backwards, so row handles still to be read are not
                         // shifted by any removal during the loop.
-                        for (int i = _rowsCount1 - 1; i >= 0; i--)
+                        for (int i = rowsCount - 1; i >= 0; i--)
                         {
-                            int MySelectedInt = GetSelectedRows1[i];
+                            int rowHandle = selectedRows[i];
                             int _reportID;
-                            int.TryParse(gridView1.GetRowCellValue(MySelectedInt, gridView1.Columns["report_id"]).ToString(), out _reportID);
+                            int.TryParse(gridView1.GetRowCellValue(rowHandle, gridView1.Columns["report_id"]).ToString(), out _reportID);
 
                             // When the version matches, the job is removed through the service
                             // client. Otherwise the trigger is removed from the local scheduler.
@@ -782,23 +779,23 @@ namespace CrystalDelivery
 
                             // The database rows go before the grid rows. The grid rows are removed
                             // together after the loop.
-                            DeleteReport(_reportID, MySelectedInt);
+                            DeleteReport(_reportID, rowHandle);
 
                         }
                         gridView1.DeleteSelectedRows();
 
                     }
                 }
-                else if (_rowsCount1 > 1)
+                else if (rowsCount > 1)
                 {
                     if (MessageBox.Show("Are you sure you want to delete all selected reports?", "Confirm delete",
                           MessageBoxButtons.YesNo) == DialogResult.Yes)
                     {
-                        for (int i = _rowsCount1 - 1; i >= 0; i--)
+                        for (int i = rowsCount - 1; i >= 0; i--)
                         {
-                            int MySelectedInt = GetSelectedRows1[i];
+                            int rowHandle = selectedRows[i];
                             int _reportID;
-                            int.TryParse(gridView1.GetRowCellValue(MySelectedInt, gridView1.Columns["report_id"]).ToString(), out _reportID);
+                            int.TryParse(gridView1.GetRowCellValue(rowHandle, gridView1.Columns["report_id"]).ToString(), out _reportID);
 
                             if (getVersion == frmMain.version)
                             {
@@ -808,7 +805,7 @@ namespace CrystalDelivery
                             {
                                 RemoveTrigger(_reportID);
                             }
-                            DeleteReport(_reportID, MySelectedInt);
+                            DeleteReport(_reportID, rowHandle);
                         }
                         gridView1.DeleteSelectedRows();
                     }
