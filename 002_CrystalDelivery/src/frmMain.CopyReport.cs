@@ -23,12 +23,12 @@ namespace CrystalDelivery
 {
 	public partial class frmMain : Form, ICrystalDeliveryProcessCallback
 	{
-		public void copyReport(int reportID, int num)
+		public void copyReport(int reportID, int copies)
 		{
 			try
 			{
 				//Prevent free from going above three.
-				if (getVersion == "Free" && (this.gridView1.RowCount + num) > 3)
+				if (getVersion == "Free" && (this.gridView1.RowCount + copies) > 3)
 				{
 					MessageBox.Show(@"This free version is limited to 3 reports.  Remove the additional reports and restart the program.  Please consider buying the unlimited reports version.", @"Crystal Delivery");
 					return;
@@ -61,7 +61,7 @@ namespace CrystalDelivery
 				reader.Read();
 
 				//Loop through to create the copies
-				for (var x = 0; x < num; x++)
+				for (var x = 0; x < copies; x++)
 				{
 					//create a new report entry
 					var commReport = new SqlCeCommand("INSERT INTO REPORT (report_name, report_description, report_source_file, report_allow_export, report_cron_format, report_export_minute, report_export_hour, report_export_dayofmonth, report_export_month, report_export_dayofweek, md5filehash) VALUES (@reportName, @reportDesc, @reportSrc, @reportExport, @reportCron, @reportExpMin, @reportExpHr, @reportExpDom, @reportExpMon, @reportExpDow, @md5Hash)", cn);
@@ -441,17 +441,17 @@ namespace CrystalDelivery
 				int reportID;
 
 				//Retrieve the selected row RowHandle
-				var array = gridView1.GetSelectedRows();
+				var selectedRows = gridView1.GetSelectedRows();
 
-				foreach (var i in array)
+				foreach (var rowHandle in selectedRows)
 				{
 					// Negative row handles belong to grid rows that are not data rows, such as
 					// group rows, and they carry no report_id.
-					if (i >= 0)
+					if (rowHandle >= 0)
 					{
 						// If the report_id cannot be parsed, reportID is 0 and the copy is looked
 						// up by that id.
-						int.TryParse(gridView1.GetRowCellValue(i, gridView1.Columns["report_id"]).ToString(), out reportID);
+						int.TryParse(gridView1.GetRowCellValue(rowHandle, gridView1.Columns["report_id"]).ToString(), out reportID);
 
 						//Call function to copy our report
 						copyReport(reportID, copyNum);
@@ -472,13 +472,13 @@ namespace CrystalDelivery
 				int reportID;
 
 				//Retrieve the selected row RowHandle
-				var array = gridView1.GetSelectedRows();
+				var selectedRows = gridView1.GetSelectedRows();
 
-				foreach (var i in array)
+				foreach (var rowHandle in selectedRows)
 				{
-					if (i >= 0)
+					if (rowHandle >= 0)
 					{
-						int.TryParse(gridView1.GetRowCellValue(i, gridView1.Columns["report_id"]).ToString(), out reportID);
+						int.TryParse(gridView1.GetRowCellValue(rowHandle, gridView1.Columns["report_id"]).ToString(), out reportID);
 
 						//Ask how many copies of the report to make
 						var Frm = new frmCopy(this,reportID){StartPosition = FormStartPosition.CenterParent};

@@ -264,11 +264,11 @@ namespace CrystalDelivery
                             // "[d:CustomerID]" becomes "CustomerID" after "[d:" is removed and ']'
                             // is trimmed from both ends. If the query returns no column with that
                             // name, row[...] throws ArgumentException.
-                            string regexString = "";
+                            string columnName = "";
 
-                            regexString = dynamicParameterValues[propName].Replace(@"[d:", "");
-                            regexString = regexString.Trim(']');
-                            newRow[propName] = row[regexString];
+                            columnName = dynamicParameterValues[propName].Replace(@"[d:", "");
+                            columnName = columnName.Trim(']');
+                            newRow[propName] = row[columnName];
                         }
                     }
                     oDataTable.Rows.Add(newRow);
@@ -644,8 +644,8 @@ namespace CrystalDelivery
         {
             try
             {
-                Util h = new Util();
-                System.Windows.Forms.MessageBox.Show("Crystal Reports Version: " + h.getRuntimeVersion("32"));
+                Util util = new Util();
+                System.Windows.Forms.MessageBox.Show("Crystal Reports Version: " + util.getRuntimeVersion("32"));
             }
             catch (Exception ex)
             {

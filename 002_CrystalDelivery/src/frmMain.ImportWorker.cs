@@ -34,22 +34,22 @@ namespace CrystalDelivery
             try
             {
                 var dialog = (OpenFileDialog)e.Argument;
-                string files = dialog.FileName;
+                string reportFile = dialog.FileName;
                 // Only when the running edition matches frmMain.version is the path turned into a
                 // UNC path, so the stored source path and the service job use that form.
                 if (getVersion == frmMain.version)
                 {
-                    files = cdMethod.GetUNCPath(files);
+                    reportFile = cdMethod.GetUNCPath(reportFile);
                 }
 
                 string safeFilename = dialog.SafeFileName.ToString();
                 string fname = Path.GetFileNameWithoutExtension(safeFilename);
-                string checksum = frmSettings.CalculateMD5(files);
+                string checksum = frmSettings.CalculateMD5(reportFile);
 
                 SqlCeConnection con = new SqlCeConnection(Settings.Default.ConnectionString);
                 SqlCeCommand cmd = new SqlCeCommand("INSERT INTO REPORT (report_name, report_source_file, md5filehash) VALUES (@reportName, @reportSourceFile, @md5filehash)", con);
                 cmd.Parameters.AddWithValue("@reportName", fname.ToString());
-                cmd.Parameters.AddWithValue("@reportSourceFile", files.ToString());
+                cmd.Parameters.AddWithValue("@reportSourceFile", reportFile.ToString());
                 cmd.Parameters.AddWithValue("@md5filehash", checksum);
                 con.Open();
                 cmd.ExecuteNonQuery();
@@ -64,11 +64,11 @@ namespace CrystalDelivery
                 _frm.lblMessage.Invoke(new Action(() => _frm.lblMessage.Refresh()));
                 // Connections and parameters are keyed by reportID, so they can only be inserted
                 // after the REPORT row exists.
-                InsertReportConnections(files, reportID);
+                InsertReportConnections(reportFile, reportID);
 
                 _frm.lblMessage.Invoke(new Action(() => _frm.lblMessage.Text = "Importing Report Parameters"));
                 _frm.lblMessage.Invoke(new Action(() => _frm.lblMessage.Refresh()));
-                InsertReportParameters(files, reportID);
+                InsertReportParameters(reportFile, reportID);
 
                 _frm.lblMessage.Invoke(new Action(() => _frm.lblMessage.Text = "Adding Report"));
                 _frm.lblMessage.Invoke(new Action(() => _frm.lblMessage.Refresh()));
@@ -126,7 +126,7 @@ namespace CrystalDelivery
                 {
                     // Quartz-style cron with a seconds field: second 0 of every minute, which
                     // matches the "Every Minute" label.
-                    client.ServiceRescheduleScheduleJob(reportID, fname.ToString(), "Every Minute", files.ToString(), 0, "0 * * * * ?");
+                    client.ServiceRescheduleScheduleJob(reportID, fname.ToString(), "Every Minute", reportFile.ToString(), 0, "0 * * * * ?");
                 }
 
                 // The pause keeps the progress form up long enough to be read before it closes.

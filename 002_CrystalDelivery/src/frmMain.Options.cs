@@ -336,20 +336,20 @@ namespace CrystalDelivery {
         #region tsbcopy
         private void tsbCopy_Click(object sender, EventArgs e) {
             try {
-                int parsedValue;
+                int reportID;
                 // Commits any pending cell edit first, so the values read from the selected rows
                 // include the edit still open in the grid.
                 gridView1.PostEditor();
                 // Each selected row is copied on its own, and one exception stops the rest of the
                 // loop, since the try covers the whole selection.
-                foreach (int value in gridView1.GetSelectedRows()) {
+                foreach (int rowHandle in gridView1.GetSelectedRows()) {
                     // GetSelectedRows can return negative handles for group rows, which have no
                     // report_id cell, so only data rows are copied.
-                    if (value >= 0) {
-                        // A row value that does not parse leaves parsedValue at 0, so copyReport
+                    if (rowHandle >= 0) {
+                        // A row value that does not parse leaves reportID at 0, so copyReport
                         // is then called with id 0 rather than the row being skipped.
-                        int.TryParse(gridView1.GetRowCellValue(value, gridView1.Columns["report_id"]).ToString(), out parsedValue);
-                        copyReport(parsedValue, 1);
+                        int.TryParse(gridView1.GetRowCellValue(rowHandle, gridView1.Columns["report_id"]).ToString(), out reportID);
+                        copyReport(reportID, 1);
                     }
                 }
             } catch (Exception ex) {
