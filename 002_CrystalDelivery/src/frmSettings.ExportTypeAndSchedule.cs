@@ -421,7 +421,7 @@ namespace CrystalDelivery
                     cmdJob.Parameters.AddWithValue("@reportID", report_id);
                     // HasRows on a SQL Server Compact reader needs a scrollable result set. This
                     // second command shares the connection while the outer reader is still open.
-                    SqlCeDataReader rd2 = (SqlCeDataReader)cmdJob.ExecuteResultSet(ResultSetOptions.Scrollable);
+                    SqlCeDataReader rd2 = cmdJob.ExecuteResultSet(ResultSetOptions.Scrollable);
                     if (rd2.HasRows == true)
                     {
                         while (rd2.Read())

@@ -397,7 +397,7 @@ namespace CrystalDelivery
         private void ButtonEdit_Click(System.Object sender, ButtonPressedEventArgs e)
         {
             ButtonEdit btnEdit = (ButtonEdit)sender;
-            EditorButton btnEditorButton = (EditorButton)e.Button;
+            EditorButton btnEditorButton = e.Button;
             int btnEditIndex = btnEdit.Properties.Buttons.IndexOf(e.Button);
 
             if (btnEditIndex == 0)
