@@ -794,20 +794,20 @@ namespace CrystalDelivery
 
                     if (cbSuppressFiles.Checked)
                     {
-                        reportAllowBlankFile = 1;
+                        reportSuppressBlankFile = 1;
                     }
                     else
                     {
-                        reportAllowBlankFile = 0;
+                        reportSuppressBlankFile = 0;
                     }
 
                     if (cbSuppressMail.Checked)
                     {
-                        reportAllowBlankEmail = 1;
+                        reportSuppressBlankEmail = 1;
                     }
                     else
                     {
-                        reportAllowBlankEmail = 0;
+                        reportSuppressBlankEmail = 0;
                     }
 
                     SqlCeConnection conn = new SqlCeConnection(Properties.Settings.Default.ConnectionString);
@@ -825,8 +825,8 @@ namespace CrystalDelivery
                     cmd.Parameters.AddWithValue("@reportExportDayofmonth", cronDayOfMonth);
                     cmd.Parameters.AddWithValue("@reportExportMonth", cronMonth);
                     cmd.Parameters.AddWithValue("@reportExportDayofweek", cronDayOfWeek);
-                    cmd.Parameters.AddWithValue("@reportSuppressBlankFile", reportAllowBlankFile);
-                    cmd.Parameters.AddWithValue("@reportSuppressBlankEmail", reportAllowBlankEmail);
+                    cmd.Parameters.AddWithValue("@reportSuppressBlankFile", reportSuppressBlankFile);
+                    cmd.Parameters.AddWithValue("@reportSuppressBlankEmail", reportSuppressBlankEmail);
                     conn.Open();
                     cmd.ExecuteNonQuery();
                     conn.Close();

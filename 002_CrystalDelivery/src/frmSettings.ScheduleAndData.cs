@@ -58,8 +58,8 @@ namespace CrystalDelivery
                     string[] selectedMonths = reader["report_export_month"].ToString().Split(',');
                     string[] selectedDaysOfWeek = reader["report_export_dayofweek"].ToString().Split(',');
 
-                    Int32.TryParse(reader["report_suppress_blank_file"].ToString(), out reportAllowBlankFile);
-                    Int32.TryParse(reader["report_suppress_blank_email"].ToString(), out reportAllowBlankEmail);
+                    Int32.TryParse(reader["report_suppress_blank_file"].ToString(), out reportSuppressBlankFile);
+                    Int32.TryParse(reader["report_suppress_blank_email"].ToString(), out reportSuppressBlankEmail);
 
                     //Minutes
                     int index = 0;
@@ -187,7 +187,7 @@ namespace CrystalDelivery
                         cbAllowExport.Checked = false;
                     }
 
-                    if (reportAllowBlankFile == 1)
+                    if (reportSuppressBlankFile == 1)
                     {
                         cbSuppressFiles.Checked = true;
                     }
@@ -196,7 +196,7 @@ namespace CrystalDelivery
                         cbSuppressFiles.Checked = false;
                     }
 
-                    if (reportAllowBlankEmail == 1)
+                    if (reportSuppressBlankEmail == 1)
                     {
                         cbSuppressMail.Checked = true;
                     }

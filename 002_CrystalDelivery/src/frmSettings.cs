@@ -27,8 +27,8 @@ namespace CrystalDelivery
 		private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 		private frmMain m_Parent;
 		private int reportAllowExport;
-		private int reportAllowBlankFile;
-		private int reportAllowBlankEmail;
+		private int reportSuppressBlankFile;
+		private int reportSuppressBlankEmail;
 		private DynamicConvert timeConvert = new DynamicConvert();
 		private string reportSourceFile = "";
 		private string reportName = "";
