@@ -67,16 +67,16 @@ namespace CrystalDelivery
                     string csvExportGroup = "";
                     int checkTabSeparator = 0;
                     string panelid = dr["export_directory_id"].ToString();
-                    // If the id does not parse, exportDirectoryCount is 0. That 0 is then used for
+                    // If the id does not parse, exportDirectoryID is 0. That 0 is then used for
                     // the option query, the grid row and the hidden panel id.
-                    int.TryParse(panelid, out int exportDirectoryCount);
+                    int.TryParse(panelid, out int exportDirectoryID);
                     string directory = dr["export_directory_path"].ToString();
                     string allow_email = dr["export_allow_email"].ToString();
                     string export_file_type = dr["export_file_type"].ToString();
                     string file_server_id = dr["file_server_id"].ToString();
                     // A null server id reads as "", which fails to parse and gives 0, which
                     // selects the placeholder row.
-                    int.TryParse(file_server_id, out int file_server_count);
+                    int.TryParse(file_server_id, out int fileServerID);
 
                     bool chk_email_file;
                     // Only the exact string "1" turns email attachment on; any other stored value,
@@ -91,9 +91,9 @@ namespace CrystalDelivery
                     }
                     // The grid row keeps the full stored path, while the panel splits it into
                     // folder and file name.
-                    dgvExportDirectories.Rows.Add(exportDirectoryCount, directory, chk_email_file);
+                    dgvExportDirectories.Rows.Add(exportDirectoryID, directory, chk_email_file);
                     SqlCeCommand sqlceOptionCommand = new SqlCeCommand("SELECT export_option_id, export_option_type, export_option_item, export_option_value FROM EXPORT_OPTION WHERE export_directory_id=@directoryID", connection);
-                    sqlceOptionCommand.Parameters.AddWithValue("@directoryID", exportDirectoryCount);
+                    sqlceOptionCommand.Parameters.AddWithValue("@directoryID", exportDirectoryID);
                     SqlCeDataReader oReader = sqlceOptionCommand.ExecuteReader();           
                     while (oReader.Read())
                     {
@@ -170,7 +170,7 @@ namespace CrystalDelivery
                     // stored destination the panel belongs to.
                     Label panelID = new Label();
                     panelID.Name = "panelID";
-                    panelID.Text = exportDirectoryCount.ToString();
+                    panelID.Text = exportDirectoryID.ToString();
                     panelID.AutoSize = true;
                     panelID.Visible = false;
 
@@ -437,7 +437,7 @@ namespace CrystalDelivery
                     cbUploadFile.DisplayMember = "file_server_name";
                     cbUploadFile.ValueMember = "file_server_id";
                     // Zero and negative ids both map to 0, the placeholder row.
-                    cbUploadFile.SelectedValue = (file_server_count > 0) ? file_server_count : 0;
+                    cbUploadFile.SelectedValue = (fileServerID > 0) ? fileServerID : 0;
                     // One row left means only the id 0 placeholder, so there is nothing to choose
                     // and the combo is disabled.
                     if (fileServers.Rows.Count == 1)

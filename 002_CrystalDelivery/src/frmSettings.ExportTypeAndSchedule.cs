@@ -428,12 +428,12 @@ namespace CrystalDelivery
                         {
                             int jobCopies = 0;
                             int.TryParse(rd2["printer_job_copies"].ToString(), out jobCopies);
-                            string jobColor = rd2["printer_job_orientation"].ToString();
+                            string jobOrientation = rd2["printer_job_orientation"].ToString();
                             string jobCollate = rd2["printer_job_collate"].ToString();
 
                             // The fourth column gets the printer_job_orientation value. Collate
                             // shows "Yes" only for the text "1", and NULL reads as "".
-                            dgvPrinter.Rows.Add(printerID, printerName, jobCopies.ToString(), jobColor, jobCollate == "1" ? "Yes" : "No");
+                            dgvPrinter.Rows.Add(printerID, printerName, jobCopies.ToString(), jobOrientation, jobCollate == "1" ? "Yes" : "No");
                         }
                     }
                     else
@@ -479,13 +479,13 @@ namespace CrystalDelivery
 
                     int jobCopies = 0;
                     int.TryParse(rdr["printer_job_copies"].ToString(), out jobCopies);
-                    string jobColor = rdr["printer_job_orientation"].ToString();
+                    string jobOrientation = rdr["printer_job_orientation"].ToString();
                     string jobCollate = rdr["printer_job_collate"].ToString();
 
 
-                    if (!(string.IsNullOrWhiteSpace(jobCopies.ToString()) && string.IsNullOrWhiteSpace(jobColor) && string.IsNullOrWhiteSpace(jobCollate)))
+                    if (!(string.IsNullOrWhiteSpace(jobCopies.ToString()) && string.IsNullOrWhiteSpace(jobOrientation) && string.IsNullOrWhiteSpace(jobCollate)))
                     {
-                        dgvPrinter.Rows.Add(printerID, printerName, jobCopies.ToString(), jobColor, jobCollate == "1" ? "Yes" : "No");
+                        dgvPrinter.Rows.Add(printerID, printerName, jobCopies.ToString(), jobOrientation, jobCollate == "1" ? "Yes" : "No");
                     }
                     else
                     {
