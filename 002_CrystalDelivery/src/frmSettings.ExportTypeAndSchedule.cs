@@ -70,15 +70,15 @@ namespace CrystalDelivery
                 #endregion
 
                 #region Passwords
-                Label lbPDFPassword = new Label();
+                Label lbPDFExportOptions = new Label();
                 Label lbPDFOwner = new Label();
                 TextBox txtPDFPassword = new TextBox();
 
-                lbPDFPassword.Text = "PDF Options:";
-                lbPDFPassword.AutoSize = false;
-                lbPDFPassword.Width = 80;
-                lbPDFPassword.Location = new Point(0, 0);
-                lbPDFPassword.TextAlign = ContentAlignment.MiddleRight;
+                lbPDFExportOptions.Text = "PDF Options:";
+                lbPDFExportOptions.AutoSize = false;
+                lbPDFExportOptions.Width = 80;
+                lbPDFExportOptions.Location = new Point(0, 0);
+                lbPDFExportOptions.TextAlign = ContentAlignment.MiddleRight;
 
                 lbPDFOwner.Text = "PDF Owner Password";
                 lbPDFOwner.AutoSize = false;
@@ -130,27 +130,27 @@ namespace CrystalDelivery
                 #endregion
 
                 #region UserPasswords
-                Label lbPDFOwner2 = new Label();
-                TextBox txtPDFPassword2 = new TextBox();
+                Label lbPDFUser = new Label();
+                TextBox txtPDFUserPassword = new TextBox();
 
-                lbPDFOwner2.Text = "PDF User Password";
-                lbPDFOwner2.AutoSize = false;
-                lbPDFOwner2.Width = 120;
-                lbPDFOwner2.TextAlign = ContentAlignment.MiddleLeft;
-                lbPDFOwner2.BackColor = Color.LightGray;
+                lbPDFUser.Text = "PDF User Password";
+                lbPDFUser.AutoSize = false;
+                lbPDFUser.Width = 120;
+                lbPDFUser.TextAlign = ContentAlignment.MiddleLeft;
+                lbPDFUser.BackColor = Color.LightGray;
 
-                txtPDFPassword2.Name = "txtPDFUserPassword";
-                txtPDFPassword2.Width = 120;
-                txtPDFPassword2.AllowDrop = true;
+                txtPDFUserPassword.Name = "txtPDFUserPassword";
+                txtPDFUserPassword.Width = 120;
+                txtPDFUserPassword.AllowDrop = true;
 
-                lbPDFOwner2.Location = new Point(90, 50);
-                txtPDFPassword2.Location = new Point(90, 75);
+                lbPDFUser.Location = new Point(90, 50);
+                txtPDFUserPassword.Location = new Point(90, 75);
 
-                txtPDFPassword2.DragEnter += new DragEventHandler(this.txtPDFPassword_DragEnter);
-                txtPDFPassword2.DragDrop += new DragEventHandler(this.txtPDFPassword_DragDrop);
+                txtPDFUserPassword.DragEnter += new DragEventHandler(this.txtPDFPassword_DragEnter);
+                txtPDFUserPassword.DragDrop += new DragEventHandler(this.txtPDFPassword_DragDrop);
                 #endregion
 
-                myPanel.Controls.Add(lbPDFPassword);
+                myPanel.Controls.Add(lbPDFExportOptions);
                 myPanel.Controls.Add(lbPDFOwner);
                 myPanel.Controls.Add(txtPDFPassword);
 
@@ -159,8 +159,8 @@ namespace CrystalDelivery
                 myPanel.Controls.Add(cbPDFCombine);
                 myPanel.Controls.Add(cbPDFAnnotation);
 
-                myPanel.Controls.Add(lbPDFOwner2);
-                myPanel.Controls.Add(txtPDFPassword2);
+                myPanel.Controls.Add(lbPDFUser);
+                myPanel.Controls.Add(txtPDFUserPassword);
 
                 parentControl.Controls.Add(myPanel);
             }
@@ -202,48 +202,48 @@ namespace CrystalDelivery
                 #endregion
 
                 #region Delimiter
+                Label lbCSVExportOptions = new Label();
                 Label lbCSVDelimeter = new Label();
-                Label lbCSVSeparator = new Label();
                 TextBox txtCSVDelimeter = new TextBox();
                 TextBox txtCSVSeparator = new TextBox();
 
-                Label lbCSVSeparators = new Label();
-                CheckBox cbPDFSepTab = new CheckBox();
+                Label lbCSVSeparator = new Label();
+                CheckBox cbCSVSepTab = new CheckBox();
 
-                lbCSVDelimeter.Text = "CSV Options:";
+                lbCSVExportOptions.Text = "CSV Options:";
+                lbCSVExportOptions.AutoSize = false;
+                lbCSVExportOptions.Width = 80;
+                lbCSVExportOptions.Location = new Point(0, 0);
+                lbCSVExportOptions.TextAlign = ContentAlignment.MiddleRight;
+
+                lbCSVDelimeter.Text = "Delimeter";
                 lbCSVDelimeter.AutoSize = false;
                 lbCSVDelimeter.Width = 80;
-                lbCSVDelimeter.Location = new Point(0, 0);
-                lbCSVDelimeter.TextAlign = ContentAlignment.MiddleRight;
-
-                lbCSVSeparator.Text = "Delimeter";
-                lbCSVSeparator.AutoSize = false;
-                lbCSVSeparator.Width = 80;
-                lbCSVSeparator.TextAlign = ContentAlignment.MiddleLeft;
-                lbCSVSeparator.BackColor = Color.LightGray;
+                lbCSVDelimeter.TextAlign = ContentAlignment.MiddleLeft;
+                lbCSVDelimeter.BackColor = Color.LightGray;
 
                 txtCSVDelimeter.Name = "txtCSVDelimeter";
                 txtCSVDelimeter.Width = 80;
                 txtCSVDelimeter.AllowDrop = true;
 
-                lbCSVSeparator.Location = new Point(90, 0);
+                lbCSVDelimeter.Location = new Point(90, 0);
                 txtCSVDelimeter.Location = new Point(90, 25);
 
                 txtCSVDelimeter.Font = new Font("Courier New", 8.25F, FontStyle.Bold);
                 #endregion
 
                 #region Separator
-                lbCSVSeparators.Text = "Separator";
-                lbCSVSeparators.AutoSize = false;
-                lbCSVSeparators.Width = 80;
-                lbCSVSeparators.BackColor = Color.LightGray;
-                lbCSVSeparators.TextAlign = ContentAlignment.MiddleLeft;
+                lbCSVSeparator.Text = "Separator";
+                lbCSVSeparator.AutoSize = false;
+                lbCSVSeparator.Width = 80;
+                lbCSVSeparator.BackColor = Color.LightGray;
+                lbCSVSeparator.TextAlign = ContentAlignment.MiddleLeft;
 
                 txtCSVSeparator.Name = "txtCSVSeparator";
                 txtCSVSeparator.Width = 80;
                 txtCSVSeparator.AllowDrop = true;
 
-                lbCSVSeparators.Location = new Point(180, 0);
+                lbCSVSeparator.Location = new Point(180, 0);
                 txtCSVSeparator.Location = new Point(180, 25);
 
                 txtCSVSeparator.Font = new Font("Courier New", 8.25F, FontStyle.Bold);
@@ -258,11 +258,11 @@ namespace CrystalDelivery
                 lbCSVSeparatorsAvailable.Location = new Point(270, 0);
                 lbCSVSeparatorsAvailable.Visible = false;
 
-                cbPDFSepTab.Name = "checkTabSeparator";
-                cbPDFSepTab.Text = "TAB";
-                cbPDFSepTab.Width = 50;
-                cbPDFSepTab.Location = new Point(270, 25);
-                cbPDFSepTab.Visible = false;
+                cbCSVSepTab.Name = "checkTabSeparator";
+                cbCSVSepTab.Text = "TAB";
+                cbCSVSepTab.Width = 50;
+                cbCSVSepTab.Location = new Point(270, 25);
+                cbCSVSepTab.Visible = false;
                 #endregion
                 #endregion
 
@@ -349,16 +349,16 @@ namespace CrystalDelivery
                 cbCSVGroup.Width = 80;
                 #endregion
 
-                myPanel.Controls.Add(lbCSVDelimeter);
+                myPanel.Controls.Add(lbCSVExportOptions);
 
-                myPanel.Controls.Add(lbCSVSeparator);
+                myPanel.Controls.Add(lbCSVDelimeter);
                 myPanel.Controls.Add(txtCSVDelimeter);
 
-                myPanel.Controls.Add(lbCSVSeparators);
+                myPanel.Controls.Add(lbCSVSeparator);
                 myPanel.Controls.Add(txtCSVSeparator);
 
                 myPanel.Controls.Add(lbCSVSeparatorsAvailable);
-                myPanel.Controls.Add(cbPDFSepTab);
+                myPanel.Controls.Add(cbCSVSepTab);
 
                 myPanel.Controls.Add(lbCSVOptions);
                 myPanel.Controls.Add(lbCSVMode);
