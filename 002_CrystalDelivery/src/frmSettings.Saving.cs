@@ -157,22 +157,22 @@ namespace CrystalDelivery {
 
                                 // Only an existing PARAMETER row is changed; this code never
                                 // inserts one. A combo box with no text stores an empty string.
-                                SqlCeCommand cmdSelect = new SqlCeCommand(@"UPDATE PARAMETER SET parameter_value1=@parameterValue1 WHERE report_id=@reportID AND parameter_id=@parameterID", conn);
-                                cmdSelect.Parameters.AddWithValue("@reportID", report_id);
-                                cmdSelect.Parameters.AddWithValue("@parameterID", parameter_id);
-                                cmdSelect.Parameters.AddWithValue("@parameterValue1", pv1);
-                                cmdSelect.ExecuteNonQuery();
+                                SqlCeCommand cmdUpdate = new SqlCeCommand(@"UPDATE PARAMETER SET parameter_value1=@parameterValue1 WHERE report_id=@reportID AND parameter_id=@parameterID", conn);
+                                cmdUpdate.Parameters.AddWithValue("@reportID", report_id);
+                                cmdUpdate.Parameters.AddWithValue("@parameterID", parameter_id);
+                                cmdUpdate.Parameters.AddWithValue("@parameterValue1", pv1);
+                                cmdUpdate.ExecuteNonQuery();
                             }
 
                             if (theControl.Name == "cbParamB") {
                                 string pv2 = "";
                                 pv2 = theControl.Text == null ? string.Empty : theControl.Text;
 
-                                SqlCeCommand cmdSelect = new SqlCeCommand(@"UPDATE PARAMETER SET parameter_value2=@parameterValue2 WHERE report_id=@reportID AND parameter_id=@parameterID", conn);
-                                cmdSelect.Parameters.AddWithValue("@reportID", report_id);
-                                cmdSelect.Parameters.AddWithValue("@parameterID", parameter_id);
-                                cmdSelect.Parameters.AddWithValue("@parameterValue2", pv2);
-                                cmdSelect.ExecuteNonQuery();
+                                SqlCeCommand cmdUpdate = new SqlCeCommand(@"UPDATE PARAMETER SET parameter_value2=@parameterValue2 WHERE report_id=@reportID AND parameter_id=@parameterID", conn);
+                                cmdUpdate.Parameters.AddWithValue("@reportID", report_id);
+                                cmdUpdate.Parameters.AddWithValue("@parameterID", parameter_id);
+                                cmdUpdate.Parameters.AddWithValue("@parameterValue2", pv2);
+                                cmdUpdate.ExecuteNonQuery();
                             }
 
                             // The list box holds the full set of chosen values. Existing
@@ -252,12 +252,12 @@ namespace CrystalDelivery {
                     // A null cell counts as not allowed: null or false gives 0, and true gives 1.
                     int allowEmail = dr.Cells[2].Value == null || Convert.ToBoolean(dr.Cells[2].Value) == false ? 0 : 1;
 
-                    SqlCeCommand cmdSelect = new SqlCeCommand(@"UPDATE EXPORT_DIRECTORY SET export_directory_path=@exportDirectoryPath, export_allow_email=@exportAllowEmail WHERE report_id=@reportID AND export_directory_id=@exportDirectoryID", conn);
-                    cmdSelect.Parameters.AddWithValue("@reportID", report_id);
-                    cmdSelect.Parameters.AddWithValue("@exportDirectoryID", directoryID);
-                    cmdSelect.Parameters.AddWithValue("@exportDirectoryPath", directoryPath);
-                    cmdSelect.Parameters.AddWithValue("@exportAllowEmail", allowEmail);
-                    int rows = cmdSelect.ExecuteNonQuery();
+                    SqlCeCommand cmdUpdate = new SqlCeCommand(@"UPDATE EXPORT_DIRECTORY SET export_directory_path=@exportDirectoryPath, export_allow_email=@exportAllowEmail WHERE report_id=@reportID AND export_directory_id=@exportDirectoryID", conn);
+                    cmdUpdate.Parameters.AddWithValue("@reportID", report_id);
+                    cmdUpdate.Parameters.AddWithValue("@exportDirectoryID", directoryID);
+                    cmdUpdate.Parameters.AddWithValue("@exportDirectoryPath", directoryPath);
+                    cmdUpdate.Parameters.AddWithValue("@exportAllowEmail", allowEmail);
+                    int rows = cmdUpdate.ExecuteNonQuery();
                 }
 
                 /*
