@@ -746,13 +746,13 @@ namespace CrystalDelivery
                     cronDayOfWeek = "*";
                 }
 
-                DalrefenQuartz gq = new DalrefenQuartz();
+                DalrefenQuartz quartz = new DalrefenQuartz();
 
                 // A non-empty hand-typed expression takes precedence over the picker selections,
                 // but only if DalrefenQuartz accepts it.
                 if (reportCronFormat != "")
                 {
-                    bool validCron = gq.IsValidSchedule(reportCronFormat);
+                    bool validCron = quartz.IsValidSchedule(reportCronFormat);
                     // Only an expression Quartz accepts is described: GetDescription throws on
                     // other text, which would skip the fallback below and the REPORT update.
                     var desc = validCron ? CronExpressionDescriptor.ExpressionDescriptor.GetDescription(reportCronFormat) : "";

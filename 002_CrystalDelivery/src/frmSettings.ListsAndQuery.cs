@@ -699,14 +699,14 @@ namespace CrystalDelivery
                     {
                         tvDataFieldsE.Nodes["Node0"].Nodes.Clear();
                     }
-                    List<string> dd = new List<string>();
+                    List<string> fieldNames = new List<string>();
                     // Each tree view must already hold a root keyed "Node0"; the columns go under
                     // it.
                     foreach (DataColumn column in dataTable.Columns)
                     {
                         //create a list of nodes for each data column
                         tvDataFields.Nodes["Node0"].Nodes.Add(column.ToString());
-                        dd.Add(column.ToString());
+                        fieldNames.Add(column.ToString());
                         tvDataFieldsP.Nodes["Node0"].Nodes.Add(column.ToString());
                         tvDataFieldsE.Nodes["Node0"].Nodes.Add(column.ToString());
                     }
@@ -719,7 +719,7 @@ namespace CrystalDelivery
                     dgvPreview.DataSource = bindingSource1;
                     btnClosePreview.Visible = true;
                     // setData receives the column names in the order of the result.
-                    setData(m_Parent.selectedReport, dd);
+                    setData(m_Parent.selectedReport, fieldNames);
                 }
                 else
                 {

@@ -73,10 +73,10 @@ namespace CrystalDelivery
                     cellB = (DataGridViewComboBoxCell)dgvParameterList.Rows[intParameterRow].Cells[4];
                     DataTable dt = new DataTable();
                     // make a query
-                    SqlCeDataAdapter adapter123 = new SqlCeDataAdapter("SELECT parameter_default_value FROM PARAMETER_DEFAULT WHERE report_id=@reportID AND parameter_id=@paramID", conn);
-                    adapter123.SelectCommand.Parameters.AddWithValue("@reportID", report_id);
-                    adapter123.SelectCommand.Parameters.AddWithValue("@paramID", parameter_id);
-                    adapter123.Fill(dt);
+                    SqlCeDataAdapter defaultValueAdapter = new SqlCeDataAdapter("SELECT parameter_default_value FROM PARAMETER_DEFAULT WHERE report_id=@reportID AND parameter_id=@paramID", conn);
+                    defaultValueAdapter.SelectCommand.Parameters.AddWithValue("@reportID", report_id);
+                    defaultValueAdapter.SelectCommand.Parameters.AddWithValue("@paramID", parameter_id);
+                    defaultValueAdapter.Fill(dt);
                     DataRow dr2 = dt.NewRow();
                     dr2["parameter_default_value"] = parameter_value_1;
                     // The current value1 becomes row 0 of the list even when it is empty or

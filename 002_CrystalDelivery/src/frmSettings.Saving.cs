@@ -122,11 +122,11 @@ namespace CrystalDelivery {
                 int count = 0;
                 SqlCeConnection conn = new SqlCeConnection(CrystalDelivery.Properties.Settings.Default.ConnectionString);
                 conn.Open();
-                string aValue = "[batch]";
+                string batchCombo = "[batch]";
 
                 int countPrompt = 0;
                 foreach (DataGridViewRow dRow in dgvParameterList.Rows) {
-                    if (dRow.Cells[3].Value.ToString() == aValue) {
+                    if (dRow.Cells[3].Value.ToString() == batchCombo) {
                         countPrompt++;
                     }
                 }
@@ -136,7 +136,7 @@ namespace CrystalDelivery {
                 // ahead.
                 foreach (Control panel in tableLayoutPanel1.Controls) {
                     foreach (Control theControl in panel.Controls) {
-                        if (theControl is ComboBox && theControl.Text == aValue) {
+                        if (theControl is ComboBox && theControl.Text == batchCombo) {
                             count++;
                         }
                     }

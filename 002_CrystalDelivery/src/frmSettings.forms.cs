@@ -58,7 +58,7 @@ namespace CrystalDelivery
                 {
                     // This is declared outside the loop, so after the loop it holds the last row's
                     // report name.
-                    string DiscrParameterValue;
+                    string parameter_report_name;
                     while (reader.Read())
                     {
                         // If parameter_id does not parse, it stays 0. That 0 then goes into Tag
@@ -72,7 +72,7 @@ namespace CrystalDelivery
                         string parameter_optional = reader["parameter_optional"].ToString();
                         string parameter_is_required = parameter_optional == "1" ? "Yes" : "No";
                         string parameter_required_text = parameter_optional == "1" ? "OPTIONAL" : "REQUIRED";
-                        DiscrParameterValue = reader["parameter_report_name"].ToString();
+                        parameter_report_name = reader["parameter_report_name"].ToString();
                         string parameter_allow_multiple = reader["parameter_allow_multiple"].ToString();
                         string parameter_allow_custom = reader["parameter_allow_custom"].ToString();
 
