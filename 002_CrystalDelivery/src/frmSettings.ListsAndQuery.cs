@@ -327,11 +327,11 @@ namespace CrystalDelivery
         private void btnTestConnections_Click(object sender, EventArgs e)
         {
             // Null when the registry has no ODBC data sources key, as under Mono.
-            string[] drivers = GetOdbcDriverNames() ?? new string[0];
-            foreach(string driver in drivers)
+            string[] dataSources = GetOdbcDataSourceNames() ?? new string[0];
+            foreach(string dataSource in dataSources)
             {
                 // One message box per data source name.
-                MessageBox.Show(driver);
+                MessageBox.Show(dataSource);
             }
         }
 
@@ -362,16 +362,16 @@ namespace CrystalDelivery
         /// Returns the value names under the machine-wide ODBC Data Sources key, one per system
         /// DSN, or null, not an empty array, when the key is missing. User DSNs are not read.
         /// </summary>
-        public static string[] GetOdbcDriverNames()
+        public static string[] GetOdbcDataSourceNames()
         {
-            string[] driverNames = null;
+            string[] dataSourceNames = null;
             // Registry.LocalMachine follows the registry view of the running process, so a 32-bit
             // process sees only the 32-bit data sources.
             using (RegistryKey machineKey = Registry.LocalMachine)
-            using (RegistryKey odbcDriversKey = machineKey.OpenSubKey("SOFTWARE\\ODBC\\ODBC.INI\\ODBC Data Sources"))
-                if (odbcDriversKey != null)
-                    driverNames = odbcDriversKey.GetValueNames();
-            return driverNames;
+            using (RegistryKey odbcDataSourcesKey = machineKey.OpenSubKey("SOFTWARE\\ODBC\\ODBC.INI\\ODBC Data Sources"))
+                if (odbcDataSourcesKey != null)
+                    dataSourceNames = odbcDataSourcesKey.GetValueNames();
+            return dataSourceNames;
         }
 
         private void dgvParameterList_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
