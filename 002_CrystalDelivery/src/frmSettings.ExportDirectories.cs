@@ -368,7 +368,7 @@ namespace CrystalDelivery
                     btnDynamicValueExport.FlatAppearance.MouseOverBackColor = Color.Transparent;
                     btnDynamicValueExport.FlatAppearance.MouseDownBackColor = Color.Transparent;
                     btnDynamicValueExport.FlatAppearance.BorderSize = 0;
-                    btnDynamicValueExport.Click += new System.EventHandler(this.ButtonC_Click);
+                    btnDynamicValueExport.Click += new System.EventHandler(this.btnDynamicValueExport_Click);
 
                     // This hidden label holds the directory as returned by UNCPath. The visible
                     // lblExportPath shows the same value passed through GetCompactedString for a

@@ -125,7 +125,7 @@ namespace CrystalDelivery
             btnExportDate.FlatAppearance.MouseOverBackColor = Color.Transparent;
             btnExportDate.FlatAppearance.MouseDownBackColor = Color.Transparent;
             btnExportDate.FlatAppearance.BorderSize = 0;
-            btnExportDate.Click += ButtonC_Click;
+            btnExportDate.Click += btnDynamicValueExport_Click;
 
             //raw path hidden label
             Label lblExportPathRaw = new Label();

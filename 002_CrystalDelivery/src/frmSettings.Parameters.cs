@@ -232,7 +232,7 @@ namespace CrystalDelivery
                     btnA.FlatAppearance.MouseOverBackColor = Color.Transparent;
                     btnA.FlatAppearance.MouseDownBackColor = Color.Transparent;
                     btnA.FlatAppearance.BorderSize = 0;
-                    btnA.Click += new EventHandler(this.ButtonA_Click);
+                    btnA.Click += new EventHandler(this.btnDynamicValueA_Click);
 
                     Button btnBatchA = new Button();
                     btnBatchA.Name = "btnBatch";
@@ -247,7 +247,7 @@ namespace CrystalDelivery
                     btnBatchA.FlatAppearance.MouseOverBackColor = Color.Transparent;
                     btnBatchA.FlatAppearance.MouseDownBackColor = Color.Transparent;
                     btnBatchA.FlatAppearance.BorderSize = 0;
-                    btnBatchA.Click += new EventHandler(this.ButtonBatchA_Click);
+                    btnBatchA.Click += new EventHandler(this.btnBatch_Click);
 
                     ComboBox cbB = new ComboBox();
                     // The second combo is added for every parameter but made visible only for
@@ -275,7 +275,7 @@ namespace CrystalDelivery
                     btnB.FlatAppearance.MouseOverBackColor = Color.Transparent;
                     btnB.FlatAppearance.MouseDownBackColor = Color.Transparent;
                     btnB.FlatAppearance.BorderSize = 0;
-                    btnB.Click += new EventHandler(this.ButtonB_Click);
+                    btnB.Click += new EventHandler(this.btnDynamicValueB_Click);
                     // This hidden label carries the parameter id. The handlers use its presence
                     // (Controls["panelID"] != null) to tell a parameter panel apart from other
                     // containers.
@@ -528,7 +528,7 @@ namespace CrystalDelivery
         /// SelectedText replaces only the current selection or inserts at the caret, so any other
         /// text already in cbParamA is kept.
         /// </summary>
-        private void ButtonA_Click(object sender, EventArgs e)
+        private void btnDynamicValueA_Click(object sender, EventArgs e)
         {
             Button btn = (Button)sender;
             Control parent = btn.Parent;
@@ -660,7 +660,7 @@ namespace CrystalDelivery
         /// The returned value is appended to the end of the file name text, not inserted at the
         /// caret.
         /// </summary>
-        private void ButtonC_Click(object sender, EventArgs e)
+        private void btnDynamicValueExport_Click(object sender, EventArgs e)
         {
             Button btn = (Button)sender;
             Control parent = btn.Parent;
@@ -678,7 +678,7 @@ namespace CrystalDelivery
 
         }
 
-        private void ButtonB_Click(object sender, EventArgs e)
+        private void btnDynamicValueB_Click(object sender, EventArgs e)
         {
             Button btn = (Button)sender;
             Control parent = btn.Parent;
@@ -698,7 +698,7 @@ namespace CrystalDelivery
         /// Uses the same "[batch]" token as ButtonEdit_Click, inserted at the caret or over the
         /// selection rather than replacing the whole text.
         /// </summary>
-        private void ButtonBatchA_Click(object sender, EventArgs e)
+        private void btnBatch_Click(object sender, EventArgs e)
         {
             Button btn = (Button)sender;
             Control parent = btn.Parent;
