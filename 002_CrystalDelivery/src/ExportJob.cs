@@ -107,7 +107,7 @@ namespace CrystalDelivery {
                 // Holds the export_allow_email flag of the export directory read most recently.
                 // Each exported file is paired with it, and only files paired with 1 are attached
                 // to the email.
-                int skipDelivery = 0;
+                int allowEmail = 0;
 
                 SqlCeConnection cn = new SqlCeConnection(Properties.Settings.Default.ConnectionString);
                 JobDataMap data = context.JobDetail.JobDataMap;
@@ -429,7 +429,7 @@ namespace CrystalDelivery {
                                 string directoryAllowEmail = directoryPathReader["export_allow_email"].ToString();
                                 string directoryResposeFormat = directoryPathReader["export_file_type"].ToString();
                                 string FTPServer = directoryPathReader["file_server_id"].ToString();
-                                int.TryParse(directoryAllowEmail, out skipDelivery);
+                                int.TryParse(directoryAllowEmail, out allowEmail);
 
                                 string exportInfoQuery = $"SELECT * FROM EXPORT_OPTION WHERE export_directory_id=@directoryID";
 
@@ -516,7 +516,7 @@ namespace CrystalDelivery {
                                     // so it should match the name ExportFile writes. When the path
                                     // is empty, no attachment is recorded, but the export still
                                     // runs.
-                                    exportNames.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(responseFile), skipDelivery));
+                                    exportNames.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(responseFile), allowEmail));
                                 }
                                 form.setExportStatus(reportName + ": Exporting File(s)", true);
 
@@ -723,7 +723,7 @@ namespace CrystalDelivery {
                                             string directoryAllowEmail = directoryPathReader["export_allow_email"].ToString();
                                             string directoryResposeFormat = directoryPathReader["export_file_type"].ToString();
                                             string FTPServer = directoryPathReader["file_server_id"].ToString();
-                                            int.TryParse(directoryAllowEmail, out skipDelivery);
+                                            int.TryParse(directoryAllowEmail, out allowEmail);
 
                                             string exportInfoQuery = $"SELECT * FROM EXPORT_OPTION WHERE export_directory_id=@directoryID";
 
@@ -802,8 +802,8 @@ namespace CrystalDelivery {
                                             // hyphen, while parameter values use "[d:Field]" with
                                             // a colon.
                                             MatchCollection tempMatches = Regex.Matches(tempFilePath, @"\[d-.*?\]", RegexOptions.IgnoreCase);
-                                            MatchCollection PDF1 = Regex.Matches(PDFPassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
-                                            MatchCollection PDF2 = Regex.Matches(PDFUserPassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
+                                            MatchCollection passwordMatches = Regex.Matches(PDFPassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
+                                            MatchCollection userPasswordMatches = Regex.Matches(PDFUserPassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
 
                                             responseFile = tempFilePath;
 
@@ -825,7 +825,7 @@ namespace CrystalDelivery {
                                                 }
                                             }
 
-                                            foreach (Match M in PDF1) {
+                                            foreach (Match M in passwordMatches) {
                                                 string myReplacement = "";
                                                 myReplacement = M.Value.Replace("[d-", "");
                                                 myReplacement = myReplacement.Trim(']');
@@ -837,7 +837,7 @@ namespace CrystalDelivery {
                                                 }
                                             }
 
-                                            foreach (Match M in PDF2) {
+                                            foreach (Match M in userPasswordMatches) {
                                                 string myReplacement = "";
                                                 myReplacement = M.Value.Replace("[d-", "");
                                                 myReplacement = myReplacement.Trim(']');
@@ -851,7 +851,7 @@ namespace CrystalDelivery {
                                                 // exportNames grows by one entry per exported file
                                                 // across all rows, so one email can carry many
                                                 // attachments.
-                                                exportNames.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(responseFile), skipDelivery));
+                                                exportNames.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(responseFile), allowEmail));
                                             }
                                             form.setExportStatus(reportName + ": Exporting File(s)", true);
 
@@ -991,7 +991,7 @@ namespace CrystalDelivery {
                                         string directoryAllowEmail = directoryPathReader["export_allow_email"].ToString();
                                         string directoryResposeFormat = directoryPathReader["export_file_type"].ToString();
                                         string FTPServer = directoryPathReader["file_server_id"].ToString();
-                                        int.TryParse(directoryAllowEmail, out skipDelivery);
+                                        int.TryParse(directoryAllowEmail, out allowEmail);
 
                                         string exportInfoQuery = $"SELECT * FROM EXPORT_OPTION WHERE export_directory_id=@directoryID";
 
@@ -1069,8 +1069,8 @@ namespace CrystalDelivery {
                                         // Unlike the per-row pass, batch paths and passwords use
                                         // the same "[batch]" token as the parameter value.
                                         MatchCollection tempMatches = Regex.Matches(tempFilePath, "\\[batch\\]", RegexOptions.IgnoreCase);
-                                        MatchCollection PDF1 = Regex.Matches(PDFPassword, "\\[batch\\]", RegexOptions.IgnoreCase);
-                                        MatchCollection PDF2 = Regex.Matches(PDFUserPassword, "\\[batch\\]", RegexOptions.IgnoreCase);
+                                        MatchCollection passwordMatches = Regex.Matches(PDFPassword, "\\[batch\\]", RegexOptions.IgnoreCase);
+                                        MatchCollection userPasswordMatches = Regex.Matches(PDFUserPassword, "\\[batch\\]", RegexOptions.IgnoreCase);
 
                                         responseFile = tempFilePath;
 
@@ -1084,16 +1084,16 @@ namespace CrystalDelivery {
                                             responseFile = responseFile.Replace(M.Value, newElemVal);
                                         }
 
-                                        foreach (Match M in PDF1) {
+                                        foreach (Match M in passwordMatches) {
                                             PDFPassword = PDFPassword.Replace(M.Value, sqlReader["parameter_default_value"].ToString());
                                         }
 
-                                        foreach (Match M in PDF2) {
+                                        foreach (Match M in userPasswordMatches) {
                                             PDFUserPassword = PDFUserPassword.Replace(M.Value, sqlReader["parameter_default_value"].ToString());
                                         }
 
                                         if (responseFile != "") {
-                                            exportNames.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(responseFile), skipDelivery));
+                                            exportNames.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(responseFile), allowEmail));
                                         }
                                         form.setExportStatus(reportName + ": Exporting File(s)", true);
 
