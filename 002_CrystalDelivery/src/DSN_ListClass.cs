@@ -61,12 +61,12 @@ namespace CrystalDelivery
 
                 // The first call passes direction 32 and later calls pass 1. Any non-zero return
                 // ends the listing.
-                retVal = OdbcWrapper.SQLDataSources(envHandle, Convert.ToInt32(32), serverName, serverName.Capacity, ref serverNameBufferLenOut, driver, driver.Capacity, ref driverBufferLenOut);
+                retVal = OdbcWrapper.SQLDataSources(envHandle, 32, serverName, serverName.Capacity, ref serverNameBufferLenOut, driver, driver.Capacity, ref driverBufferLenOut);
                 while (retVal == 0)
                 {
                     DataSourceName newDSN = new DataSourceName(serverName.ToString(), driver.ToString());
                     dsnList.Add(newDSN);
-                    retVal = OdbcWrapper.SQLDataSources(envHandle, Convert.ToInt32(1), serverName, serverName.Capacity, ref serverNameBufferLenOut, driver, driver.Capacity, ref driverBufferLenOut);
+                    retVal = OdbcWrapper.SQLDataSources(envHandle, 1, serverName, serverName.Capacity, ref serverNameBufferLenOut, driver, driver.Capacity, ref driverBufferLenOut);
 
                 }
                 OdbcWrapper.SQLFreeEnv(envHandle);

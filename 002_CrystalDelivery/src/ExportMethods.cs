@@ -201,7 +201,7 @@ namespace CrystalDelivery
 
                         // Unlike the FTP branch, SFTP always passes the parsed port, so an empty
                         // or non-numeric stored port becomes 0 here rather than a library default.
-                        var connectionInfo = new Renci.SshNet.ConnectionInfo(fsHost, Convert.ToInt32(fsPortInt), fsUsername, authenticationMethods.ToArray());
+                        var connectionInfo = new Renci.SshNet.ConnectionInfo(fsHost, fsPortInt, fsUsername, authenticationMethods.ToArray());
                         using (var sftp = new SftpClient(connectionInfo))
                         {
 
@@ -250,7 +250,7 @@ namespace CrystalDelivery
                         // TryParse leaves fsPortInt at 0.
                         if (!string.IsNullOrEmpty(fsPort))
                         {
-                            ftp.Port = Convert.ToInt32(fsPortInt);
+                            ftp.Port = fsPortInt;
                         }
                         ftp.Credentials = new NetworkCredential(fsUsername, fsPassword);
                         ftp.Connect();
