@@ -128,11 +128,11 @@ namespace CrystalDelivery
 
 
                         // Create check for values from file with [batch] part
-                        Match execBatchforValue1 = Regex.Match(parameterValue1, @"\[d:.*?\]", RegexOptions.IgnoreCase);
-                        Match execBatchforValue2 = Regex.Match(parameterValue2, @"\[d:.*?\]", RegexOptions.IgnoreCase);
+                        Match execDataForValue1 = Regex.Match(parameterValue1, @"\[d:.*?\]", RegexOptions.IgnoreCase);
+                        Match execDataForValue2 = Regex.Match(parameterValue2, @"\[d:.*?\]", RegexOptions.IgnoreCase);
                         Match execBatchToMark = Regex.Match(parameterValue1, @"\[batch\]", RegexOptions.IgnoreCase);
 
-                        if (execBatchforValue1.Success == false && execBatchforValue2.Success == false && execBatchToMark.Success == false)
+                        if (execDataForValue1.Success == false && execDataForValue2.Success == false && execBatchToMark.Success == false)
                         {
                             // Detect if parameter is optional and empty
                             if (parameterOptional == "Yes" && string.IsNullOrWhiteSpace(parameterValue1) && parameterValueList.Count == 0)
