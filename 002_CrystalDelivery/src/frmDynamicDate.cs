@@ -68,8 +68,7 @@ namespace CrystalDelivery
                 {
                     // Entering " -3" gives "<item>:-3". TryParse accepts a sign and surrounding
                     // spaces, and rejects decimals and values outside the int range.
-                    String sReturnValue = this.cbxDynamicType.SelectedItem.ToString() + ":" + number.ToString();
-                    this.ReturnValue1 = sReturnValue;
+                    this.ReturnValue1 = this.cbxDynamicType.SelectedItem.ToString() + ":" + number.ToString();
 
                     this.DialogResult = DialogResult.OK;
                     this.Close();
