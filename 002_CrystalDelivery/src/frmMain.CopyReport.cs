@@ -23,12 +23,12 @@ namespace CrystalDelivery
 {
 	public partial class frmMain : Form, ICrystalDeliveryProcessCallback
 	{
-		public void copyReport(int reportID, int copies)
+		public void copyReport(int reportID, int num)
 		{
 			try
 			{
 				//Prevent free from going above three.
-				if (getVersion == "Free" && (this.gridView1.RowCount + copies) > 3)
+				if (getVersion == "Free" && (this.gridView1.RowCount + num) > 3)
 				{
 					MessageBox.Show(@"This free version is limited to 3 reports.  Remove the additional reports and restart the program.  Please consider buying the unlimited reports version.", @"Crystal Delivery");
 					return;
@@ -61,7 +61,7 @@ namespace CrystalDelivery
 				reader.Read();
 
 				//Loop through to create the copies
-				for (var x = 0; x < copies; x++)
+				for (var x = 0; x < num; x++)
 				{
 					//create a new report entry
 					var commReport = new SqlCeCommand("INSERT INTO REPORT (report_name, report_description, report_source_file, report_allow_export, report_cron_format, report_export_minute, report_export_hour, report_export_dayofmonth, report_export_month, report_export_dayofweek, md5filehash) VALUES (@reportName, @reportDesc, @reportSrc, @reportExport, @reportCron, @reportExpMin, @reportExpHr, @reportExpDom, @reportExpMon, @reportExpDow, @md5Hash)", cn);
