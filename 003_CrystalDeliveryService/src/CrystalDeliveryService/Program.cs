@@ -38,12 +38,12 @@ namespace CrystalDeliveryService
                     s.WhenStopped(crystalwork => crystalwork.Stop());
                 });
                 Version version = Assembly.GetExecutingAssembly().GetName().Version;
-                String Hello = "Version " + version.Major + "." + version.Minor + "." + version.Build;
+                String versionText = "Version " + version.Major + "." + version.Minor + "." + version.Build;
                 x.RunAsLocalSystem();
 
                 x.SetServiceName("Crystal Delivery Service");
                 x.SetDisplayName("Crystal Delivery Service");
-                x.SetDescription("Backend Service for Crystal Delivery. " + Hello);
+                x.SetDescription("Backend Service for Crystal Delivery. " + versionText);
 
             });
 
