@@ -684,7 +684,7 @@ namespace CrystalDeliveryService
                 _ = report.Subreports.Count;
                 // The main report's connections are counted before the subreport loop and
                 // overridden after it, in the same way as the subreports.
-                int numReports = report.DataSourceConnections.Count;
+                int numConnections = report.DataSourceConnections.Count;
 
 
                 //Set Connections on Subreport(s)
@@ -693,9 +693,9 @@ namespace CrystalDeliveryService
                     // A subreport connection is overridden only when a CONNECTION row has the same
                     // report id and server name as the one stored in the report. Otherwise the
                     // report's own connection is kept.
-                    int subNumReports = subReport.DataSourceConnections.Count;
+                    int subNumConnections = subReport.DataSourceConnections.Count;
 
-                    for (int j = 0; j < subNumReports; j++)
+                    for (int j = 0; j < subNumConnections; j++)
                     {
                         _ = subReport.DataSourceConnections[j].DatabaseName;
                         string connectionServer = subReport.DataSourceConnections[j].ServerName;
@@ -720,7 +720,7 @@ namespace CrystalDeliveryService
                             string connectionServerW = conRdr["connection_server"].ToString();
                             string connectionUsername = conRdr["connection_username"].ToString();
                             string connectionPassword = conRdr["connection_password"].ToString();
-                            string connectionDFSN = conRdr["connection_integratedsecurity"].ToString();
+                            string connectionIntegratedSecurity = conRdr["connection_integratedsecurity"].ToString();
 
 
                             //Connection Info Class:  Does Context Class for Crystal
@@ -732,7 +732,7 @@ namespace CrystalDeliveryService
 
                             // An integrated security flag of "1" uses the trusted connection
                             // overload, so the user name and password are ignored.
-                            if (connectionDFSN == "1")
+                            if (connectionIntegratedSecurity == "1")
                             {
                                 //Override hardcoded Database connection property in the Crystal Report?  Passing Server Name
                                 subReport.DataSourceConnections[j].SetConnection(connectionServerW, connectionDatabase, true);
@@ -752,7 +752,7 @@ namespace CrystalDeliveryService
                 //Set Connections on Main Report
                 //Ok, lets instead over this DataSource with what the customer has put in as a Connection and apply it instead of what is
                 //statically engineered in the Crystal Report, below
-                for (int i = 0; i < numReports; i++)
+                for (int i = 0; i < numConnections; i++)
                 {
                     _ = report.DataSourceConnections[i].DatabaseName;
                     string connectionServer = report.DataSourceConnections[i].ServerName;
@@ -774,7 +774,7 @@ namespace CrystalDeliveryService
                         string connectionServerW = conRdr["connection_server"].ToString();
                         string connectionUsername = conRdr["connection_username"].ToString();
                         string connectionPassword = conRdr["connection_password"].ToString();
-                        string connectionDFSN = conRdr["connection_integratedsecurity"].ToString();
+                        string connectionIntegratedSecurity = conRdr["connection_integratedsecurity"].ToString();
 
 
                         //Connection Info Class:  Does Context Class for Crystal
@@ -786,7 +786,7 @@ namespace CrystalDeliveryService
                             Password = connectionPassword
                         };
 
-                        if (connectionDFSN == "1")
+                        if (connectionIntegratedSecurity == "1")
                         {
                             //Override hardcoded Database connection property in the Crystal Report?  Passing Server Name
                             report.DataSourceConnections[i].SetConnection(connectionServerW, connectionDatabase, true);
