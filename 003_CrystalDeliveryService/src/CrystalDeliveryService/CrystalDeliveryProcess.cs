@@ -919,8 +919,8 @@ namespace CrystalDeliveryService
                             optCmd.Parameters.AddWithValue("@directoryID", directoryID);
                             SqlCeDataReader optRdr = optCmd.ExecuteReader();
                             string optType = "";
-                            string optDbName = "";
-                            string optDbValue = "";
+                            string optDbPassword = "";
+                            string optDbUserPassword = "";
                             bool optAllowPrint = false;
                             bool optAllowAssemble = false;
                             bool optAllowAnnotation = false;
@@ -940,8 +940,8 @@ namespace CrystalDeliveryService
 
                                 if (optType == "PDF")
                                 {
-                                    if (optName == "PDFPassword") { optDbName = optValue; }
-                                    if (optName == "PDFUserPassword") { optDbValue = optValue; }
+                                    if (optName == "PDFPassword") { optDbPassword = optValue; }
+                                    if (optName == "PDFUserPassword") { optDbUserPassword = optValue; }
                                     if (optName == "PDFAllowPrint") { optAllowPrint = optValue == "1"; }
                                     if (optName == "PDFAllowAssemble") { optAllowAssemble = optValue == "1"; }
                                     if (optName == "PDFAllowAnnotation") { optAllowAnnotation = optValue == "1"; }
@@ -964,15 +964,15 @@ namespace CrystalDeliveryService
                             string fileExtension = fileInfo.Extension;
 
                             //Check for Dynamic Placeholders
-                            string optDbValueNew = "";
-                            optDbValueNew = directoryName;
+                            string fileName = "";
+                            fileName = directoryName;
 
-                            if (optDbValueNew != "")
+                            if (fileName != "")
                             {
                                 // Each exported path is recorded together with its directory's
                                 // e-mail flag. The path is stored after findDynamicText, and the
                                 // e-mail step uses these entries for its attachments.
-                                exportedFiles.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(optDbValueNew), directoryEmailValue));
+                                exportedFiles.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(fileName), directoryEmailValue));
                             }
 
                             //Export Crystal Report to File
@@ -988,13 +988,13 @@ namespace CrystalDeliveryService
                             switch (optType)
                             {
                                 case "PDF":
-                                    fileNamePath = exportMethod.ExportFile(directoryType, optDbValueNew, report, optDbName, optDbValue, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
+                                    fileNamePath = exportMethod.ExportFile(directoryType, fileName, report, optDbPassword, optDbUserPassword, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
                                     break;
                                 case "CSV":
-                                    fileNamePath = exportMethod.ExportFile(directoryType, optDbValueNew, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportGroup, optDbExportGroupName);
+                                    fileNamePath = exportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportGroup, optDbExportGroupName);
                                     break;
                                 default:
-                                    fileNamePath = exportMethod.ExportFile(directoryType, optDbValueNew, report, null, null, false, false, false, null, null, false, null, null, null);
+                                    fileNamePath = exportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, null, null, false, null, null, null);
                                     break;
                             }
                             /* Check for Upload Switch */
@@ -1233,8 +1233,8 @@ namespace CrystalDeliveryService
                                         optCmd.Parameters.AddWithValue("@directoryID", directoryID);
                                         SqlCeDataReader optRdr = optCmd.ExecuteReader();
                                         string optType = "";
-                                        string optDbName = "";
-                                        string optDbValue = "";
+                                        string optDbPassword = "";
+                                        string optDbUserPassword = "";
                                         bool optAllowPrint = false;
                                         bool optAllowAssemble = false;
                                         bool optAllowAnnotation = false;
@@ -1253,8 +1253,8 @@ namespace CrystalDeliveryService
 
                                             if (optType == "PDF")
                                             {
-                                                if (optName == "PDFPassword") { optDbName = optValue; }
-                                                if (optName == "PDFUserPassword") { optDbValue = optValue; }
+                                                if (optName == "PDFPassword") { optDbPassword = optValue; }
+                                                if (optName == "PDFUserPassword") { optDbUserPassword = optValue; }
                                                 if (optName == "PDFAllowPrint") { optAllowPrint = optValue == "1"; }
                                                 if (optName == "PDFAllowAssemble") { optAllowAssemble = optValue == "1"; }
                                                 if (optName == "PDFAllowAnnotation") { optAllowAnnotation = optValue == "1"; }
@@ -1278,11 +1278,11 @@ namespace CrystalDeliveryService
 
                                         //Note Message: ORDER MATTERS
                                         MatchCollection fileNameMatches = Regex.Matches(directoryName, @"\[d-.*?\]", RegexOptions.IgnoreCase);
-                                        MatchCollection emailPasswordMatches = Regex.Matches(optDbName, @"\[d-.*?\]", RegexOptions.IgnoreCase);
-                                        MatchCollection emailUsernameMatches = Regex.Matches(optDbValue, @"\[d-.*?\]", RegexOptions.IgnoreCase);
+                                        MatchCollection pdfPasswordMatches = Regex.Matches(optDbPassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
+                                        MatchCollection pdfUserPasswordMatches = Regex.Matches(optDbUserPassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
 
                                         /* Replace Name with Value for Each Instance of Found Match - in Dynamic Filename*/
-                                        string optDbValueNew = directoryName;
+                                        string fileName = directoryName;
 
                                         foreach (Match match in fileNameMatches)
                                         {
@@ -1299,12 +1299,12 @@ namespace CrystalDeliveryService
                                                 Regex rgx = new Regex("[\\\\/:*?\"<>|]");
                                                 string cleanupText = rgx.Replace(myReader[columnName].ToString(), "");
 
-                                                optDbValueNew = optDbValueNew.Replace(match.Value, cleanupText);
+                                                fileName = fileName.Replace(match.Value, cleanupText);
                                             }                                            
 
                                         }
 
-                                        foreach (Match match in emailPasswordMatches)
+                                        foreach (Match match in pdfPasswordMatches)
                                         {
                                             string columnName = match.Value.Replace("[d-", "");
                                             columnName = columnName.Trim(']');
@@ -1312,11 +1312,11 @@ namespace CrystalDeliveryService
                                             //Only replace when the column exists in the query results
                                             if (columnNames.Contains(columnName))
                                             {
-                                                optDbName = optDbName.Replace(match.Value, myReader[columnName].ToString());
+                                                optDbPassword = optDbPassword.Replace(match.Value, myReader[columnName].ToString());
                                             }
                                         }
 
-                                        foreach (Match match in emailUsernameMatches)
+                                        foreach (Match match in pdfUserPasswordMatches)
                                         {
                                             string columnName = match.Value.Replace("[d-", "");
                                             columnName = columnName.Trim(']');
@@ -1324,14 +1324,14 @@ namespace CrystalDeliveryService
                                             //Only replace when the column exists in the query results
                                             if (columnNames.Contains(columnName))
                                             {
-                                                optDbValue = optDbValue.Replace(match.Value, myReader[columnName].ToString());
+                                                optDbUserPassword = optDbUserPassword.Replace(match.Value, myReader[columnName].ToString());
                                             }
                                         }
 
                                         //Check for Dynamic Placeholders
-                                        if (optDbValueNew != "")
+                                        if (fileName != "")
                                         {
-                                            exportedFiles.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(optDbValueNew), directoryEmailValue));
+                                            exportedFiles.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(fileName), directoryEmailValue));
                                         }
 
                                         //Export Crystal Report to File
@@ -1349,13 +1349,13 @@ namespace CrystalDeliveryService
                                         switch (optType)
                                         {
                                             case "PDF":
-                                                fileNamePath = rowExportMethod.ExportFile(directoryType, optDbValueNew, report, optDbName, optDbValue, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
+                                                fileNamePath = rowExportMethod.ExportFile(directoryType, fileName, report, optDbPassword, optDbUserPassword, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
                                                 break;
                                             case "CSV":
-                                                fileNamePath = rowExportMethod.ExportFile(directoryType, optDbValueNew, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportGroup, optDbExportGroupName);
+                                                fileNamePath = rowExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportGroup, optDbExportGroupName);
                                                 break;
                                             default:
-                                                fileNamePath = rowExportMethod.ExportFile(directoryType, optDbValueNew, report, null, null, false, false, false, null, null, false, null, null, null);
+                                                fileNamePath = rowExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, null, null, false, null, null, null);
                                                 break;
                                         }
 
@@ -1517,8 +1517,8 @@ namespace CrystalDeliveryService
                                     optCmd.Parameters.AddWithValue("@directoryID", directoryID);
                                     SqlCeDataReader optRdr = optCmd.ExecuteReader();
                                     string optType = "";
-                                    string optDbName = "";
-                                    string optDbValue = "";
+                                    string optDbPassword = "";
+                                    string optDbUserPassword = "";
                                     bool optAllowPrint = false;
                                     bool optAllowAssemble = false;
                                     bool optAllowAnnotation = false;
@@ -1537,8 +1537,8 @@ namespace CrystalDeliveryService
 
                                         if (optType == "PDF")
                                         {
-                                            if (optName == "PDFPassword") { optDbName = optValue; }
-                                            if (optName == "PDFUserPassword") { optDbValue = optValue; }
+                                            if (optName == "PDFPassword") { optDbPassword = optValue; }
+                                            if (optName == "PDFUserPassword") { optDbUserPassword = optValue; }
                                             if (optName == "PDFAllowPrint") { optAllowPrint = optValue == "1"; }
                                             if (optName == "PDFAllowAssemble") { optAllowAssemble = optValue == "1"; }
                                             if (optName == "PDFAllowAnnotation") { optAllowAnnotation = optValue == "1"; }
@@ -1563,8 +1563,8 @@ namespace CrystalDeliveryService
 
                                     /* Super Detect Dynamic Placeholders */
                                     MatchCollection fileNameMatches = Regex.Matches(directoryName, @"\[batch\]", RegexOptions.IgnoreCase);
-                                    MatchCollection emailPasswordMatches = Regex.Matches(optDbName, @"\[batch\]", RegexOptions.IgnoreCase);
-                                    MatchCollection emailUsernameMatches = Regex.Matches(optDbValue, @"\[batch\]", RegexOptions.IgnoreCase);
+                                    MatchCollection pdfPasswordMatches = Regex.Matches(optDbPassword, @"\[batch\]", RegexOptions.IgnoreCase);
+                                    MatchCollection pdfUserPasswordMatches = Regex.Matches(optDbUserPassword, @"\[batch\]", RegexOptions.IgnoreCase);
 
                                     /* Replace Each Match with Value from Batch Default */
                                     fileName = directoryName;
@@ -1577,14 +1577,14 @@ namespace CrystalDeliveryService
                                         fileName = fileName.Replace(fileNameMatch.Value, cleanupText);
                                     }
 
-                                    foreach (Match emailPasswordMatch in emailPasswordMatches)
+                                    foreach (Match pdfPasswordMatch in pdfPasswordMatches)
                                     {
-                                        optDbName = optDbName.Replace(emailPasswordMatch.Value, batRdr["parameter_default_value"].ToString());
+                                        optDbPassword = optDbPassword.Replace(pdfPasswordMatch.Value, batRdr["parameter_default_value"].ToString());
                                     }
 
-                                    foreach (Match emailUsernameMatch in emailUsernameMatches)
+                                    foreach (Match pdfUserPasswordMatch in pdfUserPasswordMatches)
                                     {
-                                        optDbValue = optDbValue.Replace(emailUsernameMatch.Value, batRdr["parameter_default_value"].ToString());
+                                        optDbUserPassword = optDbUserPassword.Replace(pdfUserPasswordMatch.Value, batRdr["parameter_default_value"].ToString());
                                     }
 
                                     //Check for Dynamic Placeholders
@@ -1605,7 +1605,7 @@ namespace CrystalDeliveryService
                                     switch (optType)
                                     {
                                         case "PDF":
-                                            fileNamePath = batchExportMethod.ExportFile(directoryType, fileName, report, optDbName, optDbValue, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
+                                            fileNamePath = batchExportMethod.ExportFile(directoryType, fileName, report, optDbPassword, optDbUserPassword, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
                                             break;
                                         case "CSV":
                                             fileNamePath = batchExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportGroup, optDbExportGroupName);
