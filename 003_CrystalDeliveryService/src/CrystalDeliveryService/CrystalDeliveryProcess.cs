@@ -928,7 +928,7 @@ namespace CrystalDeliveryService
                             string optDbSeparator = "";
                             bool optDbSeparatorTab = false;
                             string optDbExportMode = "";
-                            string optDbExportGroup = "";
+                            string optDbExportReport = "";
                             string optDbExportGroupName = "";
 
                             //Set Export Options
@@ -953,7 +953,7 @@ namespace CrystalDeliveryService
                                     if (optName == "CSVSeparator") { optDbSeparator = optValue; }
                                     if (optName == "CSVSeparatorTab") { optDbSeparatorTab = optValue == "1"; }
                                     if (optName == "CSVExportMode") { optDbExportMode = optValue; }
-                                    if (optName == "CSVExportReport") { optDbExportGroup = optValue; }
+                                    if (optName == "CSVExportReport") { optDbExportReport = optValue; }
                                     if (optName == "CSVExportGroup") { optDbExportGroupName = optValue; }
                                 }
                             }
@@ -991,7 +991,7 @@ namespace CrystalDeliveryService
                                     fileNamePath = exportMethod.ExportFile(directoryType, fileName, report, optDbPassword, optDbUserPassword, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
                                     break;
                                 case "CSV":
-                                    fileNamePath = exportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportGroup, optDbExportGroupName);
+                                    fileNamePath = exportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportReport, optDbExportGroupName);
                                     break;
                                 default:
                                     fileNamePath = exportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, null, null, false, null, null, null);
@@ -1242,7 +1242,7 @@ namespace CrystalDeliveryService
                                         string optDbSeparator = "";
                                         bool optDbSeparatorTab = false;
                                         string optDbExportMode = "";
-                                        string optDbExportGroup = "";
+                                        string optDbExportReport = "";
                                         string optDbExportGroupName = "";
 
                                         while (optRdr.Read())
@@ -1266,7 +1266,7 @@ namespace CrystalDeliveryService
                                                 if (optName == "CSVSeparator") { optDbSeparator = optValue; }
                                                 if (optName == "CSVSeparatorTab") { optDbSeparatorTab = optValue == "1"; }
                                                 if (optName == "CSVExportMode") { optDbExportMode = optValue; }
-                                                if (optName == "CSVExportReport") { optDbExportGroup = optValue; }
+                                                if (optName == "CSVExportReport") { optDbExportReport = optValue; }
                                                 if (optName == "CSVExportGroup") { optDbExportGroupName = optValue; }
                                             }
                                         }
@@ -1352,7 +1352,7 @@ namespace CrystalDeliveryService
                                                 fileNamePath = rowExportMethod.ExportFile(directoryType, fileName, report, optDbPassword, optDbUserPassword, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
                                                 break;
                                             case "CSV":
-                                                fileNamePath = rowExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportGroup, optDbExportGroupName);
+                                                fileNamePath = rowExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportReport, optDbExportGroupName);
                                                 break;
                                             default:
                                                 fileNamePath = rowExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, null, null, false, null, null, null);
@@ -1526,7 +1526,7 @@ namespace CrystalDeliveryService
                                     string optDbSeparator = "";
                                     bool optDbSeparatorTab = false;
                                     string optDbExportMode = "";
-                                    string optDbExportGroup = "";
+                                    string optDbExportReport = "";
                                     string optDbExportGroupName = "";
 
                                     while (optRdr.Read())
@@ -1550,7 +1550,7 @@ namespace CrystalDeliveryService
                                             if (optName == "CSVSeparator") { optDbSeparator = optValue; }
                                             if (optName == "CSVSeparatorTab") { optDbSeparatorTab = optValue == "1"; }
                                             if (optName == "CSVExportMode") { optDbExportMode = optValue; }
-                                            if (optName == "CSVExportReport") { optDbExportGroup = optValue; }
+                                            if (optName == "CSVExportReport") { optDbExportReport = optValue; }
                                             if (optName == "CSVExportGroup") { optDbExportGroupName = optValue; }
                                         }
                                     }
@@ -1608,7 +1608,7 @@ namespace CrystalDeliveryService
                                             fileNamePath = batchExportMethod.ExportFile(directoryType, fileName, report, optDbPassword, optDbUserPassword, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
                                             break;
                                         case "CSV":
-                                            fileNamePath = batchExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportGroup, optDbExportGroupName);
+                                            fileNamePath = batchExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportReport, optDbExportGroupName);
                                             break;
                                         default:
                                             fileNamePath = batchExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, null, null, false, null, null, null);
