@@ -814,9 +814,9 @@ namespace CrystalDeliveryService
                     //Identify Parameter Type
                     Match staticPDataMatch = Regex.Match(cParameter.DFparameterValue1, @"\[d:.*?\]", RegexOptions.IgnoreCase);
                     Match staticPDataMatch2 = Regex.Match(cParameter.DFparameterValue2, @"\[d:.*?\]", RegexOptions.IgnoreCase);
-                    Match staticPDataMatch3 = Regex.Match(cParameter.DFparameterValue1, @"\[batch\]", RegexOptions.IgnoreCase);
+                    Match staticPBatchMatch = Regex.Match(cParameter.DFparameterValue1, @"\[batch\]", RegexOptions.IgnoreCase);
 
-                    if (staticPDataMatch.Success == false && staticPDataMatch2.Success == false && staticPDataMatch3.Success == false)
+                    if (staticPDataMatch.Success == false && staticPDataMatch2.Success == false && staticPBatchMatch.Success == false)
                     {
                         //Set Static Parameter Values
                         if (cParameter.DFparameterOptional == "Yes" && string.IsNullOrWhiteSpace(cParameter.DFparameterValue1) && cParameter.DFparameterValues.Length == 0)
@@ -1022,13 +1022,13 @@ namespace CrystalDeliveryService
                 foreach (Parameters cParameter in parameterCollection)
                 {
                     //Capture Dynamic Parameters for Staging
-                    Match datePMatch = Regex.Match(cParameter.DFparameterValue1, @"\[d:.*?\]", RegexOptions.IgnoreCase);
-                    Match datePMatch2 = Regex.Match(cParameter.DFparameterValue2, @"\[d:.*?\]", RegexOptions.IgnoreCase);
+                    Match dataPMatch = Regex.Match(cParameter.DFparameterValue1, @"\[d:.*?\]", RegexOptions.IgnoreCase);
+                    Match dataPMatch2 = Regex.Match(cParameter.DFparameterValue2, @"\[d:.*?\]", RegexOptions.IgnoreCase);
                     Match batchPMatch = Regex.Match(cParameter.DFparameterValue1, @"\[batch\]", RegexOptions.IgnoreCase);
 
                     // A data-row parameter runs the DATA queries and exports once for every row
                     // returned. Each such parameter repeats this independently.
-                    if (datePMatch.Success == true || datePMatch2.Success)
+                    if (dataPMatch.Success == true || dataPMatch2.Success)
                     {
 
                         /* Run File Export for Each Recordset Row Instance */
@@ -1125,21 +1125,21 @@ namespace CrystalDeliveryService
                                     }
                                 }
 
-                                if (datePMatch.Success == true)
+                                if (dataPMatch.Success == true)
                                 {
                                     // The parameter placeholder "[d:Column]" is reduced to the
                                     // bare column name. For example, "[d:CustomerID]" becomes
                                     // "CustomerID". That name is then read from the current ODBC
                                     // row, so the column must be present in the data query's
                                     // result set.
-                                    string matchTrimmed = datePMatch.Value.Replace("[d:", "");
+                                    string matchTrimmed = dataPMatch.Value.Replace("[d:", "");
                                     matchTrimmed = matchTrimmed.Trim(']');
 
                                     // Only the placeholder text is swapped for the row value, and
                                     // the rest of the value is kept. For example,
                                     // "ID-[d:CustomerID]" with CustomerID 17 becomes "ID-17"
                                     // before dynamic conversion.
-                                    string cutValue1 = cParameter.DFparameterValue1.Replace(datePMatch.Value, myReader[matchTrimmed].ToString());
+                                    string cutValue1 = cParameter.DFparameterValue1.Replace(dataPMatch.Value, myReader[matchTrimmed].ToString());
 
                                     if (cParameter.DFparameterType == "DiscreteValue")
                                     {
@@ -1175,15 +1175,15 @@ namespace CrystalDeliveryService
                                         prvalue.StartValue = timeConvert.findDynamicValue(cutValue1);
                                     }
                                 }
-                                if (datePMatch2.Success == true || cParameter.DFparameterType == "RangeValue")
+                                if (dataPMatch2.Success == true || cParameter.DFparameterType == "RangeValue")
                                 {
-                                    string matchTrimmed2 = datePMatch2.Value.Replace("[d:", "");
+                                    string matchTrimmed2 = dataPMatch2.Value.Replace("[d:", "");
                                     matchTrimmed2 = matchTrimmed2.Trim(']');
 
-                                    string cutValue2 = datePMatch2.Success ? cParameter.DFparameterValue2.Replace(datePMatch2.Value, myReader[matchTrimmed2].ToString()) : cParameter.DFparameterValue2;
+                                    string cutValue2 = dataPMatch2.Success ? cParameter.DFparameterValue2.Replace(dataPMatch2.Value, myReader[matchTrimmed2].ToString()) : cParameter.DFparameterValue2;
 
                                     // A start without a placeholder is the stored one.
-                                    if (datePMatch.Success == false)
+                                    if (dataPMatch.Success == false)
                                     {
                                         prvalue.StartValue = timeConvert.findDynamicValue(cParameter.DFparameterValue1);
                                     }
