@@ -1647,10 +1647,10 @@ namespace CrystalDeliveryService
                 {
                     #region "Email Configuration & Execution"
                     //Send Email With Attachment
-                    SqlCeCommand emailCmd5 = new SqlCeCommand("SELECT config_item, config_value FROM CONFIG WHERE config_item LIKE 'SMTP_%'", conn);
+                    SqlCeCommand smtpCmd = new SqlCeCommand("SELECT config_item, config_value FROM CONFIG WHERE config_item LIKE 'SMTP_%'", conn);
                     // The command text uses no parameter, so this value does not affect the query.
-                    emailCmd5.Parameters.AddWithValue("@reportID", reportID);
-                    SqlCeDataReader emailRdr5 = emailCmd5.ExecuteReader();
+                    smtpCmd.Parameters.AddWithValue("@reportID", reportID);
+                    SqlCeDataReader smtpRdr = smtpCmd.ExecuteReader();
 
                     SqlCeCommand emailCmd = new SqlCeCommand("SELECT TOP (1) * FROM EMAIL WHERE report_id=@reportID", conn);
                     emailCmd.Parameters.AddWithValue("@reportID", reportID);
@@ -1661,10 +1661,10 @@ namespace CrystalDeliveryService
                     string smtpUsername = "";
                     string smtpPassword = "";
 
-                    while (emailRdr5.Read())
+                    while (smtpRdr.Read())
                     {
-                        string config_item = emailRdr5["config_item"].ToString();
-                        string config_value = emailRdr5["config_value"].ToString();
+                        string config_item = smtpRdr["config_item"].ToString();
+                        string config_value = smtpRdr["config_value"].ToString();
 
                         switch (config_item)
                         {
@@ -1694,7 +1694,7 @@ namespace CrystalDeliveryService
                                 break;
                         }
                     }
-                    emailRdr5.Close();
+                    smtpRdr.Close();
 
                     while (emailRdr.Read())
                     {
