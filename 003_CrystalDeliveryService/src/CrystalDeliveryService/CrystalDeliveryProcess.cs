@@ -1009,7 +1009,7 @@ namespace CrystalDeliveryService
                         /* **************************************** FILE EXPORT LOGIC ENDS HERE *************************************** */
                         #endregion
 
-                        //Send To Printer - Round 1 Integration Point
+                        //Send To Printer
                         context.JobDetail.JobDataMap["jobProgress"] = $"{reportName}: Sending to Printer(s)";
                         ExportMethods runPrintJobs = new ExportMethods();
                         // Print jobs run after all files for this parameter set are exported,
@@ -1372,7 +1372,7 @@ namespace CrystalDeliveryService
                                     /* FILE EXPORT LOGIC ENDS HERE */
                                     #endregion
 
-                                    //Send To Printer - Round 1 Integration Point
+                                    //Send To Printer
                                     context.JobDetail.JobDataMap["jobProgress"] = $"{reportName}: Sending to Printer(s)";
                                     ExportMethods runPrintJobs = new ExportMethods();
                                     runPrintJobs.RunPrintJobs(reportID, conn, report);
