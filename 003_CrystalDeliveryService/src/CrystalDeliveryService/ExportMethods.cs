@@ -235,13 +235,13 @@ namespace CrystalDeliveryService
                     string file_server_host = rd["file_server_host"].ToString();
                     string file_server_port = rd["file_server_port"].ToString();
                     string file_server_directory = rd["file_server_directory"].ToString();
-                    string file_server_name = rd["file_server_foldername"].ToString();
+                    string file_server_foldername = rd["file_server_foldername"].ToString();
                     string file_server_logontype = rd["file_server_logontype"].ToString();
                     string file_server_username = rd["file_server_username"].ToString();
                     string file_server_password = rd["file_server_password"].ToString();
                     // A missing or invalid port parses to 0.
                     int.TryParse(file_server_port, out int portNumber);
-                    string portNumber2 = portNumber.ToString();
+                    string portText = portNumber.ToString();
 
                     if (file_server_protocol == "SFTP")
                     {
@@ -258,18 +258,18 @@ namespace CrystalDeliveryService
                                 // The base directory must already exist. Only the one dated
                                 // subfolder below it is created.
                                 client.ChangeDirectory(file_server_directory);
-                                if (!String.IsNullOrEmpty(file_server_name))
+                                if (!String.IsNullOrEmpty(file_server_foldername))
                                 {
                                     // The folder name is resolved through findDynamicTextFolder on
                                     // each call. If a placeholder depends on the current time, the
                                     // value could change between the exists check and the
                                     // change-directory call.
-                                    if (!client.Exists(timeConvert.findDynamicTextFolder(file_server_name)))
+                                    if (!client.Exists(timeConvert.findDynamicTextFolder(file_server_foldername)))
                                     {
-                                        client.CreateDirectory(timeConvert.findDynamicTextFolder(file_server_name));
-                                        client.ChangeDirectory(timeConvert.findDynamicTextFolder(file_server_name));
+                                        client.CreateDirectory(timeConvert.findDynamicTextFolder(file_server_foldername));
+                                        client.ChangeDirectory(timeConvert.findDynamicTextFolder(file_server_foldername));
                                     }
-                                    else { client.ChangeDirectory(timeConvert.findDynamicTextFolder(file_server_name)); }
+                                    else { client.ChangeDirectory(timeConvert.findDynamicTextFolder(file_server_foldername)); }
                                 }
                                 // filepath must be the resolved path that the export method
                                 // returned, not the template.
@@ -298,23 +298,23 @@ namespace CrystalDeliveryService
                         client.Credentials = new NetworkCredential(file_server_username, file_server_password);
                         client.Connect();
                         client.SetWorkingDirectory(file_server_directory);
-                        if (!String.IsNullOrEmpty(file_server_name))
+                        if (!String.IsNullOrEmpty(file_server_foldername))
                         {
-                            if (!client.DirectoryExists(timeConvert.findDynamicTextFolder(file_server_name)))
+                            if (!client.DirectoryExists(timeConvert.findDynamicTextFolder(file_server_foldername)))
                             {
-                                client.CreateDirectory(timeConvert.findDynamicTextFolder(file_server_name));
-                                client.SetWorkingDirectory(timeConvert.findDynamicTextFolder(file_server_name));
+                                client.CreateDirectory(timeConvert.findDynamicTextFolder(file_server_foldername));
+                                client.SetWorkingDirectory(timeConvert.findDynamicTextFolder(file_server_foldername));
                             }
-                            else { client.SetWorkingDirectory(timeConvert.findDynamicTextFolder(file_server_name)); }
+                            else { client.SetWorkingDirectory(timeConvert.findDynamicTextFolder(file_server_foldername)); }
                         }
                         FileInfo f = new FileInfo(filepath);
-                        string fileName_x = f.Name;
+                        string fileName = f.Name;
                         // The retry count applies to the FtpVerify.Retry mode below: a failed
                         // verification triggers a re-upload up to 3 times.
                         client.RetryAttempts = 3;
                         // Overwrite replaces an existing remote file. The true argument creates
                         // any missing remote directories in the target path.
-                        client.UploadFile(filepath, fileName_x, FtpRemoteExists.Overwrite, true, FtpVerify.Retry);
+                        client.UploadFile(filepath, fileName, FtpRemoteExists.Overwrite, true, FtpVerify.Retry);
                         client.Disconnect();
                     }
                 }
@@ -370,7 +370,7 @@ namespace CrystalDeliveryService
                     string fileextension = Path.GetExtension(filepath);
                     string filenameOnly = Path.GetFileNameWithoutExtension(filepath);
                     string filename = Path.GetFileName(filepath);
-                    string dbIDName = Path.GetDirectoryName(filepath);
+                    string directoryName = Path.GetDirectoryName(filepath);
 
                     // The file Crystal Reports just wrote is reopened with PdfSharp and saved
                     // again over itself. This runs even when no password is given, so every PDF
