@@ -684,7 +684,7 @@ namespace CrystalDeliveryService
                 _ = report.Subreports.Count;
                 // The main report's connections are counted before the subreport loop and
                 // overridden after it, in the same way as the subreports.
-                int numReports = report.DataSourceConnections.Count;
+                int numConnections = report.DataSourceConnections.Count;
 
 
                 //Set Connections on Subreport(s)
@@ -693,9 +693,9 @@ namespace CrystalDeliveryService
                     // A subreport connection is overridden only when a CONNECTION row has the same
                     // report id and server name as the one stored in the report. Otherwise the
                     // report's own connection is kept.
-                    int subNumReports = subReport.DataSourceConnections.Count;
+                    int subNumConnections = subReport.DataSourceConnections.Count;
 
-                    for (int j = 0; j < subNumReports; j++)
+                    for (int j = 0; j < subNumConnections; j++)
                     {
                         _ = subReport.DataSourceConnections[j].DatabaseName;
                         string connectionServer = subReport.DataSourceConnections[j].ServerName;
@@ -720,7 +720,7 @@ namespace CrystalDeliveryService
                             string connectionServerW = conRdr["connection_server"].ToString();
                             string connectionUsername = conRdr["connection_username"].ToString();
                             string connectionPassword = conRdr["connection_password"].ToString();
-                            string connectionDFSN = conRdr["connection_integratedsecurity"].ToString();
+                            string connectionIntegratedSecurity = conRdr["connection_integratedsecurity"].ToString();
 
 
                             //Connection Info Class:  Does Context Class for Crystal
@@ -732,7 +732,7 @@ namespace CrystalDeliveryService
 
                             // An integrated security flag of "1" uses the trusted connection
                             // overload, so the user name and password are ignored.
-                            if (connectionDFSN == "1")
+                            if (connectionIntegratedSecurity == "1")
                             {
                                 //Override hardcoded Database connection property in the Crystal Report?  Passing Server Name
                                 subReport.DataSourceConnections[j].SetConnection(connectionServerW, connectionDatabase, true);
@@ -752,7 +752,7 @@ namespace CrystalDeliveryService
                 //Set Connections on Main Report
                 //Ok, lets instead over this DataSource with what the customer has put in as a Connection and apply it instead of what is
                 //statically engineered in the Crystal Report, below
-                for (int i = 0; i < numReports; i++)
+                for (int i = 0; i < numConnections; i++)
                 {
                     _ = report.DataSourceConnections[i].DatabaseName;
                     string connectionServer = report.DataSourceConnections[i].ServerName;
@@ -774,7 +774,7 @@ namespace CrystalDeliveryService
                         string connectionServerW = conRdr["connection_server"].ToString();
                         string connectionUsername = conRdr["connection_username"].ToString();
                         string connectionPassword = conRdr["connection_password"].ToString();
-                        string connectionDFSN = conRdr["connection_integratedsecurity"].ToString();
+                        string connectionIntegratedSecurity = conRdr["connection_integratedsecurity"].ToString();
 
 
                         //Connection Info Class:  Does Context Class for Crystal
@@ -786,7 +786,7 @@ namespace CrystalDeliveryService
                             Password = connectionPassword
                         };
 
-                        if (connectionDFSN == "1")
+                        if (connectionIntegratedSecurity == "1")
                         {
                             //Override hardcoded Database connection property in the Crystal Report?  Passing Server Name
                             report.DataSourceConnections[i].SetConnection(connectionServerW, connectionDatabase, true);
@@ -814,9 +814,9 @@ namespace CrystalDeliveryService
                     //Identify Parameter Type
                     Match staticPDataMatch = Regex.Match(cParameter.DFparameterValue1, @"\[d:.*?\]", RegexOptions.IgnoreCase);
                     Match staticPDataMatch2 = Regex.Match(cParameter.DFparameterValue2, @"\[d:.*?\]", RegexOptions.IgnoreCase);
-                    Match staticPDataMatch3 = Regex.Match(cParameter.DFparameterValue1, @"\[batch\]", RegexOptions.IgnoreCase);
+                    Match staticPBatchMatch = Regex.Match(cParameter.DFparameterValue1, @"\[batch\]", RegexOptions.IgnoreCase);
 
-                    if (staticPDataMatch.Success == false && staticPDataMatch2.Success == false && staticPDataMatch3.Success == false)
+                    if (staticPDataMatch.Success == false && staticPDataMatch2.Success == false && staticPBatchMatch.Success == false)
                     {
                         //Set Static Parameter Values
                         if (cParameter.DFparameterOptional == "Yes" && string.IsNullOrWhiteSpace(cParameter.DFparameterValue1) && cParameter.DFparameterValues.Length == 0)
@@ -919,8 +919,8 @@ namespace CrystalDeliveryService
                             optCmd.Parameters.AddWithValue("@directoryID", directoryID);
                             SqlCeDataReader optRdr = optCmd.ExecuteReader();
                             string optType = "";
-                            string optDbName = "";
-                            string optDbValue = "";
+                            string optDbPassword = "";
+                            string optDbUserPassword = "";
                             bool optAllowPrint = false;
                             bool optAllowAssemble = false;
                             bool optAllowAnnotation = false;
@@ -928,7 +928,7 @@ namespace CrystalDeliveryService
                             string optDbSeparator = "";
                             bool optDbSeparatorTab = false;
                             string optDbExportMode = "";
-                            string optDbExportGroup = "";
+                            string optDbExportReport = "";
                             string optDbExportGroupName = "";
 
                             //Set Export Options
@@ -940,8 +940,8 @@ namespace CrystalDeliveryService
 
                                 if (optType == "PDF")
                                 {
-                                    if (optName == "PDFPassword") { optDbName = optValue; }
-                                    if (optName == "PDFUserPassword") { optDbValue = optValue; }
+                                    if (optName == "PDFPassword") { optDbPassword = optValue; }
+                                    if (optName == "PDFUserPassword") { optDbUserPassword = optValue; }
                                     if (optName == "PDFAllowPrint") { optAllowPrint = optValue == "1"; }
                                     if (optName == "PDFAllowAssemble") { optAllowAssemble = optValue == "1"; }
                                     if (optName == "PDFAllowAnnotation") { optAllowAnnotation = optValue == "1"; }
@@ -953,7 +953,7 @@ namespace CrystalDeliveryService
                                     if (optName == "CSVSeparator") { optDbSeparator = optValue; }
                                     if (optName == "CSVSeparatorTab") { optDbSeparatorTab = optValue == "1"; }
                                     if (optName == "CSVExportMode") { optDbExportMode = optValue; }
-                                    if (optName == "CSVExportReport") { optDbExportGroup = optValue; }
+                                    if (optName == "CSVExportReport") { optDbExportReport = optValue; }
                                     if (optName == "CSVExportGroup") { optDbExportGroupName = optValue; }
                                 }
                             }
@@ -964,15 +964,15 @@ namespace CrystalDeliveryService
                             string fileExtension = fileInfo.Extension;
 
                             //Check for Dynamic Placeholders
-                            string optDbValueNew = "";
-                            optDbValueNew = directoryName;
+                            string fileName = "";
+                            fileName = directoryName;
 
-                            if (optDbValueNew != "")
+                            if (fileName != "")
                             {
                                 // Each exported path is recorded together with its directory's
                                 // e-mail flag. The path is stored after findDynamicText, and the
                                 // e-mail step uses these entries for its attachments.
-                                exportedFiles.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(optDbValueNew), directoryEmailValue));
+                                exportedFiles.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(fileName), directoryEmailValue));
                             }
 
                             //Export Crystal Report to File
@@ -988,13 +988,13 @@ namespace CrystalDeliveryService
                             switch (optType)
                             {
                                 case "PDF":
-                                    fileNamePath = exportMethod.ExportFile(directoryType, optDbValueNew, report, optDbName, optDbValue, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
+                                    fileNamePath = exportMethod.ExportFile(directoryType, fileName, report, optDbPassword, optDbUserPassword, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
                                     break;
                                 case "CSV":
-                                    fileNamePath = exportMethod.ExportFile(directoryType, optDbValueNew, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportGroup, optDbExportGroupName);
+                                    fileNamePath = exportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportReport, optDbExportGroupName);
                                     break;
                                 default:
-                                    fileNamePath = exportMethod.ExportFile(directoryType, optDbValueNew, report, null, null, false, false, false, null, null, false, null, null, null);
+                                    fileNamePath = exportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, null, null, false, null, null, null);
                                     break;
                             }
                             /* Check for Upload Switch */
@@ -1009,7 +1009,7 @@ namespace CrystalDeliveryService
                         /* **************************************** FILE EXPORT LOGIC ENDS HERE *************************************** */
                         #endregion
 
-                        //Send To Printer - Round 1 Integration Point
+                        //Send To Printer
                         context.JobDetail.JobDataMap["jobProgress"] = $"{reportName}: Sending to Printer(s)";
                         ExportMethods runPrintJobs = new ExportMethods();
                         // Print jobs run after all files for this parameter set are exported,
@@ -1022,13 +1022,13 @@ namespace CrystalDeliveryService
                 foreach (Parameters cParameter in parameterCollection)
                 {
                     //Capture Dynamic Parameters for Staging
-                    Match datePMatch = Regex.Match(cParameter.DFparameterValue1, @"\[d:.*?\]", RegexOptions.IgnoreCase);
-                    Match datePMatch2 = Regex.Match(cParameter.DFparameterValue2, @"\[d:.*?\]", RegexOptions.IgnoreCase);
+                    Match dataPMatch = Regex.Match(cParameter.DFparameterValue1, @"\[d:.*?\]", RegexOptions.IgnoreCase);
+                    Match dataPMatch2 = Regex.Match(cParameter.DFparameterValue2, @"\[d:.*?\]", RegexOptions.IgnoreCase);
                     Match batchPMatch = Regex.Match(cParameter.DFparameterValue1, @"\[batch\]", RegexOptions.IgnoreCase);
 
                     // A data-row parameter runs the DATA queries and exports once for every row
                     // returned. Each such parameter repeats this independently.
-                    if (datePMatch.Success == true || datePMatch2.Success)
+                    if (dataPMatch.Success == true || dataPMatch2.Success)
                     {
 
                         /* Run File Export for Each Recordset Row Instance */
@@ -1125,21 +1125,21 @@ namespace CrystalDeliveryService
                                     }
                                 }
 
-                                if (datePMatch.Success == true)
+                                if (dataPMatch.Success == true)
                                 {
                                     // The parameter placeholder "[d:Column]" is reduced to the
                                     // bare column name. For example, "[d:CustomerID]" becomes
                                     // "CustomerID". That name is then read from the current ODBC
                                     // row, so the column must be present in the data query's
                                     // result set.
-                                    string matchTrimmed = datePMatch.Value.Replace("[d:", "");
+                                    string matchTrimmed = dataPMatch.Value.Replace("[d:", "");
                                     matchTrimmed = matchTrimmed.Trim(']');
 
                                     // Only the placeholder text is swapped for the row value, and
                                     // the rest of the value is kept. For example,
                                     // "ID-[d:CustomerID]" with CustomerID 17 becomes "ID-17"
                                     // before dynamic conversion.
-                                    string cutValue1 = cParameter.DFparameterValue1.Replace(datePMatch.Value, myReader[matchTrimmed].ToString());
+                                    string cutValue1 = cParameter.DFparameterValue1.Replace(dataPMatch.Value, myReader[matchTrimmed].ToString());
 
                                     if (cParameter.DFparameterType == "DiscreteValue")
                                     {
@@ -1175,15 +1175,15 @@ namespace CrystalDeliveryService
                                         prvalue.StartValue = timeConvert.findDynamicValue(cutValue1);
                                     }
                                 }
-                                if (datePMatch2.Success == true || cParameter.DFparameterType == "RangeValue")
+                                if (dataPMatch2.Success == true || cParameter.DFparameterType == "RangeValue")
                                 {
-                                    string matchTrimmed2 = datePMatch2.Value.Replace("[d:", "");
+                                    string matchTrimmed2 = dataPMatch2.Value.Replace("[d:", "");
                                     matchTrimmed2 = matchTrimmed2.Trim(']');
 
-                                    string cutValue2 = datePMatch2.Success ? cParameter.DFparameterValue2.Replace(datePMatch2.Value, myReader[matchTrimmed2].ToString()) : cParameter.DFparameterValue2;
+                                    string cutValue2 = dataPMatch2.Success ? cParameter.DFparameterValue2.Replace(dataPMatch2.Value, myReader[matchTrimmed2].ToString()) : cParameter.DFparameterValue2;
 
                                     // A start without a placeholder is the stored one.
-                                    if (datePMatch.Success == false)
+                                    if (dataPMatch.Success == false)
                                     {
                                         prvalue.StartValue = timeConvert.findDynamicValue(cParameter.DFparameterValue1);
                                     }
@@ -1233,8 +1233,8 @@ namespace CrystalDeliveryService
                                         optCmd.Parameters.AddWithValue("@directoryID", directoryID);
                                         SqlCeDataReader optRdr = optCmd.ExecuteReader();
                                         string optType = "";
-                                        string optDbName = "";
-                                        string optDbValue = "";
+                                        string optDbPassword = "";
+                                        string optDbUserPassword = "";
                                         bool optAllowPrint = false;
                                         bool optAllowAssemble = false;
                                         bool optAllowAnnotation = false;
@@ -1242,7 +1242,7 @@ namespace CrystalDeliveryService
                                         string optDbSeparator = "";
                                         bool optDbSeparatorTab = false;
                                         string optDbExportMode = "";
-                                        string optDbExportGroup = "";
+                                        string optDbExportReport = "";
                                         string optDbExportGroupName = "";
 
                                         while (optRdr.Read())
@@ -1253,8 +1253,8 @@ namespace CrystalDeliveryService
 
                                             if (optType == "PDF")
                                             {
-                                                if (optName == "PDFPassword") { optDbName = optValue; }
-                                                if (optName == "PDFUserPassword") { optDbValue = optValue; }
+                                                if (optName == "PDFPassword") { optDbPassword = optValue; }
+                                                if (optName == "PDFUserPassword") { optDbUserPassword = optValue; }
                                                 if (optName == "PDFAllowPrint") { optAllowPrint = optValue == "1"; }
                                                 if (optName == "PDFAllowAssemble") { optAllowAssemble = optValue == "1"; }
                                                 if (optName == "PDFAllowAnnotation") { optAllowAnnotation = optValue == "1"; }
@@ -1266,7 +1266,7 @@ namespace CrystalDeliveryService
                                                 if (optName == "CSVSeparator") { optDbSeparator = optValue; }
                                                 if (optName == "CSVSeparatorTab") { optDbSeparatorTab = optValue == "1"; }
                                                 if (optName == "CSVExportMode") { optDbExportMode = optValue; }
-                                                if (optName == "CSVExportReport") { optDbExportGroup = optValue; }
+                                                if (optName == "CSVExportReport") { optDbExportReport = optValue; }
                                                 if (optName == "CSVExportGroup") { optDbExportGroupName = optValue; }
                                             }
                                         }
@@ -1278,11 +1278,11 @@ namespace CrystalDeliveryService
 
                                         //Note Message: ORDER MATTERS
                                         MatchCollection fileNameMatches = Regex.Matches(directoryName, @"\[d-.*?\]", RegexOptions.IgnoreCase);
-                                        MatchCollection emailPasswordMatches = Regex.Matches(optDbName, @"\[d-.*?\]", RegexOptions.IgnoreCase);
-                                        MatchCollection emailUsernameMatches = Regex.Matches(optDbValue, @"\[d-.*?\]", RegexOptions.IgnoreCase);
+                                        MatchCollection pdfPasswordMatches = Regex.Matches(optDbPassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
+                                        MatchCollection pdfUserPasswordMatches = Regex.Matches(optDbUserPassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
 
                                         /* Replace Name with Value for Each Instance of Found Match - in Dynamic Filename*/
-                                        string optDbValueNew = directoryName;
+                                        string fileName = directoryName;
 
                                         foreach (Match match in fileNameMatches)
                                         {
@@ -1299,12 +1299,12 @@ namespace CrystalDeliveryService
                                                 Regex rgx = new Regex("[\\\\/:*?\"<>|]");
                                                 string cleanupText = rgx.Replace(myReader[columnName].ToString(), "");
 
-                                                optDbValueNew = optDbValueNew.Replace(match.Value, cleanupText);
+                                                fileName = fileName.Replace(match.Value, cleanupText);
                                             }                                            
 
                                         }
 
-                                        foreach (Match match in emailPasswordMatches)
+                                        foreach (Match match in pdfPasswordMatches)
                                         {
                                             string columnName = match.Value.Replace("[d-", "");
                                             columnName = columnName.Trim(']');
@@ -1312,11 +1312,11 @@ namespace CrystalDeliveryService
                                             //Only replace when the column exists in the query results
                                             if (columnNames.Contains(columnName))
                                             {
-                                                optDbName = optDbName.Replace(match.Value, myReader[columnName].ToString());
+                                                optDbPassword = optDbPassword.Replace(match.Value, myReader[columnName].ToString());
                                             }
                                         }
 
-                                        foreach (Match match in emailUsernameMatches)
+                                        foreach (Match match in pdfUserPasswordMatches)
                                         {
                                             string columnName = match.Value.Replace("[d-", "");
                                             columnName = columnName.Trim(']');
@@ -1324,14 +1324,14 @@ namespace CrystalDeliveryService
                                             //Only replace when the column exists in the query results
                                             if (columnNames.Contains(columnName))
                                             {
-                                                optDbValue = optDbValue.Replace(match.Value, myReader[columnName].ToString());
+                                                optDbUserPassword = optDbUserPassword.Replace(match.Value, myReader[columnName].ToString());
                                             }
                                         }
 
                                         //Check for Dynamic Placeholders
-                                        if (optDbValueNew != "")
+                                        if (fileName != "")
                                         {
-                                            exportedFiles.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(optDbValueNew), directoryEmailValue));
+                                            exportedFiles.Add(new KeyValuePair<string, int>(timeConvert.findDynamicText(fileName), directoryEmailValue));
                                         }
 
                                         //Export Crystal Report to File
@@ -1349,13 +1349,13 @@ namespace CrystalDeliveryService
                                         switch (optType)
                                         {
                                             case "PDF":
-                                                fileNamePath = rowExportMethod.ExportFile(directoryType, optDbValueNew, report, optDbName, optDbValue, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
+                                                fileNamePath = rowExportMethod.ExportFile(directoryType, fileName, report, optDbPassword, optDbUserPassword, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
                                                 break;
                                             case "CSV":
-                                                fileNamePath = rowExportMethod.ExportFile(directoryType, optDbValueNew, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportGroup, optDbExportGroupName);
+                                                fileNamePath = rowExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportReport, optDbExportGroupName);
                                                 break;
                                             default:
-                                                fileNamePath = rowExportMethod.ExportFile(directoryType, optDbValueNew, report, null, null, false, false, false, null, null, false, null, null, null);
+                                                fileNamePath = rowExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, null, null, false, null, null, null);
                                                 break;
                                         }
 
@@ -1372,7 +1372,7 @@ namespace CrystalDeliveryService
                                     /* FILE EXPORT LOGIC ENDS HERE */
                                     #endregion
 
-                                    //Send To Printer - Round 1 Integration Point
+                                    //Send To Printer
                                     context.JobDetail.JobDataMap["jobProgress"] = $"{reportName}: Sending to Printer(s)";
                                     ExportMethods runPrintJobs = new ExportMethods();
                                     runPrintJobs.RunPrintJobs(reportID, conn, report);
@@ -1517,8 +1517,8 @@ namespace CrystalDeliveryService
                                     optCmd.Parameters.AddWithValue("@directoryID", directoryID);
                                     SqlCeDataReader optRdr = optCmd.ExecuteReader();
                                     string optType = "";
-                                    string optDbName = "";
-                                    string optDbValue = "";
+                                    string optDbPassword = "";
+                                    string optDbUserPassword = "";
                                     bool optAllowPrint = false;
                                     bool optAllowAssemble = false;
                                     bool optAllowAnnotation = false;
@@ -1526,7 +1526,7 @@ namespace CrystalDeliveryService
                                     string optDbSeparator = "";
                                     bool optDbSeparatorTab = false;
                                     string optDbExportMode = "";
-                                    string optDbExportGroup = "";
+                                    string optDbExportReport = "";
                                     string optDbExportGroupName = "";
 
                                     while (optRdr.Read())
@@ -1537,8 +1537,8 @@ namespace CrystalDeliveryService
 
                                         if (optType == "PDF")
                                         {
-                                            if (optName == "PDFPassword") { optDbName = optValue; }
-                                            if (optName == "PDFUserPassword") { optDbValue = optValue; }
+                                            if (optName == "PDFPassword") { optDbPassword = optValue; }
+                                            if (optName == "PDFUserPassword") { optDbUserPassword = optValue; }
                                             if (optName == "PDFAllowPrint") { optAllowPrint = optValue == "1"; }
                                             if (optName == "PDFAllowAssemble") { optAllowAssemble = optValue == "1"; }
                                             if (optName == "PDFAllowAnnotation") { optAllowAnnotation = optValue == "1"; }
@@ -1550,7 +1550,7 @@ namespace CrystalDeliveryService
                                             if (optName == "CSVSeparator") { optDbSeparator = optValue; }
                                             if (optName == "CSVSeparatorTab") { optDbSeparatorTab = optValue == "1"; }
                                             if (optName == "CSVExportMode") { optDbExportMode = optValue; }
-                                            if (optName == "CSVExportReport") { optDbExportGroup = optValue; }
+                                            if (optName == "CSVExportReport") { optDbExportReport = optValue; }
                                             if (optName == "CSVExportGroup") { optDbExportGroupName = optValue; }
                                         }
                                     }
@@ -1563,8 +1563,8 @@ namespace CrystalDeliveryService
 
                                     /* Super Detect Dynamic Placeholders */
                                     MatchCollection fileNameMatches = Regex.Matches(directoryName, @"\[batch\]", RegexOptions.IgnoreCase);
-                                    MatchCollection emailPasswordMatches = Regex.Matches(optDbName, @"\[batch\]", RegexOptions.IgnoreCase);
-                                    MatchCollection emailUsernameMatches = Regex.Matches(optDbValue, @"\[batch\]", RegexOptions.IgnoreCase);
+                                    MatchCollection pdfPasswordMatches = Regex.Matches(optDbPassword, @"\[batch\]", RegexOptions.IgnoreCase);
+                                    MatchCollection pdfUserPasswordMatches = Regex.Matches(optDbUserPassword, @"\[batch\]", RegexOptions.IgnoreCase);
 
                                     /* Replace Each Match with Value from Batch Default */
                                     fileName = directoryName;
@@ -1577,14 +1577,14 @@ namespace CrystalDeliveryService
                                         fileName = fileName.Replace(fileNameMatch.Value, cleanupText);
                                     }
 
-                                    foreach (Match emailPasswordMatch in emailPasswordMatches)
+                                    foreach (Match pdfPasswordMatch in pdfPasswordMatches)
                                     {
-                                        optDbName = optDbName.Replace(emailPasswordMatch.Value, batRdr["parameter_default_value"].ToString());
+                                        optDbPassword = optDbPassword.Replace(pdfPasswordMatch.Value, batRdr["parameter_default_value"].ToString());
                                     }
 
-                                    foreach (Match emailUsernameMatch in emailUsernameMatches)
+                                    foreach (Match pdfUserPasswordMatch in pdfUserPasswordMatches)
                                     {
-                                        optDbValue = optDbValue.Replace(emailUsernameMatch.Value, batRdr["parameter_default_value"].ToString());
+                                        optDbUserPassword = optDbUserPassword.Replace(pdfUserPasswordMatch.Value, batRdr["parameter_default_value"].ToString());
                                     }
 
                                     //Check for Dynamic Placeholders
@@ -1605,10 +1605,10 @@ namespace CrystalDeliveryService
                                     switch (optType)
                                     {
                                         case "PDF":
-                                            fileNamePath = batchExportMethod.ExportFile(directoryType, fileName, report, optDbName, optDbValue, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
+                                            fileNamePath = batchExportMethod.ExportFile(directoryType, fileName, report, optDbPassword, optDbUserPassword, optAllowPrint, optAllowAssemble, optAllowAnnotation, null, null, false, null, null, null);
                                             break;
                                         case "CSV":
-                                            fileNamePath = batchExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportGroup, optDbExportGroupName);
+                                            fileNamePath = batchExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, optDbDelimeter, optDbSeparator, optDbSeparatorTab, optDbExportMode, optDbExportReport, optDbExportGroupName);
                                             break;
                                         default:
                                             fileNamePath = batchExportMethod.ExportFile(directoryType, fileName, report, null, null, false, false, false, null, null, false, null, null, null);
@@ -1647,10 +1647,10 @@ namespace CrystalDeliveryService
                 {
                     #region "Email Configuration & Execution"
                     //Send Email With Attachment
-                    SqlCeCommand emailCmd5 = new SqlCeCommand("SELECT config_item, config_value FROM CONFIG WHERE config_item LIKE 'SMTP_%'", conn);
+                    SqlCeCommand smtpCmd = new SqlCeCommand("SELECT config_item, config_value FROM CONFIG WHERE config_item LIKE 'SMTP_%'", conn);
                     // The command text uses no parameter, so this value does not affect the query.
-                    emailCmd5.Parameters.AddWithValue("@reportID", reportID);
-                    SqlCeDataReader emailRdr5 = emailCmd5.ExecuteReader();
+                    smtpCmd.Parameters.AddWithValue("@reportID", reportID);
+                    SqlCeDataReader smtpRdr = smtpCmd.ExecuteReader();
 
                     SqlCeCommand emailCmd = new SqlCeCommand("SELECT TOP (1) * FROM EMAIL WHERE report_id=@reportID", conn);
                     emailCmd.Parameters.AddWithValue("@reportID", reportID);
@@ -1661,10 +1661,10 @@ namespace CrystalDeliveryService
                     string smtpUsername = "";
                     string smtpPassword = "";
 
-                    while (emailRdr5.Read())
+                    while (smtpRdr.Read())
                     {
-                        string config_item = emailRdr5["config_item"].ToString();
-                        string config_value = emailRdr5["config_value"].ToString();
+                        string config_item = smtpRdr["config_item"].ToString();
+                        string config_value = smtpRdr["config_value"].ToString();
 
                         switch (config_item)
                         {
@@ -1694,7 +1694,7 @@ namespace CrystalDeliveryService
                                 break;
                         }
                     }
-                    emailRdr5.Close();
+                    smtpRdr.Close();
 
                     while (emailRdr.Read())
                     {
