@@ -1278,8 +1278,8 @@ namespace CrystalDeliveryService
 
                                         //Note Message: ORDER MATTERS
                                         MatchCollection fileNameMatches = Regex.Matches(directoryName, @"\[d-.*?\]", RegexOptions.IgnoreCase);
-                                        MatchCollection pdfPasswordMatches = Regex.Matches(optDbPassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
-                                        MatchCollection pdfUserPasswordMatches = Regex.Matches(optDbUserPassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
+                                        MatchCollection passwordMatches = Regex.Matches(optDbPassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
+                                        MatchCollection userPasswordMatches = Regex.Matches(optDbUserPassword, @"\[d-.*?\]", RegexOptions.IgnoreCase);
 
                                         /* Replace Name with Value for Each Instance of Found Match - in Dynamic Filename*/
                                         string fileName = directoryName;
@@ -1304,7 +1304,7 @@ namespace CrystalDeliveryService
 
                                         }
 
-                                        foreach (Match match in pdfPasswordMatches)
+                                        foreach (Match match in passwordMatches)
                                         {
                                             string columnName = match.Value.Replace("[d-", "");
                                             columnName = columnName.Trim(']');
@@ -1316,7 +1316,7 @@ namespace CrystalDeliveryService
                                             }
                                         }
 
-                                        foreach (Match match in pdfUserPasswordMatches)
+                                        foreach (Match match in userPasswordMatches)
                                         {
                                             string columnName = match.Value.Replace("[d-", "");
                                             columnName = columnName.Trim(']');
@@ -1563,8 +1563,8 @@ namespace CrystalDeliveryService
 
                                     /* Super Detect Dynamic Placeholders */
                                     MatchCollection fileNameMatches = Regex.Matches(directoryName, @"\[batch\]", RegexOptions.IgnoreCase);
-                                    MatchCollection pdfPasswordMatches = Regex.Matches(optDbPassword, @"\[batch\]", RegexOptions.IgnoreCase);
-                                    MatchCollection pdfUserPasswordMatches = Regex.Matches(optDbUserPassword, @"\[batch\]", RegexOptions.IgnoreCase);
+                                    MatchCollection passwordMatches = Regex.Matches(optDbPassword, @"\[batch\]", RegexOptions.IgnoreCase);
+                                    MatchCollection userPasswordMatches = Regex.Matches(optDbUserPassword, @"\[batch\]", RegexOptions.IgnoreCase);
 
                                     /* Replace Each Match with Value from Batch Default */
                                     fileName = directoryName;
@@ -1577,14 +1577,14 @@ namespace CrystalDeliveryService
                                         fileName = fileName.Replace(fileNameMatch.Value, cleanupText);
                                     }
 
-                                    foreach (Match pdfPasswordMatch in pdfPasswordMatches)
+                                    foreach (Match passwordMatch in passwordMatches)
                                     {
-                                        optDbPassword = optDbPassword.Replace(pdfPasswordMatch.Value, batRdr["parameter_default_value"].ToString());
+                                        optDbPassword = optDbPassword.Replace(passwordMatch.Value, batRdr["parameter_default_value"].ToString());
                                     }
 
-                                    foreach (Match pdfUserPasswordMatch in pdfUserPasswordMatches)
+                                    foreach (Match userPasswordMatch in userPasswordMatches)
                                     {
-                                        optDbUserPassword = optDbUserPassword.Replace(pdfUserPasswordMatch.Value, batRdr["parameter_default_value"].ToString());
+                                        optDbUserPassword = optDbUserPassword.Replace(userPasswordMatch.Value, batRdr["parameter_default_value"].ToString());
                                     }
 
                                     //Check for Dynamic Placeholders
