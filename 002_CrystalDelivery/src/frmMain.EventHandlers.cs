@@ -426,10 +426,13 @@ namespace CrystalDelivery
 
         }
 
+        private int keepAliveTicks;
+
         /// <summary>
         /// Only a faulted channel is replaced. Abort is used because Close on a faulted WCF channel
         /// throws. Exceptions are swallowed, so a failed reconnect is simply retried on the next
-        /// tick.
+        /// tick. Every 60th tick an open client checks in again: the service closes a session idle
+        /// for ten minutes, and under Mono the client is not told (it stays Opened).
         /// </summary>
         private void KeepAliveTimer_Tick(object sender, EventArgs e)
         {
@@ -444,6 +447,9 @@ namespace CrystalDelivery
                         Logger.Debug("CLIENT: RECONNECTING KEEP ALIVE");
                         break;
                     default:
+                        // Off the UI thread, so a call that gets no answer cannot freeze the window.
+                        if (++keepAliveTicks % 60 == 0)
+                            System.Threading.Tasks.Task.Run(() => client.OpenContract());
                         break;
                 }
             }
