@@ -12,6 +12,7 @@ using System.Security.Cryptography;
 using System.Security.Permissions;
 using System.ServiceModel;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Forms;
 using DevExpress.Utils;
@@ -429,10 +430,13 @@ namespace CrystalDelivery
         private int keepAliveTicks;
 
         /// <summary>
-        /// Only a faulted channel is replaced. Abort is used because Close on a faulted WCF channel
+        /// Only a faulted or aborted channel is replaced. Abort is used because Close on a faulted WCF channel
         /// throws. Exceptions are swallowed, so a failed reconnect is simply retried on the next
         /// tick. Every 60th tick an open client checks in again: the service closes a session idle
-        /// for ten minutes, and under Mono the client is not told (it stays Opened).
+        /// for ten minutes, and under Mono the client is not told (it stays Opened, as it does when
+        /// the service is stopped). A check-in that fails, or has no answer within ten seconds (under
+        /// Mono the first call to a stopped service waits out the send timeout), aborts the client
+        /// for the next tick.
         /// </summary>
         private void KeepAliveTimer_Tick(object sender, EventArgs e)
         {
@@ -441,6 +445,7 @@ namespace CrystalDelivery
                 switch (client.State)
                 {
                     case CommunicationState.Faulted:
+                    case CommunicationState.Closed:
                         client.Abort();
                         client = new CrystalDeliveryProcessClient(context);
                         client.OpenContract();
@@ -449,7 +454,10 @@ namespace CrystalDelivery
                     default:
                         // Off the UI thread, so a call that gets no answer cannot freeze the window.
                         if (++keepAliveTicks % 60 == 0)
-                            System.Threading.Tasks.Task.Run(() => client.OpenContract());
+                        {
+                            Task checkIn = Task.Run(() => client.OpenContract());
+                            Task.WhenAny(checkIn, Task.Delay(10000)).ContinueWith(first => { if (checkIn.Status != TaskStatus.RanToCompletion) client.Abort(); });
+                        }
                         break;
                 }
             }

@@ -227,6 +227,25 @@ namespace CrystalDelivery.Tests
         }
 
         [Fact]
+        public void TheKeepAliveRejoinsAServiceStoppedAndStartedAgain()
+        {
+            using (var app = new DesktopApp())
+            {
+                using (new Service())
+                {
+                    app.Start();
+                    app.WaitFor(() => CrystalDeliveryProcess._callbacks.Count == 1);
+                }
+                using (new Service())
+                {
+                    // The minute's check-in is due at the next tick.
+                    typeof(frmMain).GetField("keepAliveTicks", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(app.Form, 59);
+                    app.WaitFor(() => CrystalDeliveryProcess._callbacks.Count == 1);
+                }
+            }
+        }
+
+        [Fact]
         public void ViewShowsTheReportWithOrWithoutTheStoredValuesAndRefusesBlankOnes()
         {
             using (var service = new Service())
